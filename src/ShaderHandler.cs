@@ -1,0 +1,20 @@
+using System;
+
+/// <summary>
+/// Disposable holder whose only cleanup step is an empty Finalize.
+/// </summary>
+internal class ShaderHandler : IDisposable {
+    public ShaderHandler() {
+    }
+    void Finalize() {
+    }
+    protected virtual void Dispose(bool disposing) {
+        if (!(disposing)) {
+            this.Finalize();
+        }
+    }
+    public void Dispose() {
+        this.Dispose(true);
+        GC.SuppressFinalize(this);
+    }
+}
