@@ -52,7 +52,7 @@ internal unsafe partial class Module1
         {
             return true;
         }
-        SetIdentity(matrix);
+        IdentityMatrix2d(matrix);
         return false;
     }
 
@@ -246,7 +246,7 @@ internal unsafe partial class Module1
                         {
                             delete(targetFirst);
                         }
-                        if (AllocateDistances(target, (uint)count))
+                        if (AllocateDoubleStorage((std.DoubleVector*)target, (uint)count))
                         {
                             WritePointer(target, LastOffset, UninitializedCopyDistances(target, (DistanceInfo*)ReadPointer(_Right, FirstOffset), (DistanceInfo*)ReadPointer(_Right, LastOffset), (DistanceInfo*)ReadPointer(target, FirstOffset)));
                         }
@@ -582,7 +582,7 @@ internal unsafe partial class Module1
         target[1] = source[1];
         target[2] = source[2];
 
-        AssignIntVector((std.IntVector*)((byte*)left + 24), (std.IntVector*)((byte*)moveFrom + 24));
+        AssignAtomVector((std.CopyHelper*)((byte*)left + 24), (std.CopyHelper*)((byte*)moveFrom + 24));
 
         return left;
     }
@@ -659,7 +659,7 @@ internal unsafe partial class Module1
                         {
                             delete(targetFirst);
                         }
-                        if (AllocateFloats(left, (uint)count))
+                        if (AllocateIntVectorStorage((std.IntVector*)left, (uint)count))
                         {
                             WritePointer(left, LastOffset, UninitializedCopyFloats(left, (float*)ReadPointer(_Right, FirstOffset), (float*)ReadPointer(_Right, LastOffset), (float*)ReadPointer(left, FirstOffset)));
                         }

@@ -870,11 +870,11 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// This hands theList to fof together with the struct address at byte offset 272.
+    /// This hands theList to AssignAtomVector together with the struct address at byte offset 272.
     /// </summary>
     internal static unsafe void fnn(RaldedexHaptics* a, std.ed* theList)
     {
-        fof((std.ed*)((byte*)a + 272), theList);
+        AssignAtomVector((std.CopyHelper*)((byte*)a + 272), (std.CopyHelper*)theList);
     }
 
     // fno shuts down the servo loop and the device

@@ -122,12 +122,12 @@ internal partial class Module1
 					{
 						if (firstOfCopy != null)
 						{
-							// The old block is released before cem is asked for n slots. If cem
+							// The old block is released before AllocateIntVectorStorage is asked for n slots. If it
 							// returns false, +16 is not rewritten.
 							delete((void*)firstOfCopy);
 						}
 						int num5 = *(int*)((IntPtr)_Right + 16) - *(int*)((IntPtr)_Right + 12) >> 2;
-						if (cem(a, (uint)num5))
+						if (AllocateIntVectorStorage((std.IntVector*)a, (uint)num5))
 						{
 							*(int*)((IntPtr)a + 16) = (int)CopyRangeInVector(a, (Atom**)(*(int*)((IntPtr)_Right + 12)), (Atom**)(*(int*)((IntPtr)_Right + 16)), (Atom**)(*(int*)((IntPtr)a + 12)));
 						}
@@ -785,7 +785,7 @@ internal partial class Module1
 		{
 			num2 = -1;
 		}
-		*(int*)((IntPtr)a + 1168) = (int)AllocateBlock((uint)num2);
+		*(int*)((IntPtr)a + 1168) = (int)@new((uint)num2);
 		int num4;
 		uint num3 = (uint)(*(int*)((IntPtr)a + 1084));
 		if (num3 <= 536870911u)
@@ -796,7 +796,7 @@ internal partial class Module1
 		{
 			num4 = -1;
 		}
-		*(int*)((IntPtr)a + 1212) = (int)AllocateBlock((uint)num4);
+		*(int*)((IntPtr)a + 1212) = (int)@new((uint)num4);
 	}
 
 	internal unsafe static void SetNewModes(ElasticNetworkModel* a, int* newModes, int amount)

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using std;
 
 internal partial class Module1 {
     internal static unsafe RecordVector* MoveConstructRange(RecordVector* _First, RecordVector* _Last, RecordVector* _Dest) {
@@ -535,6 +536,7 @@ internal partial class Module1 {
     }
 }
 
+namespace std {
 /// <summary>
 /// The size is fixed at 0x18 (24) bytes to match the native layout. Fields must not be added on the
 /// managed side.
@@ -615,6 +617,7 @@ internal struct NoOpMover {
     [SpecialName]
     public static unsafe void AssignNoOpMover(NoOpMover* left, NoOpMover* right) {
     }
+}
 }
 
 namespace DORNEMEX {

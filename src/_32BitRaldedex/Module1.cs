@@ -1,9 +1,8 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+using std;
 
-namespace _32BitRaldedex
-{
     partial class Module1
     {
         /// <summary>
@@ -1214,4 +1213,3 @@ namespace _32BitRaldedex
             return ((float)(Math.Atan(_X)));
         }
     }
-}
