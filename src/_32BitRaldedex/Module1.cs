@@ -1169,8 +1169,9 @@ using std;
         {
             if (*v < 0.0f)
             {
-                int x = unchecked((int)(*v));
-                if (*v - ((float)(x)) >= 0.500f)
+                // Negative input rounds its magnitude half up: -2.5 gives -3, -2.4 gives -2.
+                int x = unchecked((int)(-*v));
+                if (-*v - ((float)(x)) >= 0.500f)
                 {
                     return (unchecked(-1 - x));
                 }
