@@ -267,7 +267,7 @@ internal unsafe partial class Module1
 
 	internal static ListContainer2.iterator* ValidateIterator(ListContainer2.iterator* iterator)
 	{
-		crp((ListContainer2.const_iterator*)iterator);
+		StepConstIterator((ListContainer2.const_iterator*)iterator);
 		return iterator;
 	}
 
