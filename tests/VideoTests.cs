@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Runtime.InteropServices;
 using Xunit;
 
@@ -116,6 +117,30 @@ public unsafe class VideoTests
             Assert.Equal(new[] { 0, 0 }, new[] { ((int*)At(p, offset))[0], ((int*)At(p, offset))[1] });
     }
 
+    [Fact]
+    public void MessageBoxShowsItsStringsAndReturnsTheDefaultButton()
+    {
+        string path = Path.GetTempFileName();
+        int saved = dup(2), file = open(path, 0x241 /* O_WRONLY | O_CREAT | O_TRUNC */, 0x180);
+        dup2(file, 2);
+        int answer;
+        fixed (char* text = "Größe 2048 × 2048", caption = "Video")
+            answer = Module1.MessageBox(null, text, caption, 0x104 /* MB_YESNO | MB_DEFBUTTON2 */);
+        dup2(saved, 2);
+        close(saved);
+        close(file);
+        Assert.Equal(7 /* IDNO */, answer);
+        Assert.Equal("Video: Größe 2048 × 2048\n", File.ReadAllText(path));
+        File.Delete(path);
+    }
+
+    [Fact]
+    public void GLChecksAndShaderHandlerConstructAndDispose()
+    {
+        Assert.False(new GLChecks().quadBufferSupported);
+        new ShaderHandler().Dispose();
+    }
+
     [DllImport("libGL.so.1")] static extern void glGenTextures(int n, uint* textures);
     [DllImport("libGL.so.1")] static extern void glBindTexture(uint target, uint texture);
     [DllImport("libGL.so.1")] static extern void glTexParameteri(uint target, uint name, int value);
@@ -123,4 +148,8 @@ public unsafe class VideoTests
     [DllImport("libGL.so.1")] static extern void glGetTexImage(uint target, int level, uint format, uint type, byte[] pixels);
     [DllImport("libGL.so.1")] static extern void glClear(uint mask);
     [DllImport("libGL.so.1")] static extern byte glIsEnabled(uint cap);
+    [DllImport("libc.so.6")] static extern int dup(int fd);
+    [DllImport("libc.so.6")] static extern int dup2(int fd, int fd2);
+    [DllImport("libc.so.6")] static extern int open(string path, int flags, int mode);
+    [DllImport("libc.so.6")] static extern int close(int fd);
 }
