@@ -152,7 +152,7 @@ public unsafe class HapticsTests
         Assert.Equal(7u, Module1.hdlGetState());   // uninitialised, stopped, not calibrated
         Assert.False(Module1.HapticsIsStateBitClear(a));
         Module1.fnq(a);
-        Module1.fno(a);   // released handles are skipped; the servo is still stopped
+        Module1.fno(a);   // the released handles stay released; the servo is stopped again
         Assert.Equal(new[] { -1, -1 }, new[] { *((int*)a + 344), *((int*)a + 345) });
         Assert.Equal(7u, Module1.hdlGetState());
         Module1.delete(a);
@@ -170,24 +170,28 @@ public unsafe class HapticsTests
         return list;
     }
 
-    private static int Rgb(byte[] px, int x, int y) => px[(y * GLContext.Size + x) * 4] << 16 | px[(y * GLContext.Size + x) * 4 + 1] << 8 | px[(y * GLContext.Size + x) * 4 + 2];
+    private static int Rgb(byte[] px, int x, int y)
+    {
+        int i = (y * GLContext.Size + x) * 4;
+        return px[i] << 16 | px[i + 1] << 8 | px[i + 2];
+    }
 
-    [Theory]
-    [InlineData(true, 714, 0, 0x00FF00, 0xFF0000)]   // the pushed x-min wall's corners are green
-    [InlineData(true, 715, 0, 0xFF0000, 0x00FF00)]
-    [InlineData(true, 0, 0, 0xFFFF00, 0xFFFF00)]     // no wall pushed: yellow
-    [InlineData(true, 0, 1, 0x808080, 0x808080)]     // tool seen inside: grey
-    [InlineData(false, 714, 0, 0, 0)]
-    public void FnaDrawsTheCornersInTheColourOfThePushedWall(bool state, int wall, byte inside, int minXColour, int maxXColour)
+    [Fact]
+    public void FnaDrawsTheCornersInTheColourOfThePushedWall()
     {
         var a = NewHaptics();
         for (int i = 0; i < 6; i++) *((double*)a + 173 + i) /= 2;
-        if (wall != 0) *((byte*)a + wall) = 1;
-        *((byte*)a + 242) = inside;
+        // The wall-pushed flags by axis (x, y, z) and side (min, max).
+        int[,] walls = { { 714, 715 }, { 717, 716 }, { 712, 713 } };
+        var cases = new (bool state, int axis, int side, byte inside)[] {
+            (true, 0, -1, 0), (true, 0, 1, 0), (true, 1, -1, 0), (true, 1, 1, 0), (true, 2, -1, 0), (true, 2, 1, 0),
+            (true, -1, 0, 0),   // no wall pushed: yellow
+            (true, -1, 0, 1),   // no wall pushed, tool seen inside: grey
+            (false, 0, -1, 0),  // nothing drawn
+        };
         using (var gl = new GLContext())
         {
-            glClear(0x4000 /* GL_COLOR_BUFFER_BIT */);
-            *(int*)((byte*)a + 780) = (int)SquareList(0.15f);
+            *(int*)((byte*)a + 780) = (int)SquareList(0.12f);
             uint edge = Module1.glGenLists(1);   // a unit edge along z
             Module1.glNewList(edge, 0x1300);
             Module1.glBegin(1 /* GL_LINES */);
@@ -195,11 +199,27 @@ public unsafe class HapticsTests
             Module1.glEnd();
             Module1.glEndList();
             *(int*)((byte*)a + 776) = (int)edge;
-            Module1.fna(a, state);
-            var px = gl.ReadPixels();
-            // Corners sit at pixels 16 and 48; the edges run through their centres.
-            Assert.Equal(new[] { minXColour, minXColour, maxXColour, maxXColour, 0 },
-                new[] { Rgb(px, 18, 18), Rgb(px, 18, 45), Rgb(px, 45, 18), Rgb(px, 45, 45), Rgb(px, 32, 32) });
+            double c = Math.Cos(Math.PI / 9), s = Math.Sin(Math.PI / 9);
+            foreach (var (state, axis, side, inside) in cases)
+            {
+                for (int f = 712; f < 718; f++) *((byte*)a + f) = 0;
+                if (axis >= 0) *((byte*)a + walls[axis, (side + 1) / 2]) = 1;
+                *((byte*)a + 242) = inside;
+                glClear(0x4000 /* GL_COLOR_BUFFER_BIT */);
+                Module1.glPushMatrix();
+                Module1.glRotatef(20, 0, 1, 0);   // the view turned about y, so no two corners overlap
+                Module1.fna(a, state);
+                Module1.glPopMatrix();
+                var px = gl.ReadPixels();
+                Assert.Equal(0, Rgb(px, 32, 32));
+                for (int corner = 0; corner < 8; corner++)
+                {
+                    var p = new[] { (corner & 1) - 0.5, (corner >> 1 & 1) - 0.5, (corner >> 2) - 0.5 };
+                    int expected = !state ? 0 : axis < 0 ? (inside == 0 ? 0xFFFF00 : 0x808080) : p[axis] * side > 0 ? 0x00FF00 : 0xFF0000;
+                    // Sampled beside the corner's centre, where no edge line runs.
+                    Assert.Equal(expected, Rgb(px, (int)((p[0] * c + p[2] * s + 1) * 32) + 2, (int)((p[1] + 1) * 32) + 2));
+                }
+            }
         }
         Module1.delete(a);
     }
