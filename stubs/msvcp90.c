@@ -1,6 +1,7 @@
 /* Stand-in for the members of the C++ library (msvcp90.dll) that the module imports, on the
  * VC++ 2008 layouts: std::string (28 bytes: the text at +4, inline up to 15 chars, else a heap
- * pointer there; size at +20, capacity at +24) and _Lockit's per-kind locks. Strings allocate
+ * pointer there; size at +20, capacity at +24), _Lockit's per-kind locks, and the two stream
+ * members the module calls (ifstream::close, ~stringstream) on streams that nothing opens. Strings allocate
  * through malloc/free, the heap of the module's operator new and delete. Raldedex.dll.config maps
  * the decorated export names to these functions. */
 #include <pthread.h>
@@ -94,6 +95,23 @@ void *string_assign_cstr(void *s, const char *p)
 const char *string_c_str(void *s)
 {
     return data(s);
+}
+
+/* basic_ifstream::close. The module imports no member that opens a file or constructs a stream
+ * (CloseLoader only closes the loader's reader), so no stream here ever has a file to close;
+ * and it reads no stream state afterwards. The least working behaviour is to close nothing:
+ * a no-op that leaves the object's bytes alone. */
+void ifstream_close(void *stream)
+{
+    (void)stream;
+}
+
+/* ~basic_stringstream (non-deleting). No stringstream member that builds or fills one is
+ * imported (FreeDetailBufferA/B only destroy one), so no buffer was ever allocated for it here:
+ * there is nothing to free, and the destructor leaves the memory to its owner. */
+void stringstream_dtor(void *stream)
+{
+    (void)stream;
 }
 
 /* _Lockit: eight global re-entrant locks, one per kind (0 is the locale's). */
