@@ -215,7 +215,7 @@ internal unsafe partial class Module1
                 // last is moved back to first + count.
                 if ((uint)count <= (uint)size)
                 {
-                    CopyDistances((DistanceInfo*)sourceFirst, (DistanceInfo*)sourceLast, (DistanceInfo*)targetFirst);
+                    MoveMemoryRange((double*)sourceFirst, (double*)sourceLast, (double*)targetFirst);
                     WritePointer(target, LastOffset, ReadPointer(target, FirstOffset) + count * 8);
                 }
                 else
@@ -235,8 +235,8 @@ internal unsafe partial class Module1
                     if ((uint)count <= (uint)capacity)
                     {
                         byte* sourceMiddle = ReadPointer(_Right, FirstOffset) + size * 8;
-                        CopyDistances((DistanceInfo*)ReadPointer(_Right, FirstOffset), (DistanceInfo*)sourceMiddle, (DistanceInfo*)targetFirst);
-                        WritePointer(target, LastOffset, UninitializedCopyDistances(target, (DistanceInfo*)sourceMiddle, (DistanceInfo*)ReadPointer(_Right, LastOffset), (DistanceInfo*)ReadPointer(target, LastOffset)));
+                        MoveMemoryRange((double*)ReadPointer(_Right, FirstOffset), (double*)sourceMiddle, (double*)targetFirst);
+                        WritePointer(target, LastOffset, CopyDoubleRange((std.DoubleVector*)target, (double*)sourceMiddle, (double*)ReadPointer(_Right, LastOffset), (double*)ReadPointer(target, LastOffset)));
                     }
                     else
                     {
@@ -248,7 +248,7 @@ internal unsafe partial class Module1
                         }
                         if (AllocateDoubleStorage((std.DoubleVector*)target, (uint)count))
                         {
-                            WritePointer(target, LastOffset, UninitializedCopyDistances(target, (DistanceInfo*)ReadPointer(_Right, FirstOffset), (DistanceInfo*)ReadPointer(_Right, LastOffset), (DistanceInfo*)ReadPointer(target, FirstOffset)));
+                            WritePointer(target, LastOffset, CopyDoubleRange((std.DoubleVector*)target, (double*)ReadPointer(_Right, FirstOffset), (double*)ReadPointer(_Right, LastOffset), (double*)ReadPointer(target, FirstOffset)));
                         }
                     }
                 }
@@ -632,7 +632,7 @@ internal unsafe partial class Module1
 
                 if ((uint)count <= (uint)size)
                 {
-                    CopyFloats((float*)sourceFirst, (float*)sourceLast, (float*)targetFirst);
+                    CopyFloatRange((float*)sourceFirst, (float*)sourceLast, (float*)targetFirst, null, default, default);
                     WritePointer(left, LastOffset, ReadPointer(left, FirstOffset) + count * 4);
                 }
                 else
@@ -650,8 +650,8 @@ internal unsafe partial class Module1
                     if ((uint)count <= (uint)capacity)
                     {
                         byte* sourceMiddle = ReadPointer(_Right, FirstOffset) + size * 4;
-                        CopyFloats((float*)ReadPointer(_Right, FirstOffset), (float*)sourceMiddle, (float*)targetFirst);
-                        WritePointer(left, LastOffset, UninitializedCopyFloats(left, (float*)sourceMiddle, (float*)ReadPointer(_Right, LastOffset), (float*)ReadPointer(left, LastOffset)));
+                        CopyFloatRange((float*)ReadPointer(_Right, FirstOffset), (float*)sourceMiddle, (float*)targetFirst, null, default, default);
+                        WritePointer(left, LastOffset, CopyFloatRange((float*)sourceMiddle, (float*)ReadPointer(_Right, LastOffset), (float*)ReadPointer(left, LastOffset), (std.NoOpAllocator*)((byte*)left + 8), default, default));
                     }
                     else
                     {
@@ -661,7 +661,7 @@ internal unsafe partial class Module1
                         }
                         if (AllocateIntVectorStorage((std.IntVector*)left, (uint)count))
                         {
-                            WritePointer(left, LastOffset, UninitializedCopyFloats(left, (float*)ReadPointer(_Right, FirstOffset), (float*)ReadPointer(_Right, LastOffset), (float*)ReadPointer(left, FirstOffset)));
+                            WritePointer(left, LastOffset, CopyFloatRange((float*)ReadPointer(_Right, FirstOffset), (float*)ReadPointer(_Right, LastOffset), (float*)ReadPointer(left, FirstOffset), (std.NoOpAllocator*)((byte*)left + 8), default, default));
                         }
                     }
                 }

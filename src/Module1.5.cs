@@ -897,7 +897,7 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// A nonzero byte at offset 16 returns true without calling cmr.
+	/// A nonzero byte at offset 16 returns true without calling IsEqual.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool HasFlagOrCompare(boost.ub* item)
@@ -906,7 +906,7 @@ internal partial class Module1
 		{
 			return true;
 		}
-		return Module1.cmr((std.dj*)item, (std.dj*)((byte*)item + 8));
+		return Module1.IsEqual((std.CheckedIterator*)item, (std.CheckedIterator*)((byte*)item + 8));
 	}
 
 	/// <summary>

@@ -50,29 +50,186 @@ internal unsafe partial class Module1
 	internal static FileHandle.CoordData* ecz(CoordAllocator* allocator, uint count) { return (FileHandle.CoordData*)AllocateElements(count, 48); }
 	internal static boost.ub* eea(TiAllocator* allocator, uint count) { return (boost.ub*)AllocateElements(count, 20); }
 
-	// Issue #4 (native vectors and strings) fills these.
-	internal static void djf(DoubleVector* vector) { throw new NotImplementedException("issue #4"); }
-	internal static void eag(PointVector* vector) { throw new NotImplementedException("issue #4"); }
-	internal static void fot(CopyHelper* vector) { throw new NotImplementedException("issue #4"); }
-	internal static void TidyDistances(DistanceVector* vector) { throw new NotImplementedException("issue #4"); }
-	internal static void TidyFloats(FloatVector* vector) { throw new NotImplementedException("issue #4"); }
-	internal static void TidyLines(TripleVector* vector) { throw new NotImplementedException("issue #4"); }
-	internal static Vector3d* eia(Vector3d* first, Vector3d* last, Vector3d* dest) { throw new NotImplementedException("issue #4"); }
-	internal static Vector3d* eib(PointVector* vector, Vector3d* first, Vector3d* last, Vector3d* dest) { throw new NotImplementedException("issue #4"); }
-	internal static DistanceInfo* CopyDistances(DistanceInfo* first, DistanceInfo* last, DistanceInfo* dest) { throw new NotImplementedException("issue #4"); }
-	internal static float* CopyFloats(float* first, float* last, float* dest) { throw new NotImplementedException("issue #4"); }
-	internal static ScratchBuffer* CopyLines(ScratchBuffer* first, ScratchBuffer* last, ScratchBuffer* dest) { throw new NotImplementedException("issue #4"); }
-	internal static DistanceInfo* UninitializedCopyDistances(DistanceVector* vector, DistanceInfo* first, DistanceInfo* last, DistanceInfo* dest) { throw new NotImplementedException("issue #4"); }
-	internal static float* UninitializedCopyFloats(FloatVector* vector, float* first, float* last, float* dest) { throw new NotImplementedException("issue #4"); }
-	internal static ScratchBuffer* UninitializedCopyLines(TripleVector* vector, ScratchBuffer* first, ScratchBuffer* last, ScratchBuffer* dest) { throw new NotImplementedException("issue #4"); }
-	internal static void DestroyIntVector(IntVector* vector) { throw new NotImplementedException("issue #4"); }
-	internal static void djq(DoubleVector* left, DoubleVector* right) { throw new NotImplementedException("issue #4"); }
-	internal static CopyHelper* cdl(CopyHelper* dest, CopyHelper* src) { throw new NotImplementedException("issue #4"); }
-	internal static RecordVector* eob(RecordVector* dest, RecordVector* src) { throw new NotImplementedException("issue #4"); }
-	internal static VectorBase* dis(VectorBase* iterator, int offset) { throw new NotImplementedException("issue #4"); }
-	internal static ListCursor* AdvanceCursor(ListCursor* iterator, int offset) { throw new NotImplementedException("issue #4"); }
-	internal static DoubleConstIterator* AdvanceDoubleConstIterator(DoubleConstIterator* iterator, int offset) { throw new NotImplementedException("issue #4"); }
+	/// <summary>
+	/// vector::clear for elements that need no destruction: last moves back to first and the
+	/// storage is kept.
+	/// </summary>
+	private static void ClearElements(void* vector)
+	{
+		*(int*)((byte*)vector + 16) = *(int*)((byte*)vector + 12);
+	}
+
+	internal static void djf(DoubleVector* vector) { ClearElements(vector); }
+	internal static void eag(PointVector* vector) { ClearElements(vector); }
+	internal static void fot(CopyHelper* vector) { ClearElements(vector); }
+	internal static void TidyDistances(DistanceVector* vector) { ClearElements(vector); }
+	internal static void TidyFloats(FloatVector* vector) { ClearElements(vector); }
+
+	/// <summary>
+	/// vector&lt;string&gt;::clear: each string is destroyed, then last moves back to first.
+	/// </summary>
+	internal static void TidyLines(TripleVector* vector)
+	{
+		for (byte* line = *(byte**)((byte*)vector + 12); line != *(byte**)((byte*)vector + 16); line += 28)
+		{
+			gcg((ScratchBuffer*)line);
+		}
+		ClearElements(vector);
+	}
+
+	/// <summary>
+	/// Copies the elements of elementSize bytes in [first, last) to dest, over live elements or
+	/// into raw slots alike (they are plain data), and returns the end of the copy.
+	/// </summary>
+	private static void* CopyElements(void* first, void* last, void* dest, int elementSize)
+	{
+		int byteCount = (int)((byte*)last - (byte*)first) / elementSize * elementSize;
+		if (byteCount > 0)
+		{
+			memmove_s(dest, (uint)byteCount, first, (uint)byteCount);
+		}
+		return (byte*)dest + byteCount;
+	}
+
+	internal static Vector3d* eia(Vector3d* first, Vector3d* last, Vector3d* dest) { return (Vector3d*)CopyElements(first, last, dest, 12); }
+	internal static Vector3d* eib(PointVector* vector, Vector3d* first, Vector3d* last, Vector3d* dest) { return (Vector3d*)CopyElements(first, last, dest, 12); }
+
+	/// <summary>
+	/// Assigns each string of [first, last) to the live string at dest onwards: the old text is
+	/// destroyed and a copy constructed in its place. Returns the end of the copy.
+	/// </summary>
+	internal static ScratchBuffer* CopyLines(ScratchBuffer* first, ScratchBuffer* last, ScratchBuffer* dest)
+	{
+		for (; first != last; first = (ScratchBuffer*)((byte*)first + 28), dest = (ScratchBuffer*)((byte*)dest + 28))
+		{
+			gcg(dest);
+			gcf(dest, first);
+		}
+		return dest;
+	}
+
+	/// <summary>
+	/// Copy-constructs the strings of [first, last) into the raw slots from dest on and returns the
+	/// new last. If a copy throws, the strings already built are destroyed before it goes on.
+	/// </summary>
+	internal static ScratchBuffer* UninitializedCopyLines(TripleVector* vector, ScratchBuffer* first, ScratchBuffer* last, ScratchBuffer* dest)
+	{
+		byte* next = (byte*)dest;
+		try
+		{
+			for (; first != last; first = (ScratchBuffer*)((byte*)first + 28), next += 28)
+			{
+				gcf((ScratchBuffer*)next, first);
+			}
+		}
+		catch
+		{
+			for (byte* built = (byte*)dest; built != next; built += 28)
+			{
+				gcg((ScratchBuffer*)built);
+			}
+			throw;
+		}
+		return (ScratchBuffer*)next;
+	}
+
+	/// <summary>
+	/// The destructor of the int vector in a CoordData: the storage, then the proxy block.
+	/// </summary>
+	internal static void DestroyIntVector(IntVector* vector)
+	{
+		FreeIntVectorBuffer(vector);
+		FreeFiBuffer((FiNode*)vector);
+	}
+
+	/// <summary>
+	/// vector&lt;double&gt;::swap (the swap-move of std::swap and of the backward-copy loops). The
+	/// proxies trade places and their blocks are swapped too, so each points at its new owner;
+	/// then first, last and end are exchanged. The allocators are always equal.
+	/// </summary>
+	internal static void djq(DoubleVector* left, DoubleVector* right)
+	{
+		if (left != right)
+		{
+			SwapAuxContPointers((_Aux_cont**)left, (_Aux_cont**)right);
+			SwapAuxContPointers(*(_Aux_cont***)left, *(_Aux_cont***)right);
+			for (int offset = 12; offset <= 20; offset += 4)
+			{
+				SwapDoublePointers((double**)((byte*)left + offset), (double**)((byte*)right + offset));
+			}
+		}
+	}
+
+	/// <summary>
+	/// The copy constructor of vector&lt;Atom*&gt; on raw memory: a new proxy, then storage for
+	/// exactly the source's size, which is copied in.
+	/// </summary>
+	internal static CopyHelper* cdl(CopyHelper* dest, CopyHelper* src)
+	{
+		AllocateFiNode((FiNode*)dest, (NoOpCopier*)((byte*)dest + 8));
+		if (AllocateIntVectorStorage((IntVector*)dest, (uint)((*(int*)((byte*)src + 16) - *(int*)((byte*)src + 12)) >> 2)))
+		{
+			*(int*)((byte*)dest + 16) = (int)CopyRangeInVector(dest, *(Atom***)((byte*)src + 12), *(Atom***)((byte*)src + 16), *(Atom***)((byte*)dest + 12));
+		}
+		return dest;
+	}
+
+	/// <summary>
+	/// operator= of vector&lt;ELNBackboneData&gt;, whose 120-byte records are plain data: an empty
+	/// source clears; a source that fits the capacity is copied over the front; otherwise the old
+	/// block is freed and exactly the source's count reserved and filled.
+	/// </summary>
+	internal static RecordVector* eob(RecordVector* dest, RecordVector* src)
+	{
+		if (dest != src)
+		{
+			uint count = RecordCapacity(src);
+			if (count == 0)
+			{
+				ClearElements(dest);
+			}
+			else if (count <= CountRecords(dest))
+			{
+				*(int*)((byte*)dest + 16) = (int)CopyElements(*(void**)((byte*)src + 12), *(void**)((byte*)src + 16), *(void**)((byte*)dest + 12), 120);
+			}
+			else
+			{
+				delete(*(void**)((byte*)dest + 12));
+				if (ReserveRecords(dest, count))
+				{
+					*(int*)((byte*)dest + 16) = (int)CopyElements(*(void**)((byte*)src + 12), *(void**)((byte*)src + 16), *(void**)((byte*)dest + 12), 120);
+				}
+			}
+		}
+		return dest;
+	}
+
+	/// <summary>
+	/// Checked vector const_iterator += offset for elements of elementSize bytes: the iterator needs
+	/// a container (word 0, the proxy, whose block points at the vector), and the new position must
+	/// lie within [first, last] of that vector.
+	/// </summary>
+	private static void* AdvanceIterator(void* iterator, int offset, int elementSize)
+	{
+		byte* proxy = *(byte**)iterator;
+		if (proxy == null)
+		{
+			_invalid_parameter_noinfo();
+		}
+		byte* vector = *(byte**)proxy;
+		uint position = (uint)(*(int*)((byte*)iterator + 4) + offset * elementSize);
+		if (position < *(uint*)(vector + 12) || position > *(uint*)(vector + 16))
+		{
+			_invalid_parameter_noinfo();
+		}
+		*(uint*)((byte*)iterator + 4) = position;
+		return iterator;
+	}
+
+	internal static VectorBase* dis(VectorBase* iterator, int offset) { return (VectorBase*)AdvanceIterator(iterator, offset, 24); }
+	internal static ListCursor* AdvanceCursor(ListCursor* iterator, int offset) { return (ListCursor*)AdvanceIterator(iterator, offset, 44); }
+	internal static DoubleConstIterator* AdvanceDoubleConstIterator(DoubleConstIterator* iterator, int offset) { return (DoubleConstIterator*)AdvanceIterator(iterator, offset, 8); }
+
 	internal static StateBase* AssignShared(StateBase* left, StateBase* right) { throw new NotImplementedException("issue #4"); }
-	internal static bool cmr(dj* left, dj* right) { throw new NotImplementedException("issue #4"); }
 	internal static bool ejt(boost.lm* separator, dj* next, dj end, ScratchBuffer* token) { throw new NotImplementedException("issue #4"); }
 }

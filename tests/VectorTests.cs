@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 public unsafe class VectorTests
@@ -27,5 +28,159 @@ public unsafe class VectorTests
         double* first = *(double**)((byte*)target + 12);
         Assert.Equal(new[] { 1.5, -2, 3.25 }, new[] { first[0], first[1], first[2] });
         Assert.Equal(24, *(int*)((byte*)target + 16) - (int)first);
+    }
+
+    // Element size, the family's reserve (_Buy) and its operator=.
+    static (int size, Func<IntPtr, uint, bool> reserve, Action<IntPtr, IntPtr> assign) Family(string name) => name switch
+    {
+        "points" => (12, (v, n) => Module1.ReserveCapacity((std.PointVector*)v, n), (l, r) => Module1.AssignVector((std.PointVector*)l, (std.PointVector*)r)),
+        "atoms" => (4, (v, n) => Module1.AllocateIntVectorStorage((std.IntVector*)v, n), (l, r) => Module1.AssignAtomVector((std.CopyHelper*)l, (std.CopyHelper*)r)),
+        "floats" => (4, (v, n) => Module1.AllocateIntVectorStorage((std.IntVector*)v, n), (l, r) => Module1.AssignFloats((std.FloatVector*)l, (std.FloatVector*)r)),
+        "doubles" => (8, (v, n) => Module1.AllocateDoubleStorage((std.DoubleVector*)v, n), (l, r) => Module1.AssignVectorRange((std.DoubleVector*)l, (std.DoubleVector*)r)),
+        "distances" => (8, (v, n) => Module1.AllocateDoubleStorage((std.DoubleVector*)v, n), (l, r) => Module1.AssignFrom((std.DistanceVector*)l, (std.DistanceVector*)r)),
+        "records" => (120, (v, n) => Module1.ReserveRecords((std.RecordVector*)v, n), (l, r) => Module1.eob((std.RecordVector*)l, (std.RecordVector*)r)),
+        _ => throw new ArgumentException(name),
+    };
+
+    // A vector of the family with the given capacity and count elements of bytes seed, seed+1, ...
+    static byte* Build(string family, int capacity, int count, byte seed)
+    {
+        var f = Family(family);
+        byte* v = (byte*)Module1.@new(24);
+        *(int*)v = 0;
+        f.reserve((IntPtr)v, (uint)capacity);
+        byte* first = *(byte**)(v + 12);
+        for (int i = 0; i < count * f.size; i++) first[i] = (byte)(seed + i);
+        *(int*)(v + 16) = (int)(first + count * f.size);
+        return v;
+    }
+
+    [Theory]
+    [InlineData("points")]
+    [InlineData("atoms")]
+    [InlineData("floats")]
+    [InlineData("doubles")]
+    [InlineData("distances")]
+    [InlineData("records")]
+    public void AssignCoversSizeCapacityNewStorageAndEmptySource(string family)
+    {
+        int s = Family(family).size;
+        // (target size, target capacity, source count)
+        foreach (var (size, capacity, count) in new[] { (3, 3, 2), (1, 4, 3), (1, 1, 3), (2, 2, 0) })
+        {
+            byte* target = Build(family, capacity, size, 100);
+            byte* source = Build(family, count, count, 1);
+            byte* oldFirst = *(byte**)(target + 12), oldEnd = *(byte**)(target + 20);
+            Family(family).assign((IntPtr)target, (IntPtr)source);
+            byte* first = *(byte**)(target + 12), last = *(byte**)(target + 16), end = *(byte**)(target + 20);
+            Assert.Equal(count * s, (int)(last - first));
+            if (count <= capacity) Assert.True(first == oldFirst && end == oldEnd);
+            else Assert.True(end == last);
+            for (int i = 0; i < count * s; i++) Assert.Equal((*(byte**)(source + 12))[i], first[i]);
+        }
+    }
+
+    [Theory]
+    [InlineData(0)]
+    [InlineData(1)]
+    [InlineData(2)]
+    [InlineData(3)]
+    [InlineData(4)]
+    [InlineData(5)]
+    [InlineData(6)]
+    [InlineData(7)]
+    [InlineData(8)]
+    [InlineData(9)]
+    public void ReserveAboveTheLimitThrowsLengthError(int family)
+    {
+        byte* v = (byte*)Module1.@new(24);
+        Action reserve = family switch
+        {
+            0 => () => Module1.ReserveCapacity((std.PointVector*)v, 357913942),
+            1 => () => Module1.AllocateIntVectorStorage((std.IntVector*)v, 0x40000000),
+            2 => () => Module1.AllocateSpringDirectStorage((std.SpringDirectVector*)v, 0x40000000),
+            3 => () => Module1.AllocateDoubleStorage((std.DoubleVector*)v, 536870912),
+            4 => () => Module1.ReserveTriples((std.TripleVector*)v, 153391690),
+            5 => () => Module1.ReserveRecords((std.RecordVector*)v, 35791395),
+            6 => () => Module1.ReserveEntries((std.EntryVector*)v, 178956971),
+            7 => () => Module1.ReserveLines((std.LineVector*)v, 51130564),
+            8 => () => Module1.ReserveCoords((std.CoordVector*)v, 89478486),
+            _ => () => Module1.ReserveTi((std.TiVector*)v, 214748365),
+        };
+        Assert.Equal("vector<T> too long", Assert.Throws<InvalidOperationException>(reserve).Message);
+    }
+
+    static int* Proxy(void* owner)
+    {
+        int* block = (int*)Module1.@new(4);
+        *block = (int)owner;
+        *(int**)owner = block;
+        return block;
+    }
+
+    [Fact]
+    public void SwapIteratorLinksSwapsContentsAndProxies()
+    {
+        var a = NewDoubleVector(1, 2);
+        var b = NewDoubleVector(3);
+        int* pa = Proxy(a), pb = Proxy(b);
+        double* firstA = *(double**)((byte*)a + 12);
+        Module1.SwapIteratorLinks(a, b);
+        Assert.True(*(double**)((byte*)b + 12) == firstA && *(double**)((byte*)b + 20) == firstA + 2);
+        Assert.Equal(3, **(double**)((byte*)a + 12));
+        Assert.True(*(int**)a == pb && *pb == (int)a && *(int**)b == pa && *pa == (int)b);
+    }
+
+    [Fact]
+    public void CopyElementsConstructsAtomVectorCopy()
+    {
+        byte* source = Build("atoms", 5, 3, 7);
+        byte* copy = (byte*)Module1.@new(24);
+        std.CopyHelper.CopyElements((std.CopyHelper*)copy, (std.CopyHelper*)source);
+        Assert.Equal((int)copy, **(int**)copy);
+        byte* first = *(byte**)(copy + 12);
+        Assert.True(first != *(byte**)(source + 12) && *(byte**)(copy + 16) == first + 12 && *(byte**)(copy + 20) == first + 12);
+        for (int i = 0; i < 12; i++) Assert.Equal((byte)(7 + i), first[i]);
+    }
+
+    [Theory]
+    [InlineData(8)]
+    [InlineData(24)]
+    [InlineData(44)]
+    public void CheckedIteratorAdvancesByItsStride(int stride)
+    {
+        byte* v = (byte*)Module1.@new(24);
+        Proxy(v);
+        byte* first = (byte*)Module1.@new((uint)(3 * stride));
+        *(byte**)(v + 12) = first;
+        *(byte**)(v + 16) = first + 3 * stride;
+        byte* it = (byte*)Module1.@new(8);
+        *(int*)it = *(int*)v;
+        *(byte**)(it + 4) = first;
+        foreach (var (offset, expected) in new[] { (3, 3), (-2, 1) })
+        {
+            if (stride == 8) Module1.AdvanceDoubleIterator((std.DoubleIterator*)it, offset);
+            else if (stride == 24) Module1.OffsetIterator((VectorIterator3*)it, offset);
+            else Module1.InitAtOffset((std.ListRange*)it, offset);
+            Assert.True(*(byte**)(it + 4) == first + expected * stride);
+        }
+    }
+
+    [Fact]
+    public void AssignCoordDataCopiesAndDestroyCoordDataFrees()
+    {
+        byte* source = (byte*)Module1.@new(48), target = (byte*)Module1.@new(48);
+        for (int i = 0; i < 3; i++) ((double*)source)[i] = i + 0.5;
+        byte* ints = Build("atoms", 2, 2, 9);
+        Buffer.MemoryCopy(ints, source + 24, 24, 24);
+        byte* empty = Build("atoms", 0, 0, 0);
+        Buffer.MemoryCopy(empty, target + 24, 24, 24);
+        Proxy(target + 24);
+        Module1.AssignCoordData((FileHandle.CoordData*)target, (FileHandle.CoordData*)source);
+        Assert.Equal(new[] { 0.5, 1.5, 2.5 }, new[] { ((double*)target)[0], ((double*)target)[1], ((double*)target)[2] });
+        Assert.Equal(8, *(int*)(target + 40) - *(int*)(target + 36));
+        Assert.Equal(*(long*)*(byte**)(source + 36), *(long*)*(byte**)(target + 36));
+        Module1.DestroyCoordData((FileHandle.CoordData*)target);
+        Assert.True(*(int*)(target + 36) == 0 && *(int*)(target + 40) == 0 && *(int*)(target + 44) == 0);
     }
 }
