@@ -230,6 +230,182 @@ internal unsafe partial class Module1
 	internal static ListCursor* AdvanceCursor(ListCursor* iterator, int offset) { return (ListCursor*)AdvanceIterator(iterator, offset, 44); }
 	internal static DoubleConstIterator* AdvanceDoubleConstIterator(DoubleConstIterator* iterator, int offset) { return (DoubleConstIterator*)AdvanceIterator(iterator, offset, 8); }
 
-	internal static StateBase* AssignShared(StateBase* left, StateBase* right) { throw new NotImplementedException("issue #4"); }
-	internal static bool ejt(boost.lm* separator, dj* next, dj end, ScratchBuffer* token) { throw new NotImplementedException("issue #4"); }
+	/// <summary>
+	/// The _Tree::operator= that the assignments of FinderState and RangeState share: read as a
+	/// set&lt;char&gt; (32 bytes: head node at +24, size at +28; 16-byte nodes with left @0,
+	/// parent @4, right @8, the char @12, colour @13, isnil @14). The old nodes are freed, the
+	/// right tree is copied node by node, and the leftmost and rightmost links are rebuilt.
+	/// </summary>
+	internal static StateBase* AssignShared(StateBase* left, StateBase* right)
+	{
+		if (left != right)
+		{
+			byte* head = *(byte**)((byte*)left + 24);
+			EraseCharNodes(*(byte**)(head + 4));
+			byte* root = CopyCharNodes(*(byte**)(*(byte**)((byte*)right + 24) + 4), head, head);
+			*(byte**)(head + 4) = root;
+			*(int*)((byte*)left + 28) = *(int*)((byte*)right + 28);
+			for (int side = 0; side <= 8; side += 8)
+			{
+				byte* end = root;
+				while (end[14] == 0 && (*(byte**)(end + side))[14] == 0)
+				{
+					end = *(byte**)(end + side);
+				}
+				*(byte**)(head + side) = end;
+			}
+		}
+		return left;
+	}
+
+	private static void EraseCharNodes(byte* node)
+	{
+		while (node[14] == 0)
+		{
+			EraseCharNodes(*(byte**)(node + 8));
+			byte* next = *(byte**)node;
+			delete(node);
+			node = next;
+		}
+	}
+
+	private static byte* CopyCharNodes(byte* node, byte* parent, byte* head)
+	{
+		if (node[14] != 0)
+		{
+			return head;
+		}
+		byte* copy = (byte*)@new(16);
+		*(byte**)(copy + 4) = parent;
+		copy[12] = node[12];
+		copy[13] = node[13];
+		copy[14] = 0;
+		*(byte**)copy = CopyCharNodes(*(byte**)node, copy, head);
+		*(byte**)(copy + 8) = CopyCharNodes(*(byte**)(node + 8), copy, head);
+		return copy;
+	}
+
+	/// <summary>
+	/// boost char_separator&lt;char&gt;::operator()(next, end, tok) on the separator's layout:
+	/// kept delimiters @0 and dropped delimiters @28 (strings), use_ispunct @56, use_isspace @57,
+	/// empty_tokens @60 (0 drops empty tokens, else keeps them), output_done @64. It finds the
+	/// next token of [next, end), moves next past it and writes it to tok; false means no token is
+	/// left (and tok is empty).
+	/// </summary>
+	internal static bool ejt(boost.lm* separator, dj* next, dj end, ScratchBuffer* token)
+	{
+		byte* f = (byte*)separator;
+		sbyte* p = *(sbyte**)((byte*)next + 4);
+		sbyte* stop = *(sbyte**)((byte*)&end + 4);
+		bool found = true;
+		sbyte* start;
+		if (*(int*)(f + 60) == 0)
+		{
+			while (p != stop && IsSeparator(f, 28, *p))
+			{
+				p++;
+			}
+			start = p;
+			if (p == stop)
+			{
+				found = false;
+			}
+			else if (IsSeparator(f, 0, *p))
+			{
+				p++;
+			}
+			else
+			{
+				p = SkipToken(f, p, stop);
+			}
+		}
+		else
+		{
+			// Keep mode: every dropped delimiter ends a token, so two in a row (or one at either
+			// end) give an empty token; output_done says whether the token before p was given.
+			start = p;
+			if (p == stop)
+			{
+				found = f[64] == 0;
+				f[64] = 1;
+			}
+			else if (IsSeparator(f, 0, *p))
+			{
+				if (f[64] != 0)
+				{
+					p++;
+				}
+				f[64] = (byte)(f[64] ^ 1);
+			}
+			else if (f[64] == 0 && IsSeparator(f, 28, *p))
+			{
+				f[64] = 1;
+			}
+			else
+			{
+				if (IsSeparator(f, 28, *p))
+				{
+					start = ++p;
+				}
+				p = SkipToken(f, p, stop);
+				f[64] = 1;
+			}
+		}
+		*(sbyte**)((byte*)next + 4) = p;
+		AssignText(token, start, found ? p : start);
+		return found;
+	}
+
+	/// <summary>
+	/// Whether c is in the separator's delimiter string at offset (0 kept, 28 dropped); an empty
+	/// string falls back to ispunct (kept) or isspace (dropped) of the C locale, if enabled.
+	/// </summary>
+	private static bool IsSeparator(byte* separator, int offset, sbyte c)
+	{
+		ScratchBuffer* set = (ScratchBuffer*)(separator + offset);
+		uint length = GetStringLength(set);
+		if (length == 0)
+		{
+			if (offset == 0)
+			{
+				return separator[56] != 0 && c > ' ' && c < 127 && !char.IsLetterOrDigit((char)c);
+			}
+			return separator[57] != 0 && (c == ' ' || (c >= 9 && c <= 13));
+		}
+		sbyte* text = GetBufferText(set);
+		for (uint i = 0; i < length; i++)
+		{
+			if (text[i] == c)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	private static sbyte* SkipToken(byte* separator, sbyte* p, sbyte* stop)
+	{
+		while (p != stop && !IsSeparator(separator, 28, *p) && !IsSeparator(separator, 0, *p))
+		{
+			p++;
+		}
+		return p;
+	}
+
+	/// <summary>
+	/// tok.assign(first, last), through the imported operator=(const char*) on a NUL-terminated
+	/// copy of the range.
+	/// </summary>
+	private static void AssignText(ScratchBuffer* token, sbyte* first, sbyte* last)
+	{
+		int length = (int)(last - first);
+		sbyte* text = (sbyte*)@new((uint)length + 1);
+		for (int i = 0; i < length; i++)
+		{
+			text[i] = first[i];
+		}
+		text[length] = 0;
+		ConcatString(token, text);
+		delete(text);
+	}
 }

@@ -183,4 +183,46 @@ public unsafe class VectorTests
         Module1.DestroyCoordData((FileHandle.CoordData*)target);
         Assert.True(*(int*)(target + 36) == 0 && *(int*)(target + 40) == 0 && *(int*)(target + 44) == 0);
     }
+
+    // A set<char> of the chars of text, each the left child of the one before (so in falling order).
+    static byte* CharSet(string text)
+    {
+        byte* set = (byte*)Module1.@new(32), head = CharNode(null, 0, 1), parent = head;
+        byte** link = (byte**)(head + 4);
+        *(byte**)(set + 24) = head;
+        *(int*)(set + 28) = text.Length;
+        foreach (char c in text)
+        {
+            byte* node = CharNode(head, (byte)c, 0);
+            *(byte**)(node + 4) = parent;
+            *link = parent = node;
+            link = (byte**)node;
+        }
+        *(byte**)head = parent;
+        *(byte**)(head + 8) = *(byte**)(head + 4);
+        return set;
+    }
+
+    static byte* CharNode(byte* head, byte value, byte isnil)
+    {
+        byte* node = (byte*)Module1.@new(16);
+        *(byte**)node = *(byte**)(node + 4) = *(byte**)(node + 8) = head == null ? node : head;
+        node[12] = value;
+        node[13] = 1;
+        node[14] = isnil;
+        return node;
+    }
+
+    [Fact]
+    public void AssignTrCopiesTheSetAndAssignTqEmptiesIt()
+    {
+        byte* left = CharSet("z"), right = CharSet("ma");
+        Module1.AssignTr((std.RangeState*)left, (std.RangeState*)right);
+        byte* head = *(byte**)(left + 24), root = *(byte**)(head + 4);
+        Assert.True(root != *(byte**)(*(byte**)(right + 24) + 4) && *(byte**)(root + 4) == head && *(byte**)(root + 8) == head);
+        Assert.Equal("mam", $"{(char)root[12]}{(char)(*(byte**)head)[12]}{(char)(*(byte**)(head + 8))[12]}");
+        Assert.True(*(byte**)root == *(byte**)head && *(byte**)(*(byte**)root + 4) == root && *(int*)(left + 28) == 2);
+        Module1.AssignTq((boost.algorithm.detail.FinderState*)left, (boost.algorithm.detail.FinderState*)CharSet(""));
+        Assert.True(*(byte**)(head + 4) == head && *(byte**)head == head && *(byte**)(head + 8) == head && *(int*)(left + 28) == 0);
+    }
 }
