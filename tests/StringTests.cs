@@ -91,12 +91,12 @@ public unsafe class StringTests
         foreach (var (size, capacity, count) in new[] { (3, 3, 2), (1, 4, 3), (1, 1, 3), (2, 2, 0) })
         {
             byte* target = Lines(capacity, size, "old"), source = Lines(count, count, "new");
-            byte* oldFirst = *(byte**)(target + 12);
+            byte* oldFirst = VectorTests.At(target, 12);
             Module1.AssignLines((std.TripleVector*)target, (std.TripleVector*)source);
-            byte* first = *(byte**)(target + 12);
+            byte* first = VectorTests.At(target, 12);
             Assert.Equal(count * 28, *(int*)(target + 16) - (int)first);
             Assert.True(count > capacity ? *(int*)(target + 20) == *(int*)(target + 16) : first == oldFirst);
-            for (int i = 0; i < count; i++) Assert.Equal(Text(*(byte**)(source + 12) + i * 28), Text(first + i * 28));
+            for (int i = 0; i < count; i++) Assert.Equal(Text(VectorTests.At(source, 12) + i * 28), Text(first + i * 28));
         }
     }
 
@@ -104,7 +104,7 @@ public unsafe class StringTests
     {
         byte* v = (byte*)Module1.@new(24);
         Module1.ReserveTriples((std.TripleVector*)v, (uint)capacity);
-        byte* first = *(byte**)(v + 12);
+        byte* first = VectorTests.At(v, 12);
         for (int i = 0; i < count; i++) Init(first + i * 28, i % 2 == 0 ? prefix + i : prefix + i + Long);
         *(int*)(v + 16) = (int)(first + count * 28);
         return v;

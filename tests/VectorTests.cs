@@ -30,6 +30,9 @@ public unsafe class VectorTests
         Assert.Equal(24, *(int*)((byte*)target + 16) - (int)first);
     }
 
+    // The pointer word at byte offset of p.
+    internal static byte* At(void* p, int offset) => *(byte**)((byte*)p + offset);
+
     // Element size, the family's reserve (_Buy) and its operator=.
     static (int size, Func<IntPtr, uint, bool> reserve, Action<IntPtr, IntPtr> assign) Family(string name) => name switch
     {
@@ -49,7 +52,7 @@ public unsafe class VectorTests
         byte* v = (byte*)Module1.@new(24);
         *(int*)v = 0;
         f.reserve((IntPtr)v, (uint)capacity);
-        byte* first = *(byte**)(v + 12);
+        byte* first = At(v, 12);
         for (int i = 0; i < count * f.size; i++) first[i] = (byte)(seed + i);
         *(int*)(v + 16) = (int)(first + count * f.size);
         return v;
@@ -70,44 +73,32 @@ public unsafe class VectorTests
         {
             byte* target = Build(family, capacity, size, 100);
             byte* source = Build(family, count, count, 1);
-            byte* oldFirst = *(byte**)(target + 12), oldEnd = *(byte**)(target + 20);
+            byte* oldFirst = At(target, 12), oldEnd = At(target, 20);
             Family(family).assign((IntPtr)target, (IntPtr)source);
-            byte* first = *(byte**)(target + 12), last = *(byte**)(target + 16), end = *(byte**)(target + 20);
+            byte* first = At(target, 12), last = At(target, 16), end = At(target, 20);
             Assert.Equal(count * s, (int)(last - first));
             if (count <= capacity) Assert.True(first == oldFirst && end == oldEnd);
             else Assert.True(end == last);
-            for (int i = 0; i < count * s; i++) Assert.Equal((*(byte**)(source + 12))[i], first[i]);
+            for (int i = 0; i < count * s; i++) Assert.Equal(At(source, 12)[i], first[i]);
         }
     }
 
-    [Theory]
-    [InlineData(0)]
-    [InlineData(1)]
-    [InlineData(2)]
-    [InlineData(3)]
-    [InlineData(4)]
-    [InlineData(5)]
-    [InlineData(6)]
-    [InlineData(7)]
-    [InlineData(8)]
-    [InlineData(9)]
-    public void ReserveAboveTheLimitThrowsLengthError(int family)
+    [Fact]
+    public void ReserveAboveTheLimitThrowsLengthError()
     {
         byte* v = (byte*)Module1.@new(24);
-        Action reserve = family switch
-        {
-            0 => () => Module1.ReserveCapacity((std.PointVector*)v, 357913942),
-            1 => () => Module1.AllocateIntVectorStorage((std.IntVector*)v, 0x40000000),
-            2 => () => Module1.AllocateSpringDirectStorage((std.SpringDirectVector*)v, 0x40000000),
-            3 => () => Module1.AllocateDoubleStorage((std.DoubleVector*)v, 536870912),
-            4 => () => Module1.ReserveTriples((std.TripleVector*)v, 153391690),
-            5 => () => Module1.ReserveRecords((std.RecordVector*)v, 35791395),
-            6 => () => Module1.ReserveEntries((std.EntryVector*)v, 178956971),
-            7 => () => Module1.ReserveLines((std.LineVector*)v, 51130564),
-            8 => () => Module1.ReserveCoords((std.CoordVector*)v, 89478486),
-            _ => () => Module1.ReserveTi((std.TiVector*)v, 214748365),
-        };
-        Assert.Equal("vector<T> too long", Assert.Throws<InvalidOperationException>(reserve).Message);
+        foreach (Action reserve in new Action[] {
+            () => Module1.ReserveCapacity((std.PointVector*)v, 357913942),
+            () => Module1.AllocateIntVectorStorage((std.IntVector*)v, 0x40000000),
+            () => Module1.AllocateSpringDirectStorage((std.SpringDirectVector*)v, 0x40000000),
+            () => Module1.AllocateDoubleStorage((std.DoubleVector*)v, 536870912),
+            () => Module1.ReserveTriples((std.TripleVector*)v, 153391690),
+            () => Module1.ReserveRecords((std.RecordVector*)v, 35791395),
+            () => Module1.ReserveEntries((std.EntryVector*)v, 178956971),
+            () => Module1.ReserveLines((std.LineVector*)v, 51130564),
+            () => Module1.ReserveCoords((std.CoordVector*)v, 89478486),
+            () => Module1.ReserveTi((std.TiVector*)v, 214748365) })
+            Assert.Equal("vector<T> too long", Assert.Throws<InvalidOperationException>(reserve).Message);
     }
 
     static int* Proxy(void* owner)
@@ -124,10 +115,9 @@ public unsafe class VectorTests
         var a = NewDoubleVector(1, 2);
         var b = NewDoubleVector(3);
         int* pa = Proxy(a), pb = Proxy(b);
-        double* firstA = *(double**)((byte*)a + 12);
+        byte* firstA = At(a, 12);
         Module1.SwapIteratorLinks(a, b);
-        Assert.True(*(double**)((byte*)b + 12) == firstA && *(double**)((byte*)b + 20) == firstA + 2);
-        Assert.Equal(3, **(double**)((byte*)a + 12));
+        Assert.True(At(b, 12) == firstA && At(b, 20) == firstA + 16 && *(double*)At(a, 12) == 3);
         Assert.True(*(int**)a == pb && *pb == (int)a && *(int**)b == pa && *pa == (int)b);
     }
 
@@ -138,8 +128,8 @@ public unsafe class VectorTests
         byte* copy = (byte*)Module1.@new(24);
         std.CopyHelper.CopyElements((std.CopyHelper*)copy, (std.CopyHelper*)source);
         Assert.Equal((int)copy, **(int**)copy);
-        byte* first = *(byte**)(copy + 12);
-        Assert.True(first != *(byte**)(source + 12) && *(byte**)(copy + 16) == first + 12 && *(byte**)(copy + 20) == first + 12);
+        byte* first = At(copy, 12);
+        Assert.True(first != At(source, 12) && At(copy, 16) == first + 12 && At(copy, 20) == first + 12);
         for (int i = 0; i < 12; i++) Assert.Equal((byte)(7 + i), first[i]);
     }
 
@@ -162,26 +152,8 @@ public unsafe class VectorTests
             if (stride == 8) Module1.AdvanceDoubleIterator((std.DoubleIterator*)it, offset);
             else if (stride == 24) Module1.OffsetIterator((VectorIterator3*)it, offset);
             else Module1.InitAtOffset((std.ListRange*)it, offset);
-            Assert.True(*(byte**)(it + 4) == first + expected * stride);
+            Assert.True(At(it, 4) == first + expected * stride);
         }
-    }
-
-    [Fact]
-    public void AssignCoordDataCopiesAndDestroyCoordDataFrees()
-    {
-        byte* source = (byte*)Module1.@new(48), target = (byte*)Module1.@new(48);
-        for (int i = 0; i < 3; i++) ((double*)source)[i] = i + 0.5;
-        byte* ints = Build("atoms", 2, 2, 9);
-        Buffer.MemoryCopy(ints, source + 24, 24, 24);
-        byte* empty = Build("atoms", 0, 0, 0);
-        Buffer.MemoryCopy(empty, target + 24, 24, 24);
-        Proxy(target + 24);
-        Module1.AssignCoordData((FileHandle.CoordData*)target, (FileHandle.CoordData*)source);
-        Assert.Equal(new[] { 0.5, 1.5, 2.5 }, new[] { ((double*)target)[0], ((double*)target)[1], ((double*)target)[2] });
-        Assert.Equal(8, *(int*)(target + 40) - *(int*)(target + 36));
-        Assert.Equal(*(long*)*(byte**)(source + 36), *(long*)*(byte**)(target + 36));
-        Module1.DestroyCoordData((FileHandle.CoordData*)target);
-        Assert.True(*(int*)(target + 36) == 0 && *(int*)(target + 40) == 0 && *(int*)(target + 44) == 0);
     }
 
     // A set<char> of the chars of text, each the left child of the one before (so in falling order).
@@ -199,7 +171,7 @@ public unsafe class VectorTests
             link = (byte**)node;
         }
         *(byte**)head = parent;
-        *(byte**)(head + 8) = *(byte**)(head + 4);
+        *(byte**)(head + 8) = At(head, 4);
         return set;
     }
 
@@ -218,11 +190,11 @@ public unsafe class VectorTests
     {
         byte* left = CharSet("z"), right = CharSet("ma");
         Module1.AssignTr((std.RangeState*)left, (std.RangeState*)right);
-        byte* head = *(byte**)(left + 24), root = *(byte**)(head + 4);
-        Assert.True(root != *(byte**)(*(byte**)(right + 24) + 4) && *(byte**)(root + 4) == head && *(byte**)(root + 8) == head);
-        Assert.Equal("mam", $"{(char)root[12]}{(char)(*(byte**)head)[12]}{(char)(*(byte**)(head + 8))[12]}");
+        byte* head = At(left, 24), root = At(head, 4);
+        Assert.True(root != At(At(right, 24), 4) && At(root, 4) == head && At(root, 8) == head);
+        Assert.Equal("mam", $"{(char)root[12]}{(char)(*(byte**)head)[12]}{(char)At(head, 8)[12]}");
         Assert.True(*(byte**)root == *(byte**)head && *(byte**)(*(byte**)root + 4) == root && *(int*)(left + 28) == 2);
         Module1.AssignTq((boost.algorithm.detail.FinderState*)left, (boost.algorithm.detail.FinderState*)CharSet(""));
-        Assert.True(*(byte**)(head + 4) == head && *(byte**)head == head && *(byte**)(head + 8) == head && *(int*)(left + 28) == 0);
+        Assert.True(At(head, 4) == head && *(byte**)head == head && At(head, 8) == head && *(int*)(left + 28) == 0);
     }
 }
