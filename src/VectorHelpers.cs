@@ -50,29 +50,362 @@ internal unsafe partial class Module1
 	internal static FileHandle.CoordData* ecz(CoordAllocator* allocator, uint count) { return (FileHandle.CoordData*)AllocateElements(count, 48); }
 	internal static boost.ub* eea(TiAllocator* allocator, uint count) { return (boost.ub*)AllocateElements(count, 20); }
 
-	// Issue #4 (native vectors and strings) fills these.
-	internal static void djf(DoubleVector* vector) { throw new NotImplementedException("issue #4"); }
-	internal static void eag(PointVector* vector) { throw new NotImplementedException("issue #4"); }
-	internal static void fot(CopyHelper* vector) { throw new NotImplementedException("issue #4"); }
-	internal static void TidyDistances(DistanceVector* vector) { throw new NotImplementedException("issue #4"); }
-	internal static void TidyFloats(FloatVector* vector) { throw new NotImplementedException("issue #4"); }
-	internal static void TidyLines(TripleVector* vector) { throw new NotImplementedException("issue #4"); }
-	internal static Vector3d* eia(Vector3d* first, Vector3d* last, Vector3d* dest) { throw new NotImplementedException("issue #4"); }
-	internal static Vector3d* eib(PointVector* vector, Vector3d* first, Vector3d* last, Vector3d* dest) { throw new NotImplementedException("issue #4"); }
-	internal static DistanceInfo* CopyDistances(DistanceInfo* first, DistanceInfo* last, DistanceInfo* dest) { throw new NotImplementedException("issue #4"); }
-	internal static float* CopyFloats(float* first, float* last, float* dest) { throw new NotImplementedException("issue #4"); }
-	internal static ScratchBuffer* CopyLines(ScratchBuffer* first, ScratchBuffer* last, ScratchBuffer* dest) { throw new NotImplementedException("issue #4"); }
-	internal static DistanceInfo* UninitializedCopyDistances(DistanceVector* vector, DistanceInfo* first, DistanceInfo* last, DistanceInfo* dest) { throw new NotImplementedException("issue #4"); }
-	internal static float* UninitializedCopyFloats(FloatVector* vector, float* first, float* last, float* dest) { throw new NotImplementedException("issue #4"); }
-	internal static ScratchBuffer* UninitializedCopyLines(TripleVector* vector, ScratchBuffer* first, ScratchBuffer* last, ScratchBuffer* dest) { throw new NotImplementedException("issue #4"); }
-	internal static void DestroyIntVector(IntVector* vector) { throw new NotImplementedException("issue #4"); }
-	internal static void djq(DoubleVector* left, DoubleVector* right) { throw new NotImplementedException("issue #4"); }
-	internal static CopyHelper* cdl(CopyHelper* dest, CopyHelper* src) { throw new NotImplementedException("issue #4"); }
-	internal static RecordVector* eob(RecordVector* dest, RecordVector* src) { throw new NotImplementedException("issue #4"); }
-	internal static VectorBase* dis(VectorBase* iterator, int offset) { throw new NotImplementedException("issue #4"); }
-	internal static ListCursor* AdvanceCursor(ListCursor* iterator, int offset) { throw new NotImplementedException("issue #4"); }
-	internal static DoubleConstIterator* AdvanceDoubleConstIterator(DoubleConstIterator* iterator, int offset) { throw new NotImplementedException("issue #4"); }
-	internal static StateBase* AssignShared(StateBase* left, StateBase* right) { throw new NotImplementedException("issue #4"); }
-	internal static bool cmr(dj* left, dj* right) { throw new NotImplementedException("issue #4"); }
-	internal static bool ejt(boost.lm* separator, dj* next, dj end, ScratchBuffer* token) { throw new NotImplementedException("issue #4"); }
+	/// <summary>
+	/// vector::clear for elements that need no destruction: last moves back to first and the
+	/// storage is kept.
+	/// </summary>
+	private static void ClearElements(void* vector)
+	{
+		*(int*)((byte*)vector + 16) = *(int*)((byte*)vector + 12);
+	}
+
+	internal static void djf(DoubleVector* vector) { ClearElements(vector); }
+	internal static void eag(PointVector* vector) { ClearElements(vector); }
+	internal static void fot(CopyHelper* vector) { ClearElements(vector); }
+	internal static void TidyDistances(DistanceVector* vector) { ClearElements(vector); }
+	internal static void TidyFloats(FloatVector* vector) { ClearElements(vector); }
+
+	/// <summary>
+	/// vector&lt;string&gt;::clear: each string is destroyed, then last moves back to first.
+	/// </summary>
+	internal static void TidyLines(TripleVector* vector)
+	{
+		for (byte* line = *(byte**)((byte*)vector + 12); line != *(byte**)((byte*)vector + 16); line += 28)
+		{
+			gcg((ScratchBuffer*)line);
+		}
+		ClearElements(vector);
+	}
+
+	/// <summary>
+	/// Copies the elements of elementSize bytes in [first, last) to dest, over live elements or
+	/// into raw slots alike (they are plain data), and returns the end of the copy.
+	/// </summary>
+	private static void* CopyElements(void* first, void* last, void* dest, int elementSize)
+	{
+		int byteCount = (int)((byte*)last - (byte*)first) / elementSize * elementSize;
+		if (byteCount > 0)
+		{
+			memmove_s(dest, (uint)byteCount, first, (uint)byteCount);
+		}
+		return (byte*)dest + byteCount;
+	}
+
+	internal static Vector3d* eia(Vector3d* first, Vector3d* last, Vector3d* dest) { return (Vector3d*)CopyElements(first, last, dest, 12); }
+	internal static Vector3d* eib(PointVector* vector, Vector3d* first, Vector3d* last, Vector3d* dest) { return (Vector3d*)CopyElements(first, last, dest, 12); }
+
+	/// <summary>
+	/// Assigns each string of [first, last) to the live string at dest onwards: the old text is
+	/// destroyed and a copy constructed in its place. Returns the end of the copy.
+	/// </summary>
+	internal static ScratchBuffer* CopyLines(ScratchBuffer* first, ScratchBuffer* last, ScratchBuffer* dest)
+	{
+		for (; first != last; first = (ScratchBuffer*)((byte*)first + 28), dest = (ScratchBuffer*)((byte*)dest + 28))
+		{
+			gcg(dest);
+			gcf(dest, first);
+		}
+		return dest;
+	}
+
+	/// <summary>
+	/// Copy-constructs the strings of [first, last) into the raw slots from dest on and returns the
+	/// new last. If a copy throws, the strings already built are destroyed before it goes on.
+	/// </summary>
+	internal static ScratchBuffer* UninitializedCopyLines(TripleVector* vector, ScratchBuffer* first, ScratchBuffer* last, ScratchBuffer* dest)
+	{
+		byte* next = (byte*)dest;
+		try
+		{
+			for (; first != last; first = (ScratchBuffer*)((byte*)first + 28), next += 28)
+			{
+				gcf((ScratchBuffer*)next, first);
+			}
+		}
+		catch
+		{
+			for (byte* built = (byte*)dest; built != next; built += 28)
+			{
+				gcg((ScratchBuffer*)built);
+			}
+			throw;
+		}
+		return (ScratchBuffer*)next;
+	}
+
+	/// <summary>
+	/// The destructor of the int vector in a CoordData: the storage, then the proxy block.
+	/// </summary>
+	internal static void DestroyIntVector(IntVector* vector)
+	{
+		FreeIntVectorBuffer(vector);
+		FreeFiBuffer((FiNode*)vector);
+	}
+
+	/// <summary>
+	/// vector&lt;double&gt;::swap (the swap-move of std::swap and of the backward-copy loops). The
+	/// proxies trade places and their blocks are swapped too, so each points at its new owner;
+	/// then first, last and end are exchanged. The allocators are always equal.
+	/// </summary>
+	internal static void djq(DoubleVector* left, DoubleVector* right)
+	{
+		if (left != right)
+		{
+			SwapAuxContPointers((_Aux_cont**)left, (_Aux_cont**)right);
+			SwapAuxContPointers(*(_Aux_cont***)left, *(_Aux_cont***)right);
+			for (int offset = 12; offset <= 20; offset += 4)
+			{
+				SwapDoublePointers((double**)((byte*)left + offset), (double**)((byte*)right + offset));
+			}
+		}
+	}
+
+	/// <summary>
+	/// The copy constructor of vector&lt;Atom*&gt; on raw memory: a new proxy, then storage for
+	/// exactly the source's size, which is copied in.
+	/// </summary>
+	internal static CopyHelper* cdl(CopyHelper* dest, CopyHelper* src)
+	{
+		AllocateFiNode((FiNode*)dest, (NoOpCopier*)((byte*)dest + 8));
+		if (AllocateIntVectorStorage((IntVector*)dest, (uint)((*(int*)((byte*)src + 16) - *(int*)((byte*)src + 12)) >> 2)))
+		{
+			*(int*)((byte*)dest + 16) = (int)CopyRangeInVector(dest, *(Atom***)((byte*)src + 12), *(Atom***)((byte*)src + 16), *(Atom***)((byte*)dest + 12));
+		}
+		return dest;
+	}
+
+	/// <summary>
+	/// operator= of vector&lt;ELNBackboneData&gt;, whose 120-byte records are plain data: an empty
+	/// source clears; a source that fits the capacity is copied over the front; otherwise the old
+	/// block is freed and exactly the source's count reserved and filled.
+	/// </summary>
+	internal static RecordVector* eob(RecordVector* dest, RecordVector* src)
+	{
+		if (dest != src)
+		{
+			uint count = RecordCapacity(src);
+			if (count == 0)
+			{
+				ClearElements(dest);
+			}
+			else if (count <= CountRecords(dest))
+			{
+				*(int*)((byte*)dest + 16) = (int)CopyElements(*(void**)((byte*)src + 12), *(void**)((byte*)src + 16), *(void**)((byte*)dest + 12), 120);
+			}
+			else
+			{
+				delete(*(void**)((byte*)dest + 12));
+				if (ReserveRecords(dest, count))
+				{
+					*(int*)((byte*)dest + 16) = (int)CopyElements(*(void**)((byte*)src + 12), *(void**)((byte*)src + 16), *(void**)((byte*)dest + 12), 120);
+				}
+			}
+		}
+		return dest;
+	}
+
+	/// <summary>
+	/// Checked vector const_iterator += offset for elements of elementSize bytes: the iterator needs
+	/// a container (word 0, the proxy, whose block points at the vector), and the new position must
+	/// lie within [first, last] of that vector.
+	/// </summary>
+	private static void* AdvanceIterator(void* iterator, int offset, int elementSize)
+	{
+		byte* proxy = *(byte**)iterator;
+		if (proxy == null)
+		{
+			_invalid_parameter_noinfo();
+		}
+		byte* vector = *(byte**)proxy;
+		uint position = (uint)(*(int*)((byte*)iterator + 4) + offset * elementSize);
+		if (position < *(uint*)(vector + 12) || position > *(uint*)(vector + 16))
+		{
+			_invalid_parameter_noinfo();
+		}
+		*(uint*)((byte*)iterator + 4) = position;
+		return iterator;
+	}
+
+	internal static VectorBase* dis(VectorBase* iterator, int offset) { return (VectorBase*)AdvanceIterator(iterator, offset, 24); }
+	internal static ListCursor* AdvanceCursor(ListCursor* iterator, int offset) { return (ListCursor*)AdvanceIterator(iterator, offset, 44); }
+	internal static DoubleConstIterator* AdvanceDoubleConstIterator(DoubleConstIterator* iterator, int offset) { return (DoubleConstIterator*)AdvanceIterator(iterator, offset, 8); }
+
+	/// <summary>
+	/// The _Tree::operator= that the assignments of FinderState and RangeState share: read as a
+	/// set&lt;char&gt; (32 bytes: head node at +24, size at +28; 16-byte nodes with left @0,
+	/// parent @4, right @8, the char @12, colour @13, isnil @14). The old nodes are freed, the
+	/// right tree is copied node by node, and the leftmost and rightmost links are rebuilt.
+	/// </summary>
+	internal static StateBase* AssignShared(StateBase* left, StateBase* right)
+	{
+		if (left != right)
+		{
+			byte* head = *(byte**)((byte*)left + 24);
+			EraseCharNodes(*(byte**)(head + 4));
+			byte* root = CopyCharNodes(*(byte**)(*(byte**)((byte*)right + 24) + 4), head, head);
+			*(byte**)(head + 4) = root;
+			*(int*)((byte*)left + 28) = *(int*)((byte*)right + 28);
+			for (int side = 0; side <= 8; side += 8)
+			{
+				byte* end = root;
+				while (end[14] == 0 && (*(byte**)(end + side))[14] == 0)
+				{
+					end = *(byte**)(end + side);
+				}
+				*(byte**)(head + side) = end;
+			}
+		}
+		return left;
+	}
+
+	private static void EraseCharNodes(byte* node)
+	{
+		while (node[14] == 0)
+		{
+			EraseCharNodes(*(byte**)(node + 8));
+			byte* next = *(byte**)node;
+			delete(node);
+			node = next;
+		}
+	}
+
+	private static byte* CopyCharNodes(byte* node, byte* parent, byte* head)
+	{
+		if (node[14] != 0)
+		{
+			return head;
+		}
+		byte* copy = (byte*)@new(16);
+		*(byte**)(copy + 4) = parent;
+		copy[12] = node[12];
+		copy[13] = node[13];
+		copy[14] = 0;
+		*(byte**)copy = CopyCharNodes(*(byte**)node, copy, head);
+		*(byte**)(copy + 8) = CopyCharNodes(*(byte**)(node + 8), copy, head);
+		return copy;
+	}
+
+	/// <summary>
+	/// boost char_separator&lt;char&gt;::operator()(next, end, tok) on the separator's layout:
+	/// kept delimiters @0 and dropped delimiters @28 (strings), use_ispunct @56, use_isspace @57,
+	/// empty_tokens @60 (0 drops empty tokens, else keeps them), output_done @64. It finds the
+	/// next token of [next, end), moves next past it and writes it to tok; false means no token is
+	/// left (and tok is empty).
+	/// </summary>
+	internal static bool ejt(boost.lm* separator, dj* next, dj end, ScratchBuffer* token)
+	{
+		byte* f = (byte*)separator;
+		sbyte* p = *(sbyte**)((byte*)next + 4);
+		sbyte* stop = *(sbyte**)((byte*)&end + 4);
+		bool found = true;
+		sbyte* start;
+		if (*(int*)(f + 60) == 0)
+		{
+			while (p != stop && IsSeparator(f, 28, *p))
+			{
+				p++;
+			}
+			start = p;
+			if (p == stop)
+			{
+				found = false;
+			}
+			else if (IsSeparator(f, 0, *p))
+			{
+				p++;
+			}
+			else
+			{
+				p = SkipToken(f, p, stop);
+			}
+		}
+		else
+		{
+			// Keep mode: every dropped delimiter ends a token, so two in a row (or one at either
+			// end) give an empty token; output_done says whether the token before p was given.
+			start = p;
+			if (p == stop)
+			{
+				found = f[64] == 0;
+				f[64] = 1;
+			}
+			else if (IsSeparator(f, 0, *p))
+			{
+				if (f[64] != 0)
+				{
+					p++;
+				}
+				f[64] = (byte)(f[64] ^ 1);
+			}
+			else if (f[64] == 0 && IsSeparator(f, 28, *p))
+			{
+				f[64] = 1;
+			}
+			else
+			{
+				if (IsSeparator(f, 28, *p))
+				{
+					start = ++p;
+				}
+				p = SkipToken(f, p, stop);
+				f[64] = 1;
+			}
+		}
+		*(sbyte**)((byte*)next + 4) = p;
+		AssignText(token, start, found ? p : start);
+		return found;
+	}
+
+	/// <summary>
+	/// Whether c is in the separator's delimiter string at offset (0 kept, 28 dropped); an empty
+	/// string falls back to ispunct (kept) or isspace (dropped) of the C locale, if enabled.
+	/// </summary>
+	private static bool IsSeparator(byte* separator, int offset, sbyte c)
+	{
+		ScratchBuffer* set = (ScratchBuffer*)(separator + offset);
+		uint length = GetStringLength(set);
+		if (length == 0)
+		{
+			if (offset == 0)
+			{
+				return separator[56] != 0 && c > ' ' && c < 127 && !char.IsLetterOrDigit((char)c);
+			}
+			return separator[57] != 0 && (c == ' ' || (c >= 9 && c <= 13));
+		}
+		sbyte* text = GetBufferText(set);
+		for (uint i = 0; i < length; i++)
+		{
+			if (text[i] == c)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	private static sbyte* SkipToken(byte* separator, sbyte* p, sbyte* stop)
+	{
+		while (p != stop && !IsSeparator(separator, 28, *p) && !IsSeparator(separator, 0, *p))
+		{
+			p++;
+		}
+		return p;
+	}
+
+	/// <summary>
+	/// tok.assign(first, last), through the imported operator=(const char*) on a NUL-terminated
+	/// copy of the range.
+	/// </summary>
+	private static void AssignText(ScratchBuffer* token, sbyte* first, sbyte* last)
+	{
+		int length = (int)(last - first);
+		sbyte* text = (sbyte*)@new((uint)length + 1);
+		for (int i = 0; i < length; i++)
+		{
+			text[i] = first[i];
+		}
+		text[length] = 0;
+		ConcatString(token, text);
+		delete(text);
+	}
 }
