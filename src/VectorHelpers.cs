@@ -233,29 +233,22 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// The _Tree::operator= that the assignments of FinderState and RangeState share: read as a
 	/// set&lt;char&gt; (32 bytes: head node at +24, size at +28; 16-byte nodes with left @0,
-	/// parent @4, right @8, the char @12, colour @13, isnil @14). The old nodes are freed, the
-	/// right tree is copied node by node, and the leftmost and rightmost links are rebuilt.
+	/// parent @4, right @8, the char @12, colour @13, isnil @14). The old nodes are freed and the
+	/// right tree is copied as the maps' assignments copy theirs (CopyTree).
 	/// </summary>
 	internal static StateBase* AssignShared(StateBase* left, StateBase* right)
 	{
 		if (left != right)
 		{
-			byte* head = *(byte**)((byte*)left + 24);
-			EraseCharNodes(*(byte**)(head + 4));
-			byte* root = CopyCharNodes(*(byte**)(*(byte**)((byte*)right + 24) + 4), head, head);
-			*(byte**)(head + 4) = root;
-			*(int*)((byte*)left + 28) = *(int*)((byte*)right + 28);
-			for (int side = 0; side <= 8; side += 8)
-			{
-				byte* end = root;
-				while (end[14] == 0 && (*(byte**)(end + side))[14] == 0)
-				{
-					end = *(byte**)(end + side);
-				}
-				*(byte**)(head + side) = end;
-			}
+			EraseCharNodes(*(byte**)(*(byte**)((byte*)left + 24) + 4));
+			CopyTree((byte*)left, (byte*)right, 16, 14, &CopyCharValue);
 		}
 		return left;
+	}
+
+	private static void CopyCharValue(byte* value, byte* source)
+	{
+		*value = *source;
 	}
 
 	private static void EraseCharNodes(byte* node)
@@ -267,22 +260,6 @@ internal unsafe partial class Module1
 			delete(node);
 			node = next;
 		}
-	}
-
-	private static byte* CopyCharNodes(byte* node, byte* parent, byte* head)
-	{
-		if (node[14] != 0)
-		{
-			return head;
-		}
-		byte* copy = (byte*)@new(16);
-		*(byte**)(copy + 4) = parent;
-		copy[12] = node[12];
-		copy[13] = node[13];
-		copy[14] = 0;
-		*(byte**)copy = CopyCharNodes(*(byte**)node, copy, head);
-		*(byte**)(copy + 8) = CopyCharNodes(*(byte**)(node + 8), copy, head);
-		return copy;
 	}
 
 	/// <summary>
