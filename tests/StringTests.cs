@@ -109,4 +109,29 @@ public unsafe class StringTests
         *(int*)(v + 16) = (int)(first + count * 28);
         return v;
     }
+
+    [Fact]
+    public void FileRecordsCopyAndRelease()
+    {
+        // Two CoordData (three doubles, then a vector<int> with its proxy at +24), the second with 2 ints.
+        byte* left = (byte*)Module1.@new(48), right = (byte*)Module1.@new(48);
+        foreach (byte* c in new[] { left, right })
+        {
+            for (int i = 0; i < 48; i++) c[i] = 0;
+            *(int**)(c + 24) = (int*)Module1.@new(4);
+        }
+        ((double*)right)[2] = 7.5;
+        Module1.AllocateIntVectorStorage((std.IntVector*)(right + 24), 2);
+        int* ints = *(int**)(right + 36);
+        ints[0] = 4; ints[1] = 9;
+        *(int**)(right + 40) = ints + 2;
+        Module1.AssignCoordData((FileHandle.CoordData*)left, (FileHandle.CoordData*)right);
+        int* copied = *(int**)(left + 36);
+        Assert.True(((double*)left)[2] == 7.5 && copied != ints && copied[0] == 4 && copied[1] == 9 && *(int**)(left + 40) == copied + 2);
+        Module1.DestroyCoordData((FileHandle.CoordData*)left);
+        var line = NewString(Long);
+        Module1.ReleaseLine(null, line, false);
+        Assert.Equal("", Text(line));
+        Module1.CloseLoader((StandardFileLoader*)Module1.@new(64));
+    }
 }
