@@ -134,7 +134,7 @@ internal unsafe partial class Module1
 		*(int*)((byte*)a + 828) = (int)GetSpringDirectVectorSize(springs);
 	}
 
-	private static void* NewZeroed(uint size)
+	internal static void* NewZeroed(uint size)
 	{
 		byte* block = (byte*)@new(size);
 		for (uint i = 0; i < size; i++)

@@ -12,12 +12,7 @@ public unsafe class ElasticNetworkTests
     // An equilateral triangle of side 2.
     static readonly float[] Triangle = { 0, 0, 0, 2, 0, 0, 1, 1.7320508f, 0 };
 
-    static byte* NewZeroed(int size)
-    {
-        var p = (byte*)Module1.@new((uint)size);
-        for (int i = 0; i < size; i++) p[i] = 0;
-        return p;
-    }
+    static byte* NewZeroed(int size) => (byte*)Module1.NewZeroed((uint)size);
 
     static ElasticNetworkModel* NewModel(float[] positions, float storedCutoff)
     {

@@ -11,12 +11,7 @@ public unsafe class TreeTests
 {
     static int NodeSize(int isnil) => isnil == 53 ? 56 : isnil == 65 ? 68 : isnil == 45 ? 48 : 32;
 
-    static byte* Zeroed(int size)
-    {
-        var p = (byte*)Module1.@new((uint)size);
-        for (int i = 0; i < size; i++) p[i] = 0;
-        return p;
-    }
+    static byte* Zeroed(int size) => (byte*)Module1.NewZeroed((uint)size);
 
     // An inline std::string (up to 15 chars).
     static void SetKey(byte* s, string text)
