@@ -475,7 +475,7 @@ internal unsafe partial class Module1
 		else if (*pMatrix > *(pMatrix + 5) && *pMatrix > *(pMatrix + 10))
 		{
 			double scale = (float)Math.Sqrt((float)(*pMatrix + 1.0 - *(pMatrix + 5) - *(pMatrix + 10))) * 2.0;
-			*(double*)((byte*)quaternion + 8L) = (*(pMatrix + 9) - *(pMatrix + 6)) / scale;
+			*(double*)((byte*)quaternion + 8L) = (*(pMatrix + 6) - *(pMatrix + 9)) / scale;
 			*(double*)((byte*)quaternion + 32L) = scale * 0.25;
 			*(double*)((byte*)quaternion + 24L) = (*(pMatrix + 4) + *(pMatrix + 1)) / scale;
 			*(double*)((byte*)quaternion + 16L) = (*(pMatrix + 8) + *(pMatrix + 2)) / scale;
@@ -491,7 +491,7 @@ internal unsafe partial class Module1
 		else
 		{
 			double scale = (float)Math.Sqrt((float)(*(pMatrix + 10) + 1.0 - *pMatrix - *(pMatrix + 5))) * 2.0;
-			*(double*)((byte*)quaternion + 8L) = (*(pMatrix + 4) - *(pMatrix + 1)) / scale;
+			*(double*)((byte*)quaternion + 8L) = (*(pMatrix + 1) - *(pMatrix + 4)) / scale;
 			*(double*)((byte*)quaternion + 32L) = (*(pMatrix + 8) + *(pMatrix + 2)) / scale;
 			*(double*)((byte*)quaternion + 24L) = (*(pMatrix + 9) + *(pMatrix + 6)) / scale;
 			*(double*)((byte*)quaternion + 16L) = scale * 0.25;

@@ -66,22 +66,29 @@ public unsafe class GeometryTests
     }
 
     // The four branches of SetFromMatrix: trace > 0, then half turns about x, y and z, where the
-    // largest diagonal entry picks the branch.
+    // largest diagonal entry picks the branch; just short of 180° w is small but not 0, so a w of
+    // the wrong sign shows as the inverse turn in the matrix made again from the quaternion.
     [Theory]
     [InlineData(0, 0, 1, 90)]
     [InlineData(1, 0, 0, 180)]
     [InlineData(0, 1, 0, 180)]
     [InlineData(0, 0, 1, 180)]
+    [InlineData(1, 0, 0, 179.6)]
+    [InlineData(0, 0, 1, 179.6)]
     public void SetFromMatrixGivesTheQuaternionBack(double x, double y, double z, double degrees)
     {
         byte* q = stackalloc byte[40];
         byte* back = stackalloc byte[40];
         double* m = stackalloc double[16];
+        double* again = stackalloc double[16];
         Module1.SetFromAxisAngle((Quaternion*)q, x, y, z, degrees);
         Module1.ToMatrix((Quaternion*)q, m);
         Module1.SetFromMatrix((Quaternion*)back, m);
         for (int offset = 8; offset < 40; offset += 8)
             Assert.Equal(*(double*)(q + offset), *(double*)(back + offset), 6);
+        Module1.ToMatrix((Quaternion*)back, again);
+        for (int i = 0; i < 16; i++)
+            Assert.Equal(m[i], again[i], 6);
     }
 
     [Fact]
