@@ -9,7 +9,7 @@
  *
  * Frames: every stream here has 8-bit frames of 64 x 48 pixels, bottom-up, with a 256-level grey
  * colour table. The pixel in column x, row y of frame n is (x + y + n) mod 256. */
-#include <stdint.h>
+#include "bitmapinfoheader.h"
 #include <stdlib.h>
 #include <string.h>
 
@@ -23,15 +23,6 @@ typedef struct {
     int32_t refs;
     uint8_t *frame;
 } AviObject;
-
-typedef struct {
-    uint32_t biSize;
-    int32_t biWidth, biHeight;
-    uint16_t biPlanes, biBitCount;
-    uint32_t biCompression, biSizeImage;
-    int32_t biXPelsPerMeter, biYPelsPerMeter;
-    uint32_t biClrUsed, biClrImportant;
-} BitmapInfoHeader;
 
 /* Frame lPos as a packed DIB (header, colour table, pixels) that the getter owns and rewrites on
  * its next call; NULL for a null or released getter or a negative position. */

@@ -3,18 +3,18 @@
  * object exists, and its handle is the block's address. CreateCompatibleDC makes such a block for
  * a new memory DC. The bitmap that DeleteObject gets comes from CreateDIBSection, which the module
  * does not call: whoever plays that call makes the bitmap by the same rule (a zeroed block, first
- * word 1); its pixel memory stays theirs. */
+ * word 1); its pixel memory stays theirs. SelectObject is not in the module either: whoever plays
+ * it stores the selected DIB section's pixel pointer in the DC block's second word, where
+ * DrawDibDraw (msvfw32.c) draws. */
 #include <stdint.h>
 #include <stdlib.h>
 
-/* A memory DC: open, and the DC it is compatible with (NULL: the screen). */
+/* A memory DC: open, and no bitmap selected yet. */
 void *CreateCompatibleDC(void *hdc)
 {
     void **dc = calloc(2, sizeof(void *));
-    if (dc != NULL) {
+    if (dc != NULL)
         *(int32_t *)dc = 1;
-        dc[1] = hdc;
-    }
     return dc;
 }
 

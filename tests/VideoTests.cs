@@ -65,22 +65,32 @@ public unsafe class VideoTests
         Module1.delete(p);
     }
 
+    // The +312 buffer starts zeroed and is the bitmap selected into the DC (its second word):
+    // each texel is the colour of the source pixel that the 64 x 48 frame stretches onto it.
     [Fact]
-    public void RenderFrameFindsThePixelsAndFillsTheTexture()
+    public void RenderFrameStretchesTheFrameIntoTheTexture()
     {
         using (new GLContext())
         {
             BindTexture();
-            var p = NewPlayer(i => (byte)(i % 251));
-            Module1.RenderFrame(p, 5);
-            byte* dib = (byte*)Module1.AVIStreamGetFrame(At(p, 232), 5);
-            Assert.Equal((int)dib + 40 + 256 * 4, At(p, 288));
+            var p = NewPlayer(i => 0);
+            ((int*)At(p, 308))[1] = At(p, 312);
             var texels = new byte[TextureBytes];
-            glGetTexImage(3553, 0, 6407, 5121, texels);
-            byte* bits = (byte*)At(p, 312);
-            int mismatch = -1;
-            for (int i = 0; i < TextureBytes && mismatch < 0; i++) if (texels[i] != bits[i]) mismatch = i;
-            Assert.Equal(-1, mismatch);
+            foreach (int frame in new[] { 3, 7 })
+            {
+                Module1.RenderFrame(p, frame);
+                byte* dib = (byte*)Module1.AVIStreamGetFrame(At(p, 232), frame);
+                Assert.Equal((int)dib + 40 + 256 * 4, At(p, 288));
+                glGetTexImage(3553, 0, 6407, 5121, texels);
+                int mismatch = -1;
+                for (int i = 0; i < TextureBytes && mismatch < 0; i++)
+                {
+                    int x = i / 3 % 2048 * 64 / 2048, y = i / 3 / 2048 * 48 / 2048;
+                    byte index = ((byte*)At(p, 288))[y * 64 + x];
+                    if (texels[i] != dib[40 + 4 * index + i % 3]) mismatch = i;
+                }
+                Assert.Equal(-1, mismatch);
+            }
         }
     }
 
