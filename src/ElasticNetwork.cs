@@ -291,8 +291,8 @@ internal unsafe partial class Module1
 	}
 
 	/// <summary>
-	/// operator delete[], the counterpart of AllocateBlock (operator new[]): as in VC9, it is
-	/// operator delete. A null block is left alone.
+	/// operator delete[] for blocks that @new allocated: as in VC9, it is operator delete. A null
+	/// block is left alone.
 	/// </summary>
 	internal static void gci(int block)
 	{

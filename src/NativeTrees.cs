@@ -3,7 +3,7 @@ using std;
 /// <summary>
 /// The red-black tree helpers of the module's std::map and std::set instantiations whose bodies
 /// were missing: iterator steps, key searches, copy-assignment and node value destruction.
-/// Every tree shares one shape (gaps.md §1.1): the head node at +24 and the size at +28 of the
+/// Every tree shares one shape: the head node at +24 and the size at +28 of the
 /// container; nodes with left @0, parent @4, right @8, the value from @12, then a colour byte and
 /// the isnil byte. Only the head has isnil set; its parent is the root and its left and right are
 /// the leftmost and rightmost nodes, and every missing child points at the head. The routines

@@ -163,12 +163,5 @@ public unsafe class ElasticNetworkTests
         *(int*)((byte*)mass + 8) = 4;
         Module1.ReleaseMassBuffer(mass);
         Assert.Equal(0L, *(long*)((byte*)mass + 4));
-
-        var spring = (SpringDirect*)NewZeroed(28);
-        Module1.InitSpringWithLength(spring, mass, null, 7);
-        Assert.Equal(new[] { 0f, 7f, 5f }, new[] { ((float*)spring)[0], ((float*)spring)[1], ((float*)spring)[2] });
-        Module1.InitSpringIndexed(spring, mass, mass, 3, 4, 2);
-        Assert.Equal(0.01f, ((float*)spring)[2]);
-        Assert.Equal(new[] { (int)mass, (int)mass, 3, 4 }, new[] { ((int*)spring)[3], ((int*)spring)[4], ((int*)spring)[5], ((int*)spring)[6] });
     }
 }

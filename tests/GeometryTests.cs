@@ -10,7 +10,7 @@ public unsafe class GeometryTests
         Assert.Equal(z, v[2], 5);
     }
 
-    // Job 2. (-1, 2, -2) takes the x < 0 branch of phi (π − asin), which dsi must turn back into
+    // (-1, 2, -2) takes the x < 0 branch of phi (π − asin), which dsi must turn back into
     // a negative x.
     [Theory]
     [InlineData(1f, 2f, 2f)]
@@ -44,7 +44,7 @@ public unsafe class GeometryTests
         AssertVector(0f, 0f, 0f, (float*)&zero);
     }
 
-    // Job 3: a quarter turn about z turns x into y, on both the double and the float path.
+    // A quarter turn about z turns x into y, on both the double and the float path.
     [Fact]
     public void QuarterTurnAboutZTurnsXIntoY()
     {
@@ -106,7 +106,7 @@ public unsafe class GeometryTests
             Assert.Equal(i % 5 == 0 ? 1f : 0f, f[i]);
     }
 
-    // Job 4: InitArcBall(640, 480) maps x 0..639 and y 0..479 onto -1..1.
+    // InitArcBall(640, 480) maps x 0..639 and y 0..479 onto -1..1.
     [Fact]
     public void ArcBallClickMapsOntoTheSphereOrItsRim()
     {
@@ -128,7 +128,7 @@ public unsafe class GeometryTests
         AssertVector(0f, 0f, 1f, (float*)&ball);
     }
 
-    // Job 5. Hypot divides by the larger argument, whichever it is, and returns 0 for (0, 0).
+    // Hypot divides by the larger argument, whichever it is, and returns 0 for (0, 0).
     [Fact]
     public void NumericHelpers()
     {
@@ -167,7 +167,7 @@ public unsafe class GeometryTests
         Assert.Equal(2.5, Module1.fabs(-2.5));
     }
 
-    // Job 6: A = [[2,0,1],[0,3,0],[1,0,5]] (1-based, stride 4). One Householder reflection on row 3
+    // A = [[2,0,1],[0,3,0],[1,0,5]] (1-based, stride 4). One Householder reflection on row 3
     // swaps axes 1 and 2 with a sign: d = (3, 2, 5), e = (0, 0, -1), Q = [[0,-1,0],[-1,0,0],[0,0,1]].
     // Column 1 of Q, (0,-1,0), is A's eigenvector of 3 and must stay with 3 in both sorts.
     [Fact]
@@ -189,7 +189,7 @@ public unsafe class GeometryTests
         Assert.Equal(new[] { 0.0, -1.0, 0.0 }, new[] { a[6], a[10], a[14] });
     }
 
-    // Job 7: squared distances from the origin, each element (key, atom number), sorted on the key
+    // Squared distances from the origin, each element (key, atom number), sorted on the key
     // with the number carried along; the repeated key and the sorted tail must not stall the sort.
     [Theory]
     [InlineData(false)]

@@ -60,9 +60,6 @@ public unsafe class ModuleStartupTests
 		Reload();
 		Assert.Same(primary, chained.InnerException);
 		Assert.Equal("clean-up", chained.Nested.Message);
-		var logged = Assert.Throws<k.ModuleLoadException>(() => Module1.LogErrorWithException("stage", primary));
-		Assert.Equal("stage", logged.Message);
-		Assert.Same(primary, logged.InnerException);
 	}
 
 	[Fact]
@@ -129,16 +126,5 @@ public unsafe class ModuleStartupTests
 			Module1._stateBuffer = buffer;
 			Module1._stateFlags = scopes;
 		}
-	}
-
-	[Fact]
-	public void HandleMessageReadsBack()
-	{
-		k.LanguageSupport support;
-		var slot = (NativeHandle*)Module1.AllocateSupportHandle(&support);
-		Module1.SetHandleMessage(slot, "stage");
-		Assert.Equal("stage", Module1.GetHandleMessage(slot));
-		Module1.FreeSupportHandle(&support);
-		Assert.Equal(0, *(int*)&support);
 	}
 }

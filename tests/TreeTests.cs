@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 using Xunit;
 
 /// <summary>
-/// The red-black trees of gaps.md §1.1, built by hand: a 32-byte container with a proxy block at
+/// The red-black trees of NativeTrees.cs, built by hand: a 32-byte container with a proxy block at
 /// +0 (the owner word of its iterators), the head at +24 and the size at +28. Trees are named by
 /// their isnil offset: 53 ListContainer2, 65 ListContainer, 45 MapContainer, 29 xh.
 /// </summary>

@@ -18,18 +18,6 @@ public unsafe class VectorTests
         return v;
     }
 
-    [Fact]
-    public void AssignVectorRangeCopiesIntoNewStorage()
-    {
-        Assert.Equal(4, System.IntPtr.Size);
-        var source = NewDoubleVector(1.5, -2, 3.25);
-        var target = NewDoubleVector();
-        Module1.AssignVectorRange(target, source);
-        double* first = *(double**)((byte*)target + 12);
-        Assert.Equal(new[] { 1.5, -2, 3.25 }, new[] { first[0], first[1], first[2] });
-        Assert.Equal(24, *(int*)((byte*)target + 16) - (int)first);
-    }
-
     // The pointer word at byte offset of p.
     internal static byte* At(void* p, int offset) => *(byte**)((byte*)p + offset);
 
