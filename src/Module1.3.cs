@@ -592,15 +592,15 @@ internal unsafe partial class Module1
 	internal static uint GetVectorSize(Vector* vector)
 	{
 		uint first = (uint)*(int*)((byte*)vector + 12);
-		int count = ((first == 0) ? 0 : ((*(int*)((byte*)vector + 20) - (int)first) / 24));
+		int count = ((first == 0) ? 0 : ((*(int*)((byte*)vector + 16) - (int)first) / 24));
 		return (uint)count;
 	}
 
 	internal static VectorIterator3* MakeBeginIterator(Vector* vector, VectorIterator3* _Result)
 	{
-		DoubleVector* position = (DoubleVector*)(*(int*)((byte*)vector + 16));
+		DoubleVector* position = (DoubleVector*)(*(int*)((byte*)vector + 12));
 		*(int*)_Result = 0;
-		if ((DoubleVector*)(*(int*)((byte*)vector + 12)) > position)
+		if (position > (DoubleVector*)(*(int*)((byte*)vector + 16)))
 		{
 			_invalid_parameter_noinfo();
 		}
@@ -616,9 +616,9 @@ internal unsafe partial class Module1
 
 	internal static VectorIterator3* MakeEndIterator(Vector* vector, VectorIterator3* _Result)
 	{
-		DoubleVector* position = (DoubleVector*)(*(int*)((byte*)vector + 12));
+		DoubleVector* position = (DoubleVector*)(*(int*)((byte*)vector + 16));
 		*(int*)_Result = 0;
-		if (position > (DoubleVector*)(*(int*)((byte*)vector + 16)))
+		if ((DoubleVector*)(*(int*)((byte*)vector + 12)) > position)
 		{
 			_invalid_parameter_noinfo();
 		}

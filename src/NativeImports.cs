@@ -248,6 +248,11 @@ internal partial class Module1
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int DeleteObject(int ho);
 
+	[global::System.Runtime.InteropServices.DllImport("gdi32.dll", EntryPoint="DeleteDC", SetLastError=true)]
+	[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+	[global::System.Security.SuppressUnmanagedCodeSecurity]
+	public static extern unsafe int DeleteDC(int hdc);
+
 	[global::System.Runtime.InteropServices.DllImport("avifil32.dll", EntryPoint="AVIFileExit", SetLastError=true)]
 	[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]

@@ -144,6 +144,23 @@ public unsafe class VectorTests
         }
     }
 
+    [Fact]
+    public void SizeAndBeginEndIteratorsOfA24ByteVectorStopAtItsLastElement()
+    {
+        byte* v = (byte*)Module1.@new(24);
+        int* proxy = Proxy(v);
+        byte* first = (byte*)Module1.@new(4 * 24);
+        *(byte**)(v + 12) = first;
+        *(byte**)(v + 16) = first + 2 * 24;
+        *(byte**)(v + 20) = first + 4 * 24;
+        byte* begin = (byte*)Module1.@new(8), end = (byte*)Module1.@new(8);
+        Module1.MakeBeginIterator((Vector*)v, (VectorIterator3*)begin);
+        Module1.MakeEndIterator((Vector*)v, (VectorIterator3*)end);
+        Assert.Equal(2u, Module1.GetVectorSize((Vector*)v));
+        Assert.True(*(int**)begin == proxy && At(begin, 4) == first && *(int**)end == proxy && At(end, 4) == first + 48);
+        Assert.Equal(2, Module1.VectorDistance((VectorBase*)end, (VectorBase*)begin));
+    }
+
     // A set<char> of the chars of text, each the left child of the one before (so in falling order).
     static byte* CharSet(string text)
     {

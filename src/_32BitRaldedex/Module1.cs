@@ -965,6 +965,7 @@ using std;
         /// </summary>
         internal static unsafe void ReleaseVideoResources(VidPlayer* _this)
         {
+            DeleteDC(*(int*)(((int)_this) + 308));
             DeleteObject(*(int*)(((int)_this) + 304));
             DrawDibClose(*(int*)(((int)_this) + 300));
             AVIStreamGetFrameClose(*(int*)(((int)_this) + 232));
@@ -974,6 +975,7 @@ using std;
 
         internal static unsafe void CloseVideoHandles(VidPlayer* _this)
         {
+            DeleteDC(*(int*)(((int)_this) + 308));
             DeleteObject(*(int*)(((int)_this) + 304));
             DrawDibClose(*(int*)(((int)_this) + 300));
             AVIStreamGetFrameClose(*(int*)(((int)_this) + 232));
