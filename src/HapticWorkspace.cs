@@ -3,8 +3,8 @@ using System.Runtime.InteropServices;
 
 internal unsafe partial class Module1
 {
-    // fna draws the bounding box, colouring its corners and edges by which wall is being pushed
-    internal static unsafe void fna(RaldedexHaptics* a, [MarshalAs(UnmanagedType.U1)] bool state)
+    // HapticsDrawWorkspaceBox draws the bounding box, colouring its corners and edges by which wall is being pushed
+    internal static unsafe void HapticsDrawWorkspaceBox(RaldedexHaptics* a, [MarshalAs(UnmanagedType.U1)] bool state)
     {
         // Nothing is drawn when state is false, and no GL state is changed in that case.
         if (state)
@@ -12,15 +12,15 @@ internal unsafe partial class Module1
             // The box bounds are doubles in slots 173 to 178. Slots 173, 174 and 175 hold the
             // lower corner and slots 176, 177 and 178 hold the upper corner, in the order the
             // glTranslatef calls use them.
-            float SizeY, SizeZ;
+            float xExtent, yExtent;
             // Each size is a difference of two bound slots, cast to float. For example, slot 175 =
-            // -2 and slot 178 = 3 give SizeX = 5. That value is later used as the z scale for the
+            // -2 and slot 178 = 3 give zExtent = 5. That value is later used as the z scale for the
             // edges drawn with no rotation.
-            float SizeX = (((float)(*((double*)a + 178))) - ((float)(*((double*)a + 175))));
-            SizeZ = (((float)(*((double*)a + 177))) - ((float)(*((double*)a + 174))));
-            SizeY = (((float)(*((double*)a + 176))) - ((float)(*((double*)a + 173))));
+            float zExtent = (((float)(*((double*)a + 178))) - ((float)(*((double*)a + 175))));
+            yExtent = (((float)(*((double*)a + 177))) - ((float)(*((double*)a + 174))));
+            xExtent = (((float)(*((double*)a + 176))) - ((float)(*((double*)a + 173))));
             // This sets the base colour by whether byte 242 is set. Byte 242 is only ever set to 1
-            // by fnx, when the tool was found inside the box. The base colour only holds while no
+            // by HapticsUpdateToolPosition, when the tool was found inside the box. The base colour only holds while no
             // wall flag is set. After that, each block that finds no flag keeps whatever colour
             // was set last.
             if (*((byte*)a + 242) == 0)
@@ -298,7 +298,7 @@ internal unsafe partial class Module1
             // The inner push keeps the scale and rotate apart from the outer translate, so the
             // outer pop undoes both.
             glPushMatrix();
-            glScalef((float)1, (float)1, SizeX);
+            glScalef((float)1, (float)1, zExtent);
             glCallList((uint)(*(int*)((byte*)a + 776)));
             glPopMatrix();
             glPopMatrix();
@@ -330,9 +330,9 @@ internal unsafe partial class Module1
             glTranslatef((float)(*((double*)a + 173)), (float)(*((double*)a + 174)), (float)(*((double*)a + 175)));
             glPushMatrix();
             // A -90 degree turn about x lays the unit z edge along the y axis before it is
-            // stretched by SizeZ.
+            // stretched by yExtent.
             glRotatef(-90, 1, 0, 0);
-            glScalef((float)(1), (float)1, SizeZ);
+            glScalef((float)(1), (float)1, yExtent);
             glCallList((uint)(*(int*)((byte*)a + 776)));
             glPopMatrix();
             glPopMatrix();
@@ -364,7 +364,7 @@ internal unsafe partial class Module1
             glTranslatef((float)(*((double*)a + 173)), (float)(*((double*)a + 174)), (float)(*((double*)a + 178)));
             glPushMatrix();
             glRotatef((float)(-90), 1, 0, 0);
-            glScalef(1, (float)1, SizeZ);
+            glScalef(1, (float)1, yExtent);
             glCallList((uint)(*(int*)((byte*)a + 776)));
             glPopMatrix();
             glPopMatrix();
@@ -395,7 +395,7 @@ internal unsafe partial class Module1
             }
             glTranslatef((float)(*((double*)a + 173)), (float)(*((double*)a + 177)), (float)(*((double*)a + 175)));
             glPushMatrix();
-            glScalef(1, 1, SizeX);
+            glScalef(1, 1, zExtent);
             glCallList((uint)(*(int*)((byte*)a + 776)));
             glPopMatrix();
             glPopMatrix();
@@ -427,9 +427,9 @@ internal unsafe partial class Module1
             glTranslatef((float)(*((double*)a + 173)), (float)(*((double*)a + 174)), (float)(*((double*)a + 175)));
             glPushMatrix();
             // A 90 degree turn about y lays the unit z edge along the x axis before it is
-            // stretched by SizeY.
+            // stretched by xExtent.
             glRotatef((float)(90), (float)0, (float)1, (float)0);
-            glScalef(1, 1, SizeY);
+            glScalef(1, 1, xExtent);
             glCallList((uint)(*(int*)((byte*)a + 776)));
             glPopMatrix();
             glPopMatrix();
@@ -461,7 +461,7 @@ internal unsafe partial class Module1
             glTranslatef((float)(*((double*)a + 173)), (float)(*((double*)a + 174)), (float)(*((double*)a + 178)));
             glPushMatrix();
             glRotatef(90, (float)0, (float)1, (float)0);
-            glScalef(1, 1, SizeY);
+            glScalef(1, 1, xExtent);
             glCallList((uint)(*(int*)((byte*)a + 776)));
             glPopMatrix();
             glPopMatrix();
@@ -493,7 +493,7 @@ internal unsafe partial class Module1
             glTranslatef((float)(*((double*)a + 173)), (float)(*((double*)a + 177)), (float)(*((double*)a + 178)));
             glPushMatrix();
             glRotatef(90, (float)0, (float)1, (float)0);
-            glScalef(1, (float)1, SizeY);
+            glScalef(1, (float)1, xExtent);
             glCallList((uint)(*(int*)((byte*)a + 776)));
             glPopMatrix();
             glPopMatrix();
@@ -525,7 +525,7 @@ internal unsafe partial class Module1
             glTranslatef((float)(*((double*)a + 173)), (float)(*((double*)a + 177)), (float)(*((double*)a + 175)));
             glPushMatrix();
             glRotatef(90, (float)0, (float)1, (float)0);
-            glScalef(1, (float)1, SizeY);
+            glScalef(1, (float)1, xExtent);
             glCallList((uint)(*(int*)((byte*)a + 776)));
             glPopMatrix();
             glPopMatrix();
@@ -559,7 +559,7 @@ internal unsafe partial class Module1
             glTranslatef((float)(*((double*)a + 176)), (float)(*((double*)a + 174)), (float)(*((double*)a + 175)));
             glPushMatrix();
             glRotatef(-90, (float)1, (float)0, (float)0);
-            glScalef(1, (float)1, SizeZ);
+            glScalef(1, (float)1, yExtent);
             glCallList((uint)(*(int*)((byte*)a + 776)));
             glPopMatrix();
             glPopMatrix();
@@ -590,7 +590,7 @@ internal unsafe partial class Module1
             }
             glTranslatef((float)(*((double*)a + 176)), (float)(*((double*)a + 174)), (float)(*((double*)a + 175)));
             glPushMatrix();
-            glScalef(1, 1, SizeX);
+            glScalef(1, 1, zExtent);
             glCallList((uint)(*(int*)((byte*)a + 776)));
             glPopMatrix();
             glPopMatrix();
@@ -621,7 +621,7 @@ internal unsafe partial class Module1
             }
             glTranslatef((float)(*((double*)a + 176)), (float)(*((double*)a + 177)), (float)(*((double*)a + 175)));
             glPushMatrix();
-            glScalef(1, 1, SizeX);
+            glScalef(1, 1, zExtent);
             glCallList((uint)(*(int*)((byte*)a + 776)));
             glPopMatrix();
             glPopMatrix();
@@ -653,7 +653,7 @@ internal unsafe partial class Module1
             glTranslatef((float)(*((double*)a + 176)), (float)(*((double*)a + 174)), (float)(*((double*)a + 178)));
             glPushMatrix();
             glRotatef(-90, (float)1, (float)0, (float)0);
-            glScalef(1, (float)1, SizeZ);
+            glScalef(1, (float)1, yExtent);
             glCallList((uint)(*(int*)((byte*)a + 776)));
             glPopMatrix();
             glPopMatrix();
@@ -673,42 +673,42 @@ internal unsafe partial class Module1
     }
 
     // This function moves the 3d view of scene via the mouse. Really nifty.
-    internal static unsafe void fnc(RaldedexHaptics* a, int newX, int newY)
+    internal static unsafe void HapticsDragView(RaldedexHaptics* a, int newX, int newY)
     {
         // This drags the view. The mouse pixel position is divided by 50 to get view units. The
         // step is the last stored position, slot 135 or 136, minus the new one. For example, with
-        // a last x of 2.0 and newX = 150, x_offset is 3.0. Slot 144 then changes by -(2.0 - 3.0),
+        // a last x of 2.0 and newX = 150, scaledX is 3.0. Slot 144 then changes by -(2.0 - 3.0),
         // so it grows by 1.0.
-        double y_offset, x_offset;
-        x_offset = ((float)newX) / 50d;
-        *((float*)a + 144) = (float)(*((float*)a + 144) - (float)(*((float*)a + 135) - x_offset));
+        double scaledY, scaledX;
+        scaledX = ((float)newX) / 50d;
+        *((float*)a + 144) = (float)(*((float*)a + 144) - (float)(*((float*)a + 135) - scaledX));
         // For y, the step (last - new) is added to slot 145, so the sign is the opposite of the x
         // update above.
-        y_offset = ((float)newY) / 50d;
-        *((float*)a + 145) = (float)((float)(*((float*)a + 136) - y_offset) + *((float*)a + 145));
-        *((float*)a + 135) = (float)x_offset;
-        *((float*)a + 136) = (float)y_offset;
+        scaledY = ((float)newY) / 50d;
+        *((float*)a + 145) = (float)((float)(*((float*)a + 136) - scaledY) + *((float*)a + 145));
+        *((float*)a + 135) = (float)scaledX;
+        *((float*)a + 136) = (float)scaledY;
     }
 
     /// <summary>
-    /// This sets the drag start point with the same /50 scale as fnc, so the first fnc call after
+    /// This sets the drag start point with the same /50 scale as HapticsDragView, so the first HapticsDragView call after
     /// it starts with no jump.
     /// </summary>
-    internal static unsafe void fnd(RaldedexHaptics* a, int newX, int newY)
+    internal static unsafe void HapticsBeginViewDrag(RaldedexHaptics* a, int newX, int newY)
     {
         *((float*)a + 135) = (((float)newX) / 50f);
         *((float*)a + 136) = (((float)newY) / 50f);
     }
 
-    // fnf stores the current mouse position
-    internal static unsafe void fnf(RaldedexHaptics* a, int newX, int newY)
+    // HapticsSetMousePosition stores the current mouse position
+    internal static unsafe void HapticsSetMousePosition(RaldedexHaptics* a, int newX, int newY)
     {
         *((float*)a + 132) = newX;
         *((float*)a + 133) = newY;
     }
 
-    // fnh eases the box bounds towards their target values while the animation runs
-    internal static unsafe void fnh(RaldedexHaptics* a, float updateVal)
+    // HapticsEaseWorkspaceBox eases the box bounds towards their target values while the animation runs
+    internal static unsafe void HapticsEaseWorkspaceBox(RaldedexHaptics* a, float updateVal)
     {
         // Easing only runs while the animation flag, byte 28, is set and the tool was seen inside
         // the box, byte 242. Each bound moves by the fraction t in slot 196 of its remaining gap
@@ -745,26 +745,26 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// This changes slot 146 by a fixed 20.1 and clears slot 163, the flag that fnm sets when the z
+    /// This changes slot 146 by a fixed 20.1 and clears slot 163, the flag that HapticsApplyWorkspaceWalls sets when the z
     /// value is reset.
     /// </summary>
-    internal static unsafe void fnk(RaldedexHaptics* a)
+    internal static unsafe void HapticsIncreaseViewZ(RaldedexHaptics* a)
     {
         *((float*)a + 146) = *((float*)a + 146) + 20.1F;
         *((float*)a + 163) = 0;
     }
 
-    internal static unsafe void fnl(RaldedexHaptics* a)
+    internal static unsafe void HapticsDecreaseViewZ(RaldedexHaptics* a)
     {
         *((float*)a + 146) = *((float*)a + 146) - 20.1F;
         *((float*)a + 163) = 0;
     }
 
-    // fnm pushes the tool back inside the box and flags which wall is being pushed
-    internal static unsafe void fnm(RaldedexHaptics* a)
+    // HapticsApplyWorkspaceWalls pushes the tool back inside the box and flags which wall is being pushed
+    internal static unsafe void HapticsApplyWorkspaceWalls(RaldedexHaptics* a)
     {
         // Walls are only enforced while byte 238 is set. When it is clear, every wall flag is
-        // cleared below, so fna draws no pushed wall.
+        // cleared below, so HapticsDrawWorkspaceBox draws no pushed wall.
         if (*((byte*)a + 238) != 0)
         {
             *((float*)a + 177) = 0.1F;
@@ -872,16 +872,16 @@ internal unsafe partial class Module1
     /// <summary>
     /// This hands theList to AssignAtomVector together with the struct address at byte offset 272.
     /// </summary>
-    internal static unsafe void fnn(RaldedexHaptics* a, std.ed* theList)
+    internal static unsafe void HapticsSetAtomList(RaldedexHaptics* a, std.ed* theList)
     {
         AssignAtomVector((std.CopyHelper*)((byte*)a + 272), (std.CopyHelper*)theList);
     }
 
-    // fno shuts down the servo loop and the device
-    internal static unsafe void fno(RaldedexHaptics* a)
+    // HapticsShutdownDevice shuts down the servo loop and the device
+    internal static unsafe void HapticsShutdownDevice(RaldedexHaptics* a)
     {
         // The value -1 marks a handle that has been released. The handle is reset after it is
-        // freed, so a second call to fno skips the destroy and the uninit.
+        // freed, so a second call to HapticsShutdownDevice skips the destroy and the uninit.
         if (*((int*)a + 345) != -1)
         {
             // The servo operation is destroyed before hdlStop and hdlUninitDevice, so the callback
@@ -899,8 +899,8 @@ internal unsafe partial class Module1
         *((byte*)a + 1152) = (byte)0;
     }
 
-    // fnq starts the haptics servo loop
-    internal static unsafe void fnq(RaldedexHaptics* a)
+    // HapticsStartServo starts the haptics servo loop
+    internal static unsafe void HapticsStartServo(RaldedexHaptics* a)
     {
         // This only starts the loop. The servo operation and the device handle at int slots 345
         // and 344 must already be set up by other code.
@@ -910,7 +910,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// This stores scale and darklight, and always zeroes slot 166.
     /// </summary>
-    internal static unsafe void fns(RaldedexHaptics* a, float scale, float darklight)
+    internal static unsafe void HapticsSetScaleAndDarklight(RaldedexHaptics* a, float scale, float darklight)
     {
         *((float*)a + 180) = scale;
         *((float*)a + 183) = darklight;
@@ -939,12 +939,12 @@ internal unsafe partial class Module1
         return false;
     }
 
-    // fnx copies the device position into the tool state and reports whether it lies inside the box
+    // HapticsUpdateToolPosition copies the device position into the tool state and reports whether it lies inside the box
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fnx(RaldedexHaptics* a)
+    internal static unsafe bool HapticsUpdateToolPosition(RaldedexHaptics* a)
     {
         // The device position doubles in slots 168 to 170 are copied, as floats, into three float
-        // triples. fnm reads its position from slots 77, 78 and 79.
+        // triples. HapticsApplyWorkspaceWalls reads its position from slots 77, 78 and 79.
         float xValue = (float)(*((double*)a + 168));
         *((float*)a + 77) = xValue;
         *((float*)a + 74) = xValue;

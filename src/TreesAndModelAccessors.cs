@@ -317,12 +317,12 @@ internal partial class Module1 {
 		return *(int*)((byte*)a + 252);
 	}
 
-	internal static unsafe void HapticsSetFlag238(RaldedexHaptics* a, [MarshalAs(UnmanagedType.U1)] bool newState) {
+	internal static unsafe void HapticsSetWallsEnabled(RaldedexHaptics* a, [MarshalAs(UnmanagedType.U1)] bool newState) {
 		*(bool*)((byte*)a + 238) = newState;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool HapticsGetFlag238(RaldedexHaptics* a) {
+	internal static unsafe bool HapticsGetWallsEnabled(RaldedexHaptics* a) {
 		return *((byte*)a + 238) != 0;
 	}
 
@@ -349,7 +349,7 @@ internal partial class Module1 {
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool HapticsToggleFlag238(RaldedexHaptics* a) {
+	internal static unsafe bool HapticsToggleWallsEnabled(RaldedexHaptics* a) {
 		// Returns the new state after flipping the byte between 0 and 1.
 		byte toggled = (byte)(*((byte*)a + 238) == 0 ? 1 : 0);
 		*((byte*)a + 238) = toggled;

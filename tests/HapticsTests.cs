@@ -20,11 +20,11 @@ public unsafe class HapticsTests
     [InlineData(0.5, -0.5, 0.25, true)]
     [InlineData(1.0, 0.0, 0.0, false)]   // on a face counts as outside
     [InlineData(0.0, 0.0, -2.0, false)]
-    public void FnxCopiesTheDevicePositionAndTestsTheBox(double x, double y, double z, bool inside)
+    public void UpdateToolPositionCopiesTheDevicePositionAndTestsTheBox(double x, double y, double z, bool inside)
     {
         var a = NewHaptics();
         *((double*)a + 168) = x; *((double*)a + 169) = y; *((double*)a + 170) = z;
-        Assert.Equal(inside, Module1.fnx(a));
+        Assert.Equal(inside, Module1.HapticsUpdateToolPosition(a));
         foreach (int slot in new[] { 74, 77, 80 })
             Assert.Equal(new[] { (float)x, (float)y, (float)z }, new[] { F(a, slot), F(a, slot + 1), F(a, slot + 2) });
         Assert.Equal(inside ? 1 : 0, B(a, 242));
@@ -38,39 +38,39 @@ public unsafe class HapticsTests
     [InlineData(1, 1, 716)]
     [InlineData(2, -1, 712)]
     [InlineData(2, 1, 713)]
-    public void FnmPushesBackFromTheWallBeyondAndFlagsIt(int axis, int side, int flag)
+    public void WorkspaceWallsPushBackFromTheWallBeyondAndFlagIt(int axis, int side, int flag)
     {
         var a = NewHaptics();
         *((float*)a + 66) = 50;
         *((float*)a + 77 + axis) = side * 1.5f;
         *((byte*)a + 238) = 1;
-        Module1.fnm(a);
+        Module1.HapticsApplyWorkspaceWalls(a);
         for (int i = 0; i < 3; i++) Assert.Equal(i == axis ? -side * 25f : 0f, F(a, 144 + i));
         for (int f = 712; f < 718; f++) Assert.Equal(f == flag ? 1 : 0, B(a, f));
         Assert.Equal(0.1f, F(a, 177));
 
         *((byte*)a + 238) = 0;
-        Module1.fnm(a);
+        Module1.HapticsApplyWorkspaceWalls(a);
         for (int f = 712; f < 718; f++) Assert.Equal(0, B(a, f));
         Assert.Equal(0.0001f, F(a, 177));
         Module1.delete(a);
     }
 
     [Fact]
-    public void FnhEasesTheBoundsUntilTReachesOne()
+    public void EaseWorkspaceBoxEasesTheBoundsUntilTReachesOne()
     {
         var a = NewHaptics();
         for (int i = 0; i < 6; i++) { *((double*)a + 173 + i) = 0; *((double*)a + 179 + i) = 10; }
         *((float*)a + 196) = 0.25f;
         *((byte*)a + 28) = 1;
-        Module1.fnh(a, 0.5f);
+        Module1.HapticsEaseWorkspaceBox(a, 0.5f);
         Assert.Equal(0, *((double*)a + 173));   // not seen inside the box: no easing
         *((byte*)a + 242) = 1;
-        Module1.fnh(a, 0.5f);
-        Module1.fnh(a, 0.5f);
+        Module1.HapticsEaseWorkspaceBox(a, 0.5f);
+        Module1.HapticsEaseWorkspaceBox(a, 0.5f);
         for (int i = 0; i < 6; i++) Assert.Equal(8.125, *((double*)a + 173 + i));
         Assert.Equal(1.25f, F(a, 196));
-        Module1.fnh(a, 0.5f);
+        Module1.HapticsEaseWorkspaceBox(a, 0.5f);
         Assert.Equal(8.125, *((double*)a + 178));
         Assert.Equal(0, B(a, 28));
         Module1.delete(a);
@@ -93,18 +93,18 @@ public unsafe class HapticsTests
     public void MouseAndZoomControlsMoveTheView()
     {
         var a = NewHaptics();
-        Module1.fnf(a, 10, 20);
+        Module1.HapticsSetMousePosition(a, 10, 20);
         Assert.Equal(new[] { 10f, 20f }, new[] { F(a, 132), F(a, 133) });
         Module1.fnb(a, 50, 25);
         Assert.Equal(new[] { 1f, 0.5f }, new[] { F(a, 135), F(a, 136) });
-        Module1.fnd(a, 100, 50);
-        Module1.fnc(a, 150, 100);   // a drag of (1, 1) in view units: x pans with it, y against it
+        Module1.HapticsBeginViewDrag(a, 100, 50);
+        Module1.HapticsDragView(a, 150, 100);   // a drag of (1, 1) in view units: x pans with it, y against it
         Assert.Equal(new[] { 1f, -1f, 3f, 2f }, new[] { F(a, 144), F(a, 145), F(a, 135), F(a, 136) });
         *((float*)a + 163) = 1;
-        Module1.fnk(a);
+        Module1.HapticsIncreaseViewZ(a);
         Assert.Equal(new[] { 20.1f, 0f }, new[] { F(a, 146), F(a, 163) });
-        Module1.fnl(a);
-        Module1.fnl(a);
+        Module1.HapticsDecreaseViewZ(a);
+        Module1.HapticsDecreaseViewZ(a);
         Assert.Equal(-20.1f, F(a, 146), 4);
         Module1.delete(a);
     }
@@ -122,7 +122,7 @@ public unsafe class HapticsTests
     }
 
     [Fact]
-    public void FnnCopiesTheListIntoTheHaptics()
+    public void SetAtomListCopiesTheListIntoTheHaptics()
     {
         var a = NewHaptics();
         var list = (byte*)Module1.@new(24);
@@ -130,7 +130,7 @@ public unsafe class HapticsTests
         for (int i = 0; i < 3; i++) atoms[i] = 0x1000 * (i + 1);
         *(int*)(list + 12) = (int)atoms;
         *(int*)(list + 16) = *(int*)(list + 20) = (int)(atoms + 3);
-        Module1.fnn(a, (std.ed*)list);
+        Module1.HapticsSetAtomList(a, (std.ed*)list);
         int* first = *(int**)((byte*)a + 284);
         Assert.True(first != atoms);
         Assert.Equal(new[] { 0x1000, 0x2000, 0x3000 }, new[] { first[0], first[1], first[2] });
@@ -139,20 +139,20 @@ public unsafe class HapticsTests
     }
 
     [Fact]
-    public void FnqStartsTheServoAndFnoShutsTheDeviceDown()
+    public void StartServoStartsTheServoAndShutdownDeviceShutsItDown()
     {
         var a = NewHaptics();
         *((int*)a + 344) = 1; *((int*)a + 345) = 2; *((byte*)a + 1152) = 1;
-        Module1.fnq(a);
+        Module1.HapticsStartServo(a);
         Assert.Equal(0u, Module1.hdlGetState());   // running, initialised, calibrated
         Assert.True(Module1.HapticsIsStateBitClear(a));
-        Module1.fno(a);
+        Module1.HapticsShutdownDevice(a);
         Assert.Equal(new[] { -1, -1 }, new[] { *((int*)a + 344), *((int*)a + 345) });
         Assert.Equal(0, B(a, 1152));
         Assert.Equal(7u, Module1.hdlGetState());   // uninitialised, stopped, not calibrated
         Assert.False(Module1.HapticsIsStateBitClear(a));
-        Module1.fnq(a);
-        Module1.fno(a);   // the released handles stay released; the servo is stopped again
+        Module1.HapticsStartServo(a);
+        Module1.HapticsShutdownDevice(a);   // the released handles stay released; the servo is stopped again
         Assert.Equal(new[] { -1, -1 }, new[] { *((int*)a + 344), *((int*)a + 345) });
         Assert.Equal(7u, Module1.hdlGetState());
         Module1.delete(a);
@@ -177,7 +177,7 @@ public unsafe class HapticsTests
     }
 
     [Fact]
-    public void FnaDrawsTheCornersInTheColourOfThePushedWall()
+    public void DrawWorkspaceBoxDrawsTheCornersInTheColourOfThePushedWall()
     {
         var a = NewHaptics();
         for (int i = 0; i < 6; i++) *((double*)a + 173 + i) /= 2;
@@ -208,7 +208,7 @@ public unsafe class HapticsTests
                 glClear(0x4000 /* GL_COLOR_BUFFER_BIT */);
                 Module1.glPushMatrix();
                 Module1.glRotatef(20, 0, 1, 0);   // the view turned about y, so no two corners overlap
-                Module1.fna(a, state);
+                Module1.HapticsDrawWorkspaceBox(a, state);
                 Module1.glPopMatrix();
                 var px = gl.ReadPixels();
                 Assert.Equal(0, Rgb(px, 32, 32));
