@@ -10,17 +10,17 @@ using System.Windows.Forms;
 /// +48 Vector3d* the N (+324) node positions, set by the program before a calculation;
 /// +52 Mass* the N masses, 88 bytes each in one block, each with +84 pointing at its node;
 /// +56 vector&lt;SpringDirect*&gt; (24 bytes: +12 first, +16 last, +20 end), the springs;
-/// +80 Vector3d* the 3N-6 eigenvectors of frc, N Vector3d each, in one block.
+/// +80 Vector3d* the 3N-6 eigenvectors of CalculateModes, N Vector3d each, in one block.
 /// </remarks>
 internal unsafe partial class Module1
 {
 	/// <summary>
-	/// The full calculation, as CalculateProgressAndGetCount shows its progress: the network,
+	/// The full calculation, as CalculateModesAndGetSpringCount shows its progress: the network,
 	/// then its normal modes (anisotropic network model). +1212 receives all 3N eigenvalues in
 	/// ascending order, +1168 the 3N-6 that follow the six zero (rigid-body) modes, and +80 their
 	/// eigenvectors, each normalised to unit length. +828 is the spring count.
 	/// </summary>
-	internal static void frc(ElasticNetworkModel* a, ProgressBar ELNcalcProgBar)
+	internal static void CalculateModes(ElasticNetworkModel* a, ProgressBar ELNcalcProgBar)
 	{
 		int nodes = GetNodeCount(a);
 		int threeN = 3 * nodes;
@@ -67,7 +67,7 @@ internal unsafe partial class Module1
 		ELNcalcProgBar.Value = nodes + 1;
 		SolveTridiagonal(values, offDiagonal, threeN, hessian);
 		SortSingularValues(values, hessian, threeN);
-		int modes = GetIterationCount(a);
+		int modes = GetModeCount(a);
 		double* modeValues = *(double**)((byte*)a + 1168);
 		float* vectors = (float*)@new((uint)(modes * threeN * 4));
 		*(int*)((byte*)a + 80) = (int)vectors;
@@ -87,10 +87,10 @@ internal unsafe partial class Module1
 	}
 
 	/// <summary>
-	/// The network alone, as CalculateAndGetCount counts it: masses and springs, no modes. +828
+	/// The network alone, as CalculateNetworkAndGetSpringCount counts it: masses and springs, no modes. +828
 	/// is the spring count.
 	/// </summary>
-	internal static void frb(ElasticNetworkModel* a, ProgressBar ELNcalcProgBar)
+	internal static void CalculateNetwork(ElasticNetworkModel* a, ProgressBar ELNcalcProgBar)
 	{
 		BuildNetwork(a, ELNcalcProgBar, GetNodeCount(a));
 	}
@@ -229,7 +229,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// ResetModel, first: deletes the springs and frees the spring vector's storage.
 	/// </summary>
-	internal static void fro(ElasticNetworkModel* a)
+	internal static void DeleteSprings(ElasticNetworkModel* a)
 	{
 		std.SpringDirectVector* springs = (std.SpringDirectVector*)((byte*)a + 56);
 		for (SpringDirect** p = *(SpringDirect***)((byte*)springs + 12); p < *(SpringDirect***)((byte*)springs + 16); p++)
@@ -243,7 +243,7 @@ internal unsafe partial class Module1
 	/// ResetModel, second: releases each mass (ReleaseMassBuffer), then frees their block. The
 	/// node count must still be the one they were built for.
 	/// </summary>
-	internal static void fto(ElasticNetworkModel* a)
+	internal static void ReleaseMasses(ElasticNetworkModel* a)
 	{
 		byte* masses = *(byte**)((byte*)a + 52);
 		if (masses != null)
@@ -260,7 +260,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// ResetModel, third: frees the eigenvectors.
 	/// </summary>
-	internal static void frr(ElasticNetworkModel* a)
+	internal static void FreeEigenVectors(ElasticNetworkModel* a)
 	{
 		delete(*(void**)((byte*)a + 80));
 		*(int*)((byte*)a + 80) = 0;
@@ -270,10 +270,10 @@ internal unsafe partial class Module1
 	/// ResetModel, fourth: frees the mode buffers of InitializeModeBuffers (operator new[], so
 	/// operator delete[]).
 	/// </summary>
-	internal static void fri(ElasticNetworkModel* a)
+	internal static void FreeModeBuffers(ElasticNetworkModel* a)
 	{
-		gci(*(int*)((byte*)a + 1168));
-		gci(*(int*)((byte*)a + 1212));
+		DeleteArray(*(int*)((byte*)a + 1168));
+		DeleteArray(*(int*)((byte*)a + 1212));
 		*(int*)((byte*)a + 1168) = 0;
 		*(int*)((byte*)a + 1212) = 0;
 	}
@@ -282,7 +282,7 @@ internal unsafe partial class Module1
 	/// ResetModel, last: the counters return to "no result": the count at +828 to -1, as
 	/// InitializeModeBuffers sets it, the mode counts to 0 and the buffers' flag at +817 to 0.
 	/// </summary>
-	internal static void frp(ElasticNetworkModel* a)
+	internal static void ResetCounts(ElasticNetworkModel* a)
 	{
 		*(int*)((byte*)a + 828) = -1;
 		*(int*)((byte*)a + 1084) = 0;
@@ -294,7 +294,7 @@ internal unsafe partial class Module1
 	/// operator delete[] for blocks that @new allocated: as in VC9, it is operator delete. A null
 	/// block is left alone.
 	/// </summary>
-	internal static void gci(int block)
+	internal static void DeleteArray(int block)
 	{
 		delete((void*)block);
 	}

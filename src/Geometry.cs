@@ -15,7 +15,7 @@ internal unsafe partial class Module1
 	/// the angle in the x-y plane, so x = r·sinθ·cosφ, y = r·sinθ·sinφ and z = r·cosθ. A phi from
 	/// the x &lt; 0 branch (π − asin) has a negative cosine and so gives back a negative x.
 	/// </summary>
-	internal static void dsi(Vector3d* a, SphericalCoords sph)
+	internal static void FromSphericalCoords(Vector3d* a, SphericalCoords sph)
 	{
 		double sinTheta = Math.Sin((double)sph.theta);
 		a->x = (float)((double)sph.r * sinTheta * Math.Cos((double)sph.phi));
@@ -29,7 +29,7 @@ internal unsafe partial class Module1
 	/// (0, 0, 1). A point outside the ball lands on its rim (z = 0); one inside is lifted onto
 	/// the sphere. NewVec may be the arcball's own first Tuple3f_t, since only +24 and +28 are read.
 	/// </summary>
-	internal static void dqr(ArcBall_t* a, Tuple2f_t* NewPt, Tuple3f_t* NewVec)
+	internal static void ArcBallMapToSphere(ArcBall_t* a, Tuple2f_t* NewPt, Tuple3f_t* NewVec)
 	{
 		float x = (float)((double)NewPt->x * (double)a->AdjustWidth - 1.0);
 		float y = (float)(1.0 - (double)NewPt->y * (double)a->AdjustHeight);

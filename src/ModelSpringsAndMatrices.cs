@@ -517,7 +517,7 @@ internal partial class Module1
 	internal unsafe static void ReleaseMassBuffer(Mass* a)
 	{
 		// Both fields are zeroed so the Mass no longer refers to the released block.
-		gci(*(int*)((IntPtr)a + 4));
+		DeleteArray(*(int*)((IntPtr)a + 4));
 		*(int*)((IntPtr)a + 4) = 0;
 		*(int*)((IntPtr)a + 8) = 0;
 	}
@@ -525,14 +525,14 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool ClearNegligibleForce(Mass* a)
 	{
-		float num = *(float*)((IntPtr)a + 48);
-		if ((double)Math.Abs(num) < 0.001)
+		float x = *(float*)((IntPtr)a + 48);
+		if ((double)Math.Abs(x) < 0.001)
 		{
-			float num2 = *(float*)((IntPtr)a + 52);
-			if ((double)Math.Abs(num2) < 0.001)
+			float y = *(float*)((IntPtr)a + 52);
+			if ((double)Math.Abs(y) < 0.001)
 			{
-				float num3 = *(float*)((IntPtr)a + 56);
-				if ((double)Math.Abs(num3) < 0.001)
+				float z = *(float*)((IntPtr)a + 56);
+				if ((double)Math.Abs(z) < 0.001)
 				{
 					*(float*)((IntPtr)a + 48) = 0f;
 					*(float*)((IntPtr)a + 52) = 0f;
@@ -678,17 +678,17 @@ internal partial class Module1
 	{
 		*(int*)((IntPtr)a + 32) = gluNewQuadric();
 		*(int*)((IntPtr)a + 36) = gluNewQuadric();
-		uint num = glGenLists(1);
-		*(int*)((IntPtr)a + 40) = (int)num;
+		uint cylinderList = glGenLists(1);
+		*(int*)((IntPtr)a + 40) = (int)cylinderList;
 		// 4864 is GL_COMPILE, so each list is recorded without being drawn. A current GL context
 		// is needed.
-		glNewList(num, 4864u);
+		glNewList(cylinderList, 4864u);
 		// The cylinder has radius 2 at both ends and height 1 along z.
 		gluCylinder(*(int*)((IntPtr)a + 32), 2.0, 2.0, 1.0, 8, 8);
 		glEndList();
-		uint num2 = glGenLists(1);
-		*(int*)((IntPtr)a + 44) = (int)num2;
-		glNewList(num2, 4864u);
+		uint sphereList = glGenLists(1);
+		*(int*)((IntPtr)a + 44) = (int)sphereList;
+		glNewList(sphereList, 4864u);
 		gluSphere(*(int*)((IntPtr)a + 36), 6.0, 18, 18);
 		glEndList();
 	}
@@ -698,17 +698,17 @@ internal partial class Module1
 		return 0;
 	}
 
-	internal unsafe static int CalculateProgressAndGetCount(ElasticNetworkModel* a, ProgressBar ELNcalcProgBar)
+	internal unsafe static int CalculateModesAndGetSpringCount(ElasticNetworkModel* a, ProgressBar ELNcalcProgBar)
 	{
-		frc(a, ELNcalcProgBar);
-		// Returns +828 as frc leaves it. InitializeModeBuffers sets it to -1.
+		CalculateModes(a, ELNcalcProgBar);
+		// Returns +828 as CalculateModes leaves it. InitializeModeBuffers sets it to -1.
 		return *(int*)((IntPtr)a + 828);
 	}
 
-	internal unsafe static int CalculateAndGetCount(ElasticNetworkModel* a, ProgressBar ELNcalcProgBar)
+	internal unsafe static int CalculateNetworkAndGetSpringCount(ElasticNetworkModel* a, ProgressBar ELNcalcProgBar)
 	{
-		frb(a, ELNcalcProgBar);
-		// Returns +828 as frb leaves it.
+		CalculateNetwork(a, ELNcalcProgBar);
+		// Returns +828 as CalculateNetwork leaves it.
 		return *(int*)((IntPtr)a + 828);
 	}
 
@@ -736,31 +736,31 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void NormalizeEigenVectors(ElasticNetworkModel* a, Vector3d* eigenVectors)
 	{
-		double num = 0.0;
-		int num2 = *(int*)((IntPtr)a + 324);
-		Vector3d* ptr2 = eigenVectors;
-		for (int num3 = num2; num3 > 0; num3--)
+		double sumOfSquares = 0.0;
+		int nodes = *(int*)((IntPtr)a + 324);
+		Vector3d* vector = eigenVectors;
+		for (int remaining = nodes; remaining > 0; remaining--)
 		{
-			double num4 = *(float*)((IntPtr)ptr2 + 8);
-			double num5 = *(float*)((IntPtr)ptr2 + 4);
-			double num6 = *(float*)ptr2;
-			num = num6 * num6 + num5 * num5 + num4 * num4 + num;
-			ptr2 = (Vector3d*)((IntPtr)ptr2 + 12);
+			double z = *(float*)((IntPtr)vector + 8);
+			double y = *(float*)((IntPtr)vector + 4);
+			double x = *(float*)vector;
+			sumOfSquares = x * x + y * y + z * z + sumOfSquares;
+			vector = (Vector3d*)((IntPtr)vector + 12);
 		}
-		double num7 = Math.Sqrt(num);
-		int num8 = 0;
-		if (0 < num2)
+		double norm = Math.Sqrt(sumOfSquares);
+		int i = 0;
+		if (0 < nodes)
 		{
-			Vector3d* ptr = (Vector3d*)((IntPtr)eigenVectors + 8);
+			Vector3d* vectorZ = (Vector3d*)((IntPtr)eigenVectors + 8);
 			do
 			{
-				*(float*)((IntPtr)ptr - 8) = (float)((double)(*(float*)((IntPtr)ptr - 8)) / num7);
-				*(float*)((IntPtr)ptr - 4) = (float)((double)(*(float*)((IntPtr)ptr - 4)) / num7);
-				*(float*)ptr = (float)((double)(*(float*)ptr) / num7);
-				num8++;
-				ptr = (Vector3d*)((IntPtr)ptr + 12);
+				*(float*)((IntPtr)vectorZ - 8) = (float)((double)(*(float*)((IntPtr)vectorZ - 8)) / norm);
+				*(float*)((IntPtr)vectorZ - 4) = (float)((double)(*(float*)((IntPtr)vectorZ - 4)) / norm);
+				*(float*)vectorZ = (float)((double)(*(float*)vectorZ) / norm);
+				i++;
+				vectorZ = (Vector3d*)((IntPtr)vectorZ + 12);
 			}
-			while (num8 < *(int*)((IntPtr)a + 324));
+			while (i < *(int*)((IntPtr)a + 324));
 		}
 	}
 
@@ -772,31 +772,31 @@ internal partial class Module1
 		*(int*)((IntPtr)a + 828) = -1;
 		*(sbyte*)((IntPtr)a + 817) = 1;
 		*(int*)((IntPtr)a + 640) = -3;
-		int num2;
-		uint num = (uint)(*(int*)((IntPtr)a + 1088));
+		int modeBytes;
+		uint modes = (uint)(*(int*)((IntPtr)a + 1088));
 		// 536870911 is the largest count whose count * 8 fits in 32 bits. A larger count,
 		// including a negative count seen as unsigned, requests 0xFFFFFFFF bytes instead of a
 		// wrapped size. Example: 294 modes give 2352 bytes.
-		if (num <= 536870911u)
+		if (modes <= 536870911u)
 		{
-			num2 = (int)(num << 3);
+			modeBytes = (int)(modes << 3);
 		}
 		else
 		{
-			num2 = -1;
+			modeBytes = -1;
 		}
-		*(int*)((IntPtr)a + 1168) = (int)@new((uint)num2);
-		int num4;
-		uint num3 = (uint)(*(int*)((IntPtr)a + 1084));
-		if (num3 <= 536870911u)
+		*(int*)((IntPtr)a + 1168) = (int)@new((uint)modeBytes);
+		int threeNBytes;
+		uint threeN = (uint)(*(int*)((IntPtr)a + 1084));
+		if (threeN <= 536870911u)
 		{
-			num4 = (int)(num3 << 3);
+			threeNBytes = (int)(threeN << 3);
 		}
 		else
 		{
-			num4 = -1;
+			threeNBytes = -1;
 		}
-		*(int*)((IntPtr)a + 1212) = (int)@new((uint)num4);
+		*(int*)((IntPtr)a + 1212) = (int)@new((uint)threeNBytes);
 	}
 
 	internal unsafe static void SetNewModes(ElasticNetworkModel* a, int* newModes, int amount)
@@ -805,11 +805,11 @@ internal partial class Module1
 
 	internal unsafe static void ResetModel(ElasticNetworkModel* a)
 	{
-		fro(a);
-		fto(a);
-		frr(a);
-		fri(a);
-		frp(a);
+		DeleteSprings(a);
+		ReleaseMasses(a);
+		FreeEigenVectors(a);
+		FreeModeBuffers(a);
+		ResetCounts(a);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]

@@ -99,7 +99,7 @@ internal unsafe partial class Module1
 		return *((byte*)model + 833) != 0;
 	}
 
-	internal static int GetIterationCount(ElasticNetworkModel* model)
+	internal static int GetModeCount(ElasticNetworkModel* model)
 	{
 		return *(int*)((byte*)model + 1088);
 	}

@@ -128,7 +128,7 @@ internal partial class Module1
 	{
 		// The result is written into the first Tuple3f_t of the arcball, the slot InitArcBall
 		// zeroes as start.
-		dqr(a, NewPt, (Tuple3f_t *)a);
+		ArcBallMapToSphere(a, NewPt, (Tuple3f_t *)a);
 	}
 
 	internal static unsafe float DotTuple3f(Tuple3f_t* NewObj, Tuple3f_t* v1)
@@ -282,7 +282,7 @@ internal partial class Module1
 
 	internal static unsafe Vector3d *InitVector3d(Vector3d *a, SphericalCoords sph)
 	{
-		dsi(a, sph);
+		FromSphericalCoords(a, sph);
 		return a;
 	}
 

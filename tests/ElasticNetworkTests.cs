@@ -41,11 +41,11 @@ public unsafe class ElasticNetworkTests
     [InlineData(35f, 3)]  // only the three edges of length 3
     [InlineData(45f, 9)]  // all but the 5.2 pair
     [InlineData(60f, 10)] // every pair
-    public void CalculateAndGetCountCountsThePairsWithinTheCutoff(float storedCutoff, int springs)
+    public void CalculateNetworkAndGetSpringCountCountsThePairsWithinTheCutoff(float storedCutoff, int springs)
     {
         var model = NewModel(Net, storedCutoff);
         var bar = new ProgressBar();
-        Assert.Equal(springs, Module1.CalculateAndGetCount(model, bar));
+        Assert.Equal(springs, Module1.CalculateNetworkAndGetSpringCount(model, bar));
         Assert.Equal(5, bar.Value);
         Assert.Equal(5, bar.Maximum);
         // The springs join the masses of their indices, with the distance as rest length.
@@ -58,15 +58,15 @@ public unsafe class ElasticNetworkTests
     }
 
     [Fact]
-    public void CalculateProgressAndGetCountGivesTheTriangleModes()
+    public void CalculateModesAndGetSpringCountGivesTheTriangleModes()
     {
         // Springs of k = 0.01 (a float): the breathing mode 3k and two in-plane modes 1.5k; the other six
         // (translations, rotations) are zero.
         var model = NewModel(Triangle, 25f);
         var bar = new ProgressBar();
-        Assert.Equal(3, Module1.CalculateProgressAndGetCount(model, bar));
+        Assert.Equal(3, Module1.CalculateModesAndGetSpringCount(model, bar));
         Assert.Equal(5, bar.Value);
-        Assert.Equal(3, Module1.GetIterationCount(model));
+        Assert.Equal(3, Module1.GetModeCount(model));
         var modes = Doubles(model, 1168, 3);
         Assert.Equal(new[] { 0.015, 0.015, 0.03 }, modes.Select(v => Math.Round(v, 6)));
         Assert.All(Doubles(model, 1212, 6), v => Assert.True(Math.Abs(v) < 1e-12));
@@ -81,7 +81,7 @@ public unsafe class ElasticNetworkTests
     {
         var model = NewModel(Net, 45f);
         var bar = new ProgressBar();
-        Assert.Equal(9, Module1.CalculateProgressAndGetCount(model, bar));
+        Assert.Equal(9, Module1.CalculateModesAndGetSpringCount(model, bar));
         var modes = Doubles(model, 1168, 9);
         var vectors = Floats(model, 80, 9 * 15);
         // Ascending, none zero, and together the Hessian's trace: 2k for each spring.
@@ -91,11 +91,11 @@ public unsafe class ElasticNetworkTests
 
         Module1.ResetModel(model);
         Assert.Equal(-1, Module1.GetEdgeCount(model));
-        Assert.Equal(0, Module1.GetIterationCount(model));
+        Assert.Equal(0, Module1.GetModeCount(model));
         foreach (int offset in new[] { 52, 56 + 12, 56 + 16, 80, 1168, 1212 })
             Assert.Equal(0, *(int*)((byte*)model + offset));
 
-        Assert.Equal(9, Module1.CalculateProgressAndGetCount(model, bar));
+        Assert.Equal(9, Module1.CalculateModesAndGetSpringCount(model, bar));
         Assert.Equal(modes, Doubles(model, 1168, 9));
         Assert.Equal(vectors, Floats(model, 80, 9 * 15));
         Module1.ResetModel(model);

@@ -10,7 +10,7 @@ public unsafe class GeometryTests
         Assert.Equal(z, v[2], 5);
     }
 
-    // (-1, 2, -2) takes the x < 0 branch of phi (π − asin), which dsi must turn back into
+    // (-1, 2, -2) takes the x < 0 branch of phi (π − asin), which FromSphericalCoords must turn back into
     // a negative x.
     [Theory]
     [InlineData(1f, 2f, 2f)]
