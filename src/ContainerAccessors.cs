@@ -17,7 +17,7 @@ internal partial class Module1
 			// This is the element count, not the byte span. For example, last minus first of 60
 			// bytes gives 5 points.
 			int rightCount = (rightLast - rightFirst) / 12;
-			// An empty source is passed to eag instead of any of the copy paths below.
+			// An empty source is passed to TidyPoints instead of any of the copy paths below.
 			if (rightCount != 0)
 			{
 				int first = *(int*)((byte*)vector + 12);
@@ -27,7 +27,7 @@ internal partial class Module1
 				// 12.
 				if ((uint)rightCount <= (uint)size)
 				{
-					Module1.eia((Vector3d*)rightFirst, (Vector3d*)rightLast, (Vector3d*)first);
+					Module1.CopyPoints((Vector3d*)rightFirst, (Vector3d*)rightLast, (Vector3d*)first);
 					*(int*)((byte*)vector + 16) = (*(int*)((byte*)_Right + 16) - *(int*)((byte*)_Right + 12)) / 12 * 12 + *(int*)((byte*)vector + 12);
 				}
 				else
@@ -45,15 +45,15 @@ internal partial class Module1
 					}
 					// Second case: the source fits in the spare capacity. For example, with size
 					// 3, capacity 8 and 5 source points, 3 points are copied over the existing
-					// ones and eib builds the other 2 from last onward.
+					// ones and UninitializedCopyPoints builds the other 2 from last onward.
 					if ((uint)rightCount <= (uint)capacity)
 					{
 						int sourceFirst = *(int*)((byte*)_Right + 12);
 						// This points at the first source element that has no existing element to
 						// overwrite.
 						Vector3d* sourceMiddle = (Vector3d*)(size * 12 + sourceFirst);
-						Module1.eia((Vector3d*)sourceFirst, sourceMiddle, (Vector3d*)first);
-						*(int*)((byte*)vector + 16) = (int)Module1.eib(vector, sourceMiddle, (Vector3d*)(*(int*)((byte*)_Right + 16)), (Vector3d*)(*(int*)((byte*)vector + 16)));
+						Module1.CopyPoints((Vector3d*)sourceFirst, sourceMiddle, (Vector3d*)first);
+						*(int*)((byte*)vector + 16) = (int)Module1.UninitializedCopyPoints(vector, sourceMiddle, (Vector3d*)(*(int*)((byte*)_Right + 16)), (Vector3d*)(*(int*)((byte*)vector + 16)));
 					}
 					else
 					{
@@ -69,14 +69,14 @@ internal partial class Module1
 						uint newCount = (uint)((*(int*)((byte*)_Right + 16) - *(int*)((byte*)_Right + 12)) / 12);
 						if (Module1.ReserveCapacity(vector, newCount))
 						{
-							*(int*)((byte*)vector + 16) = (int)Module1.eib(vector, (Vector3d*)(*(int*)((byte*)_Right + 12)), (Vector3d*)(*(int*)((byte*)_Right + 16)), (Vector3d*)(*(int*)((byte*)vector + 12)));
+							*(int*)((byte*)vector + 16) = (int)Module1.UninitializedCopyPoints(vector, (Vector3d*)(*(int*)((byte*)_Right + 12)), (Vector3d*)(*(int*)((byte*)_Right + 16)), (Vector3d*)(*(int*)((byte*)vector + 12)));
 						}
 					}
 				}
 			}
 			else
 			{
-				Module1.eag(vector);
+				Module1.TidyPoints(vector);
 			}
 		}
 		return vector;
@@ -187,7 +187,7 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Returns the slot at offset 88, the same one RefreshCacheState passes to ejt.
+	/// Returns the slot at offset 88, the same one RefreshCacheState passes to FindNextToken.
 	/// </summary>
 	internal unsafe static std.ScratchBuffer* GetCacheSlot(boost.ue* cache)
 	{
@@ -195,12 +195,12 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Stores the result of ejt in the flag byte at offset 84. The value at offset 76 is passed by
+	/// Stores the result of FindNextToken in the flag byte at offset 84. The value at offset 76 is passed by
 	/// value, and the one at offset 68 is passed by address.
 	/// </summary>
 	internal unsafe static boost.tv* RefreshCacheState(boost.ue* cache)
 	{
-		*(bool*)((byte*)cache + 84) = Module1.ejt((boost.lm*)cache, (std.dj*)((byte*)cache + 68), *(std.dj*)((byte*)cache + 76), (std.ScratchBuffer*)((byte*)cache + 88));
+		*(bool*)((byte*)cache + 84) = Module1.FindNextToken((boost.lm*)cache, (std.dj*)((byte*)cache + 68), *(std.dj*)((byte*)cache + 76), (std.ScratchBuffer*)((byte*)cache + 88));
 		return (boost.tv*)cache;
 	}
 
@@ -241,12 +241,12 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// The element pointer comes from ebp, and the container word comes from the first word of
+	/// The element pointer comes from LowerBoundListNode, and the container word comes from the first word of
 	/// list.
 	/// </summary>
 	internal unsafe static std.ListContainer.iterator* FindMapIterator(std.ListContainer* list, std.ListContainer.iterator* result, std.ScratchBuffer* _Keyval)
 	{
-		std.ListNodeStorage._Node* node = Module1.ebp(list, _Keyval);
+		std.ListNodeStorage._Node* node = Module1.LowerBoundListNode(list, _Keyval);
 		*(int*)result = 0;
 		*(int*)((byte*)result + 4) = (int)node;
 		if (list == null)
@@ -274,7 +274,7 @@ internal partial class Module1
 
 	internal unsafe static std.MapContainer.iterator* FindSetIterator(std.MapContainer* map, std.MapContainer.iterator* result, std.ScratchBuffer* _Keyval)
 	{
-		std.MapNodeStorage._Node* node = Module1.ebs(map, _Keyval);
+		std.MapNodeStorage._Node* node = Module1.LowerBoundMapNode(map, _Keyval);
 		*(int*)result = 0;
 		*(int*)((byte*)result + 4) = (int)node;
 		if (map == null)
@@ -337,7 +337,7 @@ internal partial class Module1
 	/// <summary>
 	/// Returns capacity (end minus first) in 120-byte records, and 0 when there is no storage.
 	/// </summary>
-	internal unsafe static uint CountRecords(std.RecordVector* records)
+	internal unsafe static uint RecordCapacity(std.RecordVector* records)
 	{
 		uint first = (uint)(*(int*)((byte*)records + 12));
 		int capacity;
@@ -369,9 +369,9 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Despite the name, this is the number of records in use (last minus first), not the capacity.
+	/// The number of records in use (last minus first), not the capacity.
 	/// </summary>
-	internal unsafe static uint RecordCapacity(std.RecordVector* records)
+	internal unsafe static uint CountRecords(std.RecordVector* records)
 	{
 		return (uint)((*(int*)((byte*)records + 16) - *(int*)((byte*)records + 12)) / 120);
 	}
@@ -395,9 +395,9 @@ internal partial class Module1
 		// 4294967280, and one more record would wrap around.
 		if (35791394U < _Capacity)
 		{
-			Module1.ecb();
+			Module1.ThrowRecordLengthError();
 		}
-		ELNBackboneData* storage = Module1.ecd((std.RecordAllocator*)((byte*)records + 8), _Capacity);
+		ELNBackboneData* storage = Module1.AllocateRecordArray((std.RecordAllocator*)((byte*)records + 8), _Capacity);
 		*(int*)((byte*)records + 12) = (int)storage;
 		*(int*)((byte*)records + 16) = (int)storage;
 		*(int*)((byte*)records + 20) = (int)_Capacity * 120 + (int)storage;
@@ -532,9 +532,9 @@ internal partial class Module1
 		// returns the same value.
 		if (178956970U < _Capacity)
 		{
-			Module1.ecg();
+			Module1.ThrowEntryLengthError();
 		}
-		std.RecordVector* storage = Module1.eci((std.EntryAllocator*)((byte*)entries + 8), _Capacity);
+		std.RecordVector* storage = Module1.AllocateEntryArray((std.EntryAllocator*)((byte*)entries + 8), _Capacity);
 		*(int*)((byte*)entries + 12) = (int)storage;
 		*(int*)((byte*)entries + 16) = (int)storage;
 		*(int*)((byte*)entries + 20) = (int)_Capacity * 24 + (int)storage;
@@ -635,9 +635,9 @@ internal partial class Module1
 		// 153391689 times 28 stays below 2^32. This matches TripleMaxSize.
 		if (153391689U < _Capacity)
 		{
-			Module1.ecm();
+			Module1.ThrowTripleLengthError();
 		}
-		std.ScratchBuffer* storage = Module1.ebr((std.SetAllocator*)((byte*)triples + 8), _Capacity);
+		std.ScratchBuffer* storage = Module1.AllocateTripleArray((std.SetAllocator*)((byte*)triples + 8), _Capacity);
 		*(int*)((byte*)triples + 12) = (int)storage;
 		*(int*)((byte*)triples + 16) = (int)storage;
 		*(int*)((byte*)triples + 20) = (int)_Capacity * 28 + (int)storage;
@@ -757,9 +757,9 @@ internal partial class Module1
 		// 51130563 times 84 is 4294967292, just under 2^32. This matches LineMaxSize.
 		if (51130563U < _Capacity)
 		{
-			Module1.ecr();
+			Module1.ThrowLineLengthError();
 		}
-		boost.kw* storage = Module1.ect((std.LineAllocator*)((byte*)lines + 8), _Capacity);
+		boost.kw* storage = Module1.AllocateLineArray((std.LineAllocator*)((byte*)lines + 8), _Capacity);
 		*(int*)((byte*)lines + 12) = (int)storage;
 		*(int*)((byte*)lines + 16) = (int)storage;
 		*(int*)((byte*)lines + 20) = (int)_Capacity * 84 + (int)storage;
@@ -847,9 +847,9 @@ internal partial class Module1
 		// 89478485 times 48 is 4294967280, which still fits in 32 bits.
 		if (89478485U < _Capacity)
 		{
-			Module1.ecx();
+			Module1.ThrowCoordLengthError();
 		}
-		FileHandle.CoordData* storage = Module1.ecz((std.CoordAllocator*)((byte*)coords + 8), _Capacity);
+		FileHandle.CoordData* storage = Module1.AllocateCoordArray((std.CoordAllocator*)((byte*)coords + 8), _Capacity);
 		*(int*)((byte*)coords + 12) = (int)storage;
 		*(int*)((byte*)coords + 16) = (int)storage;
 		*(int*)((byte*)coords + 20) = (int)_Capacity * 48 + (int)storage;
@@ -1018,9 +1018,9 @@ internal partial class Module1
 		// 214748364 times 20 is 4294967280, which still fits in 32 bits.
 		if (214748364U < _Capacity)
 		{
-			Module1.edx();
+			Module1.ThrowTiLengthError();
 		}
-		boost.ub* storage = Module1.eea((std.TiAllocator*)((byte*)items + 8), _Capacity);
+		boost.ub* storage = Module1.AllocateTiArray((std.TiAllocator*)((byte*)items + 8), _Capacity);
 		*(int*)((byte*)items + 12) = (int)storage;
 		*(int*)((byte*)items + 16) = (int)storage;
 		*(int*)((byte*)items + 20) = (int)_Capacity * 20 + (int)storage;

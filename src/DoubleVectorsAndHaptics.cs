@@ -103,7 +103,7 @@ internal partial class Module1
                 // Each node holds its value at byte 12. That value's buffer is released before the
                 // node memory itself is deleted.
                 value = (std.NodeValue*)((nint)_Rootnode + 12);
-                gcg((std.ScratchBuffer*)value);
+                DestroyString((std.ScratchBuffer*)value);
                 delete((void*)_Rootnode);
                 _Rootnode = next;
             } while (*((sbyte*)next + 53) == 0);
@@ -121,7 +121,7 @@ internal partial class Module1
     {
         std.NodeValue* value;
         value = (std.NodeValue*)((nint)_Ptr + 12);
-        gcg((std.ScratchBuffer*)value);
+        DestroyString((std.ScratchBuffer*)value);
     }
 
     internal static unsafe std.ListContainer2.const_iterator* MakeConstIterator(std.ListContainer2.const_iterator* it, std.Tree._Node* _Pnode, std.ListContainer2* _Plist)
@@ -136,7 +136,7 @@ internal partial class Module1
 
     internal static unsafe std.ListContainer2.const_iterator* IncrementConstIterator(std.ListContainer2.const_iterator* it)
     {
-        StepConstIterator(it);
+        StepConstIteratorBackward(it);
         return it;
     }
 
@@ -155,7 +155,7 @@ internal partial class Module1
         {
             do
             {
-                gcg((std.ScratchBuffer*)((nint)current + 12));
+                DestroyString((std.ScratchBuffer*)((nint)current + 12));
                 // BackboneData records are 44 bytes apart, each with a scratch buffer at byte 12.
                 // _Last must be reachable from _First in steps of 44, or the loop never meets it.
                 current = (BackboneData*)((byte*)current + 44);
@@ -177,14 +177,14 @@ internal partial class Module1
     {
         std.NodeValue* value;
         value = (std.NodeValue*)((nint)_Ptr + 12);
-        gcg((std.ScratchBuffer*)value);
+        DestroyString((std.ScratchBuffer*)value);
     }
 
     internal static unsafe void* DeallocateNode(std.Tree._Node* node, uint flags)
     {
         std.NodeValue* value;
         value = (std.NodeValue*)((nint)node + 12);
-        gcg((std.ScratchBuffer*)value);
+        DestroyString((std.ScratchBuffer*)value);
         // Bit 0 of flags decides whether the node memory is also freed. Without it, only the value
         // is destroyed and the memory stays with the caller. The pointer is returned either way.
         if ((flags & 1) != 0)
@@ -196,10 +196,10 @@ internal partial class Module1
     {
         std.NodeValue* value;
         value = (std.NodeValue*)((nint)node + 12);
-        gcg((std.ScratchBuffer*)value);
+        DestroyString((std.ScratchBuffer*)value);
     }
 
-    internal static unsafe void DestroyValueHolder(std.NodeValue* value) => gcg((std.ScratchBuffer*)value);
+    internal static unsafe void DestroyValueHolder(std.NodeValue* value) => DestroyString((std.ScratchBuffer*)value);
 
     /// <summary>
     /// Tag types carry no data. These functions always return a default or unchanged value.
@@ -216,7 +216,7 @@ internal partial class Module1
         {
             do
             {
-                gcg((std.ScratchBuffer*)((nint)current + 12));
+                DestroyString((std.ScratchBuffer*)((nint)current + 12));
                 current = (BackboneData*)((byte*)current + 44);
             } while (current != _Last);
         }
@@ -232,15 +232,15 @@ internal partial class Module1
         return default;
     }
 
-    internal static unsafe void DestroySegment(std.NodeAllocator* allocator, BackboneData* _Ptr) => gcg((std.ScratchBuffer*)((nint)_Ptr + 12));
+    internal static unsafe void DestroySegment(std.NodeAllocator* allocator, BackboneData* _Ptr) => DestroyString((std.ScratchBuffer*)((nint)_Ptr + 12));
 
     internal static unsafe BackboneData* UnwrapSegmentPtrChecked(BackboneData** _It, std._Unchanged_checked_iterator_base_type_tag baseTag) => *_It;
 
-    internal static unsafe void DestroySegmentValue(BackboneData* _Ptr) => gcg((std.ScratchBuffer*)((nint)_Ptr + 12));
+    internal static unsafe void DestroySegmentValue(BackboneData* _Ptr) => DestroyString((std.ScratchBuffer*)((nint)_Ptr + 12));
 
     internal static unsafe void* DeallocateSegment(BackboneData* segment, uint flags)
     {
-        gcg((std.ScratchBuffer*)((nint)segment + 12));
+        DestroyString((std.ScratchBuffer*)((nint)segment + 12));
         // Bit 0 of flags frees the segment after its buffer is released. The returned pointer is
         // no longer valid when that bit was set.
         if ((flags & 1) != 0)

@@ -25,7 +25,7 @@ using std;
         }
         internal static unsafe void SwapIteratorLinks(DoubleVector* _Left, DoubleVector* _Right)
         {
-            djq(_Left, _Right);
+            SwapDoubleVectors(_Left, _Right);
         }
         internal static unsafe double* CopyDoubleRangeChecked(double* _First, double* _Last, double* _Dest, std.random_access_iterator_tag __unnamed003, std._Scalar_ptr_iterator_tag __unnamed004, std._Range_checked_iterator_tag __unnamed005)
         {
@@ -68,13 +68,13 @@ using std;
         [SpecialName]
         internal static unsafe ListIteratorRef* AssignListIterator(ListIteratorRef* _Left, ListIteratorRef* _Right)
         {
-            dkb((ListContainer*)_Left, (ListContainer*)_Right);
+            AssignListTree((ListContainer*)_Left, (ListContainer*)_Right);
             return _Left;
         }
         [SpecialName]
         internal static unsafe MapIteratorRef* AssignMapIterator(MapIteratorRef* _Left, MapIteratorRef* _Right)
         {
-            dkd((MapContainer*)_Left, (MapContainer*)_Right);
+            AssignMapTree((MapContainer*)_Left, (MapContainer*)_Right);
             return _Left;
         }
         internal static unsafe LambdaPb* PassThroughPb(LambdaPb* _Value)
@@ -308,7 +308,7 @@ using std;
                     _Pnode = *(ListNodeStorage._Node**)_Rootnode;
                     // The value storage at offset 12 is destroyed before its node is freed, since
                     // it lives inside the node.
-                    doa(unchecked((ListValueStorage*)(((int)_Rootnode) + 12)));
+                    DestroyListValue(unchecked((ListValueStorage*)(((int)_Rootnode) + 12)));
                     delete(_Rootnode);
                     _Rootnode = _Pnode;
                 } while ((int)(*(sbyte*)(((int)_Pnode) + 65)) == 0);
@@ -372,11 +372,11 @@ using std;
                 do
                 {
                     // Same walk as DestroyListTree, but the stop byte is at offset 45 and values
-                    // are released through gcg.
+                    // are released through DestroyString.
                     DestroyMapTree(_This, *(MapNodeStorage._Node**)(unchecked(((int)_Rootnode) + 8)));
                     _Pnode = *(MapNodeStorage._Node**)_Rootnode;
                     MapValueStorage* _Right = unchecked((MapValueStorage*)(((int)_Rootnode) + 12));
-                    gcg((ScratchBuffer*)_Right);
+                    DestroyString((ScratchBuffer*)_Right);
                     delete(_Rootnode);
                     _Rootnode = _Pnode;
                 } while ((int)(*(sbyte*)(((int)_Pnode) + 45)) == 0);
@@ -518,7 +518,7 @@ using std;
         }
         internal static unsafe void DestroyListNodeStorage(ListNodeAllocator* _Alloc, ListNodeStorage._Node* _Ptr)
         {
-            doa(unchecked((ListValueStorage*)(((int)_Ptr) + 12)));
+            DestroyListValue(unchecked((ListValueStorage*)(((int)_Ptr) + 12)));
         }
         internal static unsafe ListHolderQt* ConstructQtHolder(ListHolderQt* __result, KeyComparer _Parg, MapAllocator* _Al)
         {
@@ -550,7 +550,7 @@ using std;
         internal static unsafe void DestroyMapNodeStorage(MapNodeAllocator* _Alloc, MapNodeStorage._Node* _Ptr)
         {
             MapValueStorage* _Right = unchecked((MapValueStorage*)(((int)_Ptr) + 12));
-            gcg((ScratchBuffer*)_Right);
+            DestroyString((ScratchBuffer*)_Right);
         }
 
         internal static unsafe ListContainer.const_iterator* InitConstListIterator(ListContainer.const_iterator* __result, ListNodeStorage._Node* _Pnode, ListContainer* _Plist)
@@ -569,7 +569,7 @@ using std;
         /// </summary>
         internal static unsafe ListContainer.const_iterator* IncrementConstListIterator(ListContainer.const_iterator* _Iter)
         {
-            doh(_Iter);
+            StepConstListIteratorForward(_Iter);
             return _Iter;
         }
         internal static unsafe ListNodeStorage._Node* GetConstListIteratorNode(ListContainer.const_iterator* _Iter)
@@ -590,7 +590,7 @@ using std;
         }
         internal static unsafe MapContainer.const_iterator* IncrementConstMapIterator(MapContainer.const_iterator* _Iter)
         {
-            doi(_Iter);
+            StepConstMapIteratorForward(_Iter);
             return _Iter;
         }
         internal static unsafe MapNodeStorage._Node* GetConstMapIteratorNode(MapContainer.const_iterator* _Iter)
@@ -611,7 +611,7 @@ using std;
 
         internal static unsafe void DestroyRgStorage(MapValueStorage* _This)
         {
-            gcg((ScratchBuffer*)_This);
+            DestroyString((ScratchBuffer*)_This);
         }
 
         internal static unsafe ZeroedRj* ZeroInitRj(ZeroedRj* __result)
@@ -761,13 +761,13 @@ using std;
 
         internal static unsafe void DestroyListNodeValue(ListNodeStorage._Node* _Ptr)
         {
-            doa(unchecked((ListValueStorage*)(((int)_Ptr) + 12)));
+            DestroyListValue(unchecked((ListValueStorage*)(((int)_Ptr) + 12)));
         }
 
         internal static unsafe void DestroyMapNodeValue(MapNodeStorage._Node* _Ptr)
         {
             MapValueStorage* _Right = unchecked((MapValueStorage*)(((int)_Ptr) + 12));
-            gcg((ScratchBuffer*)_Right);
+            DestroyString((ScratchBuffer*)_Right);
         }
 
         internal static unsafe AllocatorAdapter* ReturnFcAllocator(AllocatorAdapter* _this, ListAllocator* __unnamed000)
@@ -786,7 +786,7 @@ using std;
         /// </summary>
         internal static unsafe void* FreeListNodeValue(ListNodeStorage._Node* _This, uint _Flags)
         {
-            doa(unchecked((ListValueStorage*)(((int)_This) + 12)));
+            DestroyListValue(unchecked((ListValueStorage*)(((int)_This) + 12)));
             if (0U < (_Flags & 1))
             {
                 delete(_This);
@@ -797,7 +797,7 @@ using std;
         internal static unsafe void* FreeMapNodeValue(MapNodeStorage._Node* _This, uint _Flags)
         {
             MapValueStorage* _Right = unchecked((MapValueStorage*)(((int)_This) + 12));
-            gcg((ScratchBuffer*)_Right);
+            DestroyString((ScratchBuffer*)_Right);
             if (0U < (_Flags & 1))
             {
                 delete(_This);
@@ -807,13 +807,13 @@ using std;
 
         internal static unsafe void DestroyListNodeValueB(ListNodeStorage._Node* _This)
         {
-            doa(unchecked((ListValueStorage*)(((int)_This) + 12)));
+            DestroyListValue(unchecked((ListValueStorage*)(((int)_This) + 12)));
         }
 
         internal static unsafe void DestroyMapNodeValueB(MapNodeStorage._Node* _This)
         {
             MapValueStorage* _Right = unchecked((MapValueStorage*)(((int)_This) + 12));
-            gcg((ScratchBuffer*)_Right);
+            DestroyString((ScratchBuffer*)_Right);
         }
 
         internal static unsafe float* GetVectorIterPointer(VectorIterator* _It)
@@ -870,8 +870,8 @@ using std;
                 // The delimiter string lives at offset 28 inside the tokenizer, and the text being
                 // split starts at offset 0.
                 uint start = FindInString((ScratchBuffer*)tokenizer, (ScratchBuffer*)(unchecked(((int)tokenizer) + 28)), 0);
-                // The loop ends when FindInString returns the value stored at btk.
-                if (unchecked((int)start) != *(int*)btk)
+                // The loop ends when FindInString returns the value stored at NposPointer.
+                if (unchecked((int)start) != *(int*)NposPointer)
                 {
                     do
                     {
@@ -881,7 +881,7 @@ using std;
                         // twice.
                         start = unchecked(widthofdelim + start);
                         start = FindInString((ScratchBuffer*)tokenizer, (ScratchBuffer*)(unchecked(((int)tokenizer) + 28)), start);
-                    } while (unchecked((int)start) != *(int*)btk);
+                    } while (unchecked((int)start) != *(int*)NposPointer);
                 }
                 return unchecked(howtoken + 1);
             }

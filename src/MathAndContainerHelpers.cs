@@ -601,7 +601,7 @@ internal unsafe partial class Module1
     /// <param name="amIAnAtom"></param>
     internal static void ReleaseLine(FileHandle* handle, std.ScratchBuffer* line, bool amIAnAtom)
     {
-        gcg(line);
+        DestroyString(line);
     }
 
     internal static std.ListContainer.iterator* ResetIterator(std.ListContainer.iterator* position)
@@ -698,7 +698,7 @@ internal unsafe partial class Module1
         {
             byte* sourceLast = ReadPointer(_Right, LastOffset);
             byte* sourceFirst = ReadPointer(_Right, FirstOffset);
-            // Lines are 28 bytes each, and each needs gcg before its storage is reused or freed.
+            // Lines are 28 bytes each, and each needs DestroyString before its storage is reused or freed.
             int count = (int)(sourceLast - sourceFirst) / 28;
 
             if (count == 0)
@@ -718,7 +718,7 @@ internal unsafe partial class Module1
                     // When shrinking, the elements left past the new end are released one by one.
                     for (byte* line = newLast; line != oldLast; line += 28)
                     {
-                        gcg((std.ScratchBuffer*)line);
+                        DestroyString((std.ScratchBuffer*)line);
                     }
                     WritePointer(destinationList, LastOffset, ReadPointer(destinationList, FirstOffset) + count * 28);
                 }
@@ -747,7 +747,7 @@ internal unsafe partial class Module1
                             // Every old element is released before the block itself is deleted.
                             for (byte* line = targetFirst; line != targetLast; line += 28)
                             {
-                                gcg((std.ScratchBuffer*)line);
+                                DestroyString((std.ScratchBuffer*)line);
                             }
                             delete(ReadPointer(destinationList, FirstOffset));
                         }

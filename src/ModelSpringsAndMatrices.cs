@@ -82,10 +82,10 @@ internal partial class Module1
 			int num = *(int*)((IntPtr)_Right + 16);
 			num7 = *(int*)((IntPtr)_Right + 12);
 			num2 = num - num7 >> 2;
-			// An empty source goes to fot instead of being copied.
+			// An empty source goes to TidyAtoms instead of being copied.
 			if (num2 == 0)
 			{
-				fot(a);
+				TidyAtoms(a);
 			}
 			else
 			{
@@ -821,10 +821,10 @@ internal partial class Module1
 
 	internal unsafe static void WriteAnsiStringToStream(ElasticNetworkModel* a, string s, ScratchBuffer* os)
 	{
-		// The copy must outlive ConcatString and is freed only after it returns, so ConcatString
+		// The copy must outlive AssignCString and is freed only after it returns, so AssignCString
 		// must not keep the pointer.
 		sbyte* ptr = (sbyte*)Marshal.StringToHGlobalAnsi(s).ToPointer();
-		ConcatString(os, ptr);
+		AssignCString(os, ptr);
 		Marshal.FreeHGlobal((IntPtr)ptr);
 	}
 

@@ -318,7 +318,7 @@ internal partial class Module1
                 // The lock is taken in the finally of an empty try so that acquiring it and
                 // setting locked cannot be split. The outer finally releases the lock only if it
                 // was taken.
-                SetFlushMode(lockId);
+                AcquireLockit(lockId);
                 locked = true;
             }
             while (_facetHead != null)
@@ -334,7 +334,7 @@ internal partial class Module1
         {
             if (locked)
             {
-                SetCloseMode(lockId);
+                ReleaseLockit(lockId);
             }
         }
     }

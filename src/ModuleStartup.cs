@@ -293,7 +293,7 @@ internal unsafe partial class Module1
 		locale.facet* facet = *(locale.facet**)((byte*)node + 4);
 		uint* references = (uint*)((byte*)facet + 4);
 		bool unreferenced;
-		SetFlushMode(0);
+		AcquireLockit(0);
 		try
 		{
 			if (0u < *references && *references != uint.MaxValue)
@@ -304,7 +304,7 @@ internal unsafe partial class Module1
 		}
 		finally
 		{
-			SetCloseMode(0);
+			ReleaseLockit(0);
 		}
 		if (unreferenced)
 		{

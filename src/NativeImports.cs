@@ -66,12 +66,12 @@ internal partial class Module1
 	[global::System.Runtime.InteropServices.DllImport("msvcp90.dll", EntryPoint="??1?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QAE@XZ", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void gcg(ScratchBuffer* s);
+	public static extern unsafe void DestroyString(ScratchBuffer* s);
 
 	[global::System.Runtime.InteropServices.DllImport("msvcp90.dll", EntryPoint="??0?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QAE@ABV01@@Z", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern unsafe ScratchBuffer* gcf(ScratchBuffer* s, ScratchBuffer* right);
+	public static extern unsafe ScratchBuffer* CopyConstructString(ScratchBuffer* s, ScratchBuffer* right);
 
 	[global::System.Runtime.InteropServices.DllImport("msvcp90.dll", EntryPoint="?size@?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QBEIXZ", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -87,12 +87,12 @@ internal partial class Module1
 	[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
 	[return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.I1)]
-	public static extern unsafe bool StringsEqual(ScratchBuffer* left, ScratchBuffer* right);
+	public static extern unsafe bool StringLessThan(ScratchBuffer* left, ScratchBuffer* right);
 
 	[global::System.Runtime.InteropServices.DllImport("msvcp90.dll", EntryPoint="??4?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QAEAAV01@PBD@Z", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern unsafe ScratchBuffer* ConcatString(ScratchBuffer* s, sbyte* text);
+	public static extern unsafe ScratchBuffer* AssignCString(ScratchBuffer* s, sbyte* text);
 
 	[global::System.Runtime.InteropServices.DllImport("msvcp90.dll", EntryPoint="?c_str@?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QBEPBDXZ", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -102,27 +102,27 @@ internal partial class Module1
 	[global::System.Runtime.InteropServices.DllImport("msvcp90.dll", EntryPoint="?close@?$basic_ifstream@DU?$char_traits@D@std@@@std@@QAEXXZ", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void ResetReader(InputStream* stream);
+	public static extern unsafe void CloseInputStream(InputStream* stream);
 
 	[global::System.Runtime.InteropServices.DllImport("msvcp90.dll", EntryPoint="??1?$basic_stringstream@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@UAE@XZ", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void DisposeOz(std.oz* stream);
+	public static extern unsafe void DestroyStringStream(std.oz* stream);
 
 	[global::System.Runtime.InteropServices.DllImport("msvcp90.dll", EntryPoint="?_Lockit_ctor@_Lockit@std@@SAXH@Z", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void SetFlushMode(int kind);
+	public static extern unsafe void AcquireLockit(int kind);
 
 	[global::System.Runtime.InteropServices.DllImport("msvcp90.dll", EntryPoint="?_Lockit_dtor@_Lockit@std@@SAXH@Z", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void SetCloseMode(int kind);
+	public static extern unsafe void ReleaseLockit(int kind);
 
 	/// <summary>
 	/// The import slot of string::npos: a pointer to the library's value.
 	/// </summary>
-	internal static unsafe uint* btk = NposSlot();
+	internal static unsafe uint* NposPointer = NposSlot();
 
 	private static unsafe uint* NposSlot()
 	{

@@ -13,24 +13,24 @@ using std;
 internal unsafe partial class Module1
 {
 	// The iterator steps (const_iterator::_Inc forward, _Dec backward). crp, ValidateIterator's
-	// step, was the same backward step as StepConstIterator and is joined to it.
-	internal static void StepConstIterator(ListContainer2.const_iterator* iterator) { StepTreeIterator((byte*)iterator, 53, false); }
-	internal static void dhe(ListContainer2.const_iterator* iterator) { StepTreeIterator((byte*)iterator, 53, true); }
-	internal static void doh(ListContainer.const_iterator* iterator) { StepTreeIterator((byte*)iterator, 65, true); }
-	internal static void doi(MapContainer.const_iterator* iterator) { StepTreeIterator((byte*)iterator, 45, true); }
-	internal static void fjs(xh.const_iterator* iterator) { StepTreeIterator((byte*)iterator, 29, true); }
-	internal static void fjt(xh.const_iterator* iterator) { StepTreeIterator((byte*)iterator, 29, false); }
+	// step, was the same backward step as StepConstIteratorBackward and is joined to it.
+	internal static void StepConstIteratorBackward(ListContainer2.const_iterator* iterator) { StepTreeIterator((byte*)iterator, 53, false); }
+	internal static void StepConstIteratorForward(ListContainer2.const_iterator* iterator) { StepTreeIterator((byte*)iterator, 53, true); }
+	internal static void StepConstListIteratorForward(ListContainer.const_iterator* iterator) { StepTreeIterator((byte*)iterator, 65, true); }
+	internal static void StepConstMapIteratorForward(MapContainer.const_iterator* iterator) { StepTreeIterator((byte*)iterator, 45, true); }
+	internal static void StepTreeConstIteratorForward(xh.const_iterator* iterator) { StepTreeIterator((byte*)iterator, 29, true); }
+	internal static void StepTreeConstIteratorBackward(xh.const_iterator* iterator) { StepTreeIterator((byte*)iterator, 29, false); }
 
 	// lower_bound by string key (_Lbound), behind FindIterator, FindMapIterator and FindSetIterator.
-	internal static Tree._Node* dgv(ListContainer2* tree, ScratchBuffer* key) { return (Tree._Node*)LowerBound((byte*)tree, 53, key); }
-	internal static ListNodeStorage._Node* ebp(ListContainer* tree, ScratchBuffer* key) { return (ListNodeStorage._Node*)LowerBound((byte*)tree, 65, key); }
-	internal static MapNodeStorage._Node* ebs(MapContainer* tree, ScratchBuffer* key) { return (MapNodeStorage._Node*)LowerBound((byte*)tree, 45, key); }
+	internal static Tree._Node* LowerBoundNode(ListContainer2* tree, ScratchBuffer* key) { return (Tree._Node*)LowerBound((byte*)tree, 53, key); }
+	internal static ListNodeStorage._Node* LowerBoundListNode(ListContainer* tree, ScratchBuffer* key) { return (ListNodeStorage._Node*)LowerBound((byte*)tree, 65, key); }
+	internal static MapNodeStorage._Node* LowerBoundMapNode(MapContainer* tree, ScratchBuffer* key) { return (MapNodeStorage._Node*)LowerBound((byte*)tree, 45, key); }
 
 	/// <summary>
 	/// _Tree::operator= of the string to vector&lt;double&gt; map: the old nodes are destroyed,
 	/// then right's nodes are copied.
 	/// </summary>
-	internal static ListContainer* dkb(ListContainer* left, ListContainer* right)
+	internal static ListContainer* AssignListTree(ListContainer* left, ListContainer* right)
 	{
 		if (left != right)
 		{
@@ -43,7 +43,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// _Tree::operator= of the map whose value is a string key and a 4-byte word.
 	/// </summary>
-	internal static MapContainer* dkd(MapContainer* left, MapContainer* right)
+	internal static MapContainer* AssignMapTree(MapContainer* left, MapContainer* right)
 	{
 		if (left != right)
 		{
@@ -60,12 +60,12 @@ internal unsafe partial class Module1
 	/// helpers of the same file (CopyDoubleRange, SwapIteratorLinks); the element type is not
 	/// otherwise known.
 	/// </summary>
-	internal static void doa(ListValueStorage* value)
+	internal static void DestroyListValue(ListValueStorage* value)
 	{
 		DoubleVector* mapped = (DoubleVector*)((byte*)value + 28);
 		FreeDoubleStorage(mapped);
 		DeleteBufferHolder((BufferHolder*)mapped);
-		gcg((ScratchBuffer*)value);
+		DestroyString((ScratchBuffer*)value);
 	}
 
 	/// <summary>
@@ -199,7 +199,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	private static void CopyListValue(byte* value, byte* source)
 	{
-		gcf((ScratchBuffer*)value, (ScratchBuffer*)source);
+		CopyConstructString((ScratchBuffer*)value, (ScratchBuffer*)source);
 		DoubleVector* mapped = (DoubleVector*)(value + 28);
 		DoubleVector* from = (DoubleVector*)(source + 28);
 		AllocateBufferHolder((BufferHolder*)mapped, (ComparableHandle*)((byte*)from + 8));
@@ -211,7 +211,7 @@ internal unsafe partial class Module1
 
 	private static void CopyMapValue(byte* value, byte* source)
 	{
-		gcf((ScratchBuffer*)value, (ScratchBuffer*)source);
+		CopyConstructString((ScratchBuffer*)value, (ScratchBuffer*)source);
 		*(int*)(value + 28) = *(int*)(source + 28);
 	}
 }

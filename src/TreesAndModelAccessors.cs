@@ -72,12 +72,12 @@ internal partial class Module1 {
 	}
 
 	internal static unsafe std.xh.const_iterator* ConstIteratorDecrement(std.xh.const_iterator* a) {
-		fjt(a);
+		StepTreeConstIteratorBackward(a);
 		return a;
 	}
 
 	internal static unsafe std.xh.const_iterator* ConstIteratorIncrement(std.xh.const_iterator* a) {
-		fjs(a);
+		StepTreeConstIteratorForward(a);
 		return a;
 	}
 
@@ -112,7 +112,7 @@ internal partial class Module1 {
 	}
 
 	internal static unsafe std.xh.iterator* IteratorIncrement(std.xh.iterator* a) {
-		fjs((std.xh.const_iterator*)a);
+		StepTreeConstIteratorForward((std.xh.const_iterator*)a);
 		return a;
 	}
 

@@ -235,7 +235,7 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool CompareKeys(KeyComparer* comparer, ScratchBuffer* _Left, ScratchBuffer* _Right)
 	{
-		return StringsEqual(_Left, _Right);
+		return StringLessThan(_Left, _Right);
 	}
 
 	/// <summary>
@@ -249,7 +249,7 @@ internal unsafe partial class Module1
 
 	internal static ListContainer2.iterator* FindIterator(ListContainer2* container, ListContainer2.iterator* result, ScratchBuffer* _Keyval)
 	{
-		Tree._Node* node = dgv(container, _Keyval);
+		Tree._Node* node = LowerBoundNode(container, _Keyval);
 		*(int*)result = 0;
 		*(int*)((byte*)result + 4) = (int)node;
 		if (container == null)
@@ -267,7 +267,7 @@ internal unsafe partial class Module1
 
 	internal static ListContainer2.iterator* ValidateIterator(ListContainer2.iterator* iterator)
 	{
-		StepConstIterator((ListContainer2.const_iterator*)iterator);
+		StepConstIteratorBackward((ListContainer2.const_iterator*)iterator);
 		return iterator;
 	}
 
@@ -301,7 +301,7 @@ internal unsafe partial class Module1
 
 	internal static ListContainer2.const_iterator* CheckConstIterator(ListContainer2.const_iterator* iterator)
 	{
-		dhe(iterator);
+		StepConstIteratorForward(iterator);
 		return iterator;
 	}
 
@@ -312,7 +312,7 @@ internal unsafe partial class Module1
 
 	internal static ListContainer2.iterator* CheckIterator(ListContainer2.iterator* iterator)
 	{
-		dhe((ListContainer2.const_iterator*)iterator);
+		StepConstIteratorForward((ListContainer2.const_iterator*)iterator);
 		return iterator;
 	}
 
@@ -583,7 +583,7 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal static void CloseLoader(StandardFileLoader* loader)
 	{
-		ResetReader((InputStream*)((byte*)loader + 56));
+		CloseInputStream((InputStream*)((byte*)loader + 56));
 	}
 
 	/// <summary>
@@ -660,7 +660,7 @@ internal unsafe partial class Module1
 
 	internal static VectorIterator3* OffsetIterator(VectorIterator3* iterator, int _Off)
 	{
-		dis((VectorBase*)iterator, _Off);
+		AdvanceVectorIterator((VectorBase*)iterator, _Off);
 		return iterator;
 	}
 
@@ -696,7 +696,7 @@ internal unsafe partial class Module1
 			do
 			{
 				current = (DoubleVector*)((byte*)current - 24);
-				djq((DoubleVector*)((byte*)current + offset), current);
+				SwapDoubleVectors((DoubleVector*)((byte*)current + offset), current);
 			}
 			while (current != _First);
 		}
@@ -741,7 +741,7 @@ internal unsafe partial class Module1
 			do
 			{
 				current = (DoubleVector*)((byte*)current - 24);
-				djq((DoubleVector*)((byte*)current + offset), current);
+				SwapDoubleVectors((DoubleVector*)((byte*)current + offset), current);
 			}
 			while (current != _First);
 		}
@@ -763,10 +763,10 @@ internal unsafe partial class Module1
 			int sourceLast = *(int*)((byte*)_Right + 16);
 			int sourceFirst = *(int*)((byte*)_Right + 12);
 			int count = (sourceLast - sourceFirst) >> 3;
-			// An empty source goes to djf instead of any copy.
+			// An empty source goes to TidyDoubles instead of any copy.
 			if (count == 0)
 			{
-				djf(target);
+				TidyDoubles(target);
 			}
 			else
 			{
@@ -861,7 +861,7 @@ internal unsafe partial class Module1
 			{
 				_Last = (DoubleVector*)((byte*)_Last - 24);
 				_Dest = (DoubleVector*)((byte*)_Dest - 24);
-				djq(_Dest, _Last);
+				SwapDoubleVectors(_Dest, _Last);
 			}
 			while (_Last != _First);
 		}

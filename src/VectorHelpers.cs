@@ -19,12 +19,12 @@ internal unsafe partial class Module1
 
 	internal static void ThrowIntLengthError() { ThrowLengthError(); }
 	internal static void ThrowSpringDirectLengthError() { ThrowLengthError(); }
-	internal static void ecb() { ThrowLengthError(); }
-	internal static void ecg() { ThrowLengthError(); }
-	internal static void ecm() { ThrowLengthError(); }
-	internal static void ecr() { ThrowLengthError(); }
-	internal static void ecx() { ThrowLengthError(); }
-	internal static void edx() { ThrowLengthError(); }
+	internal static void ThrowRecordLengthError() { ThrowLengthError(); }
+	internal static void ThrowEntryLengthError() { ThrowLengthError(); }
+	internal static void ThrowTripleLengthError() { ThrowLengthError(); }
+	internal static void ThrowLineLengthError() { ThrowLengthError(); }
+	internal static void ThrowCoordLengthError() { ThrowLengthError(); }
+	internal static void ThrowTiLengthError() { ThrowLengthError(); }
 
 	/// <summary>
 	/// allocator::allocate(n) for elements of elementSize bytes: a count whose byte size does not
@@ -43,12 +43,12 @@ internal unsafe partial class Module1
 	internal static SpringDirect** AllocateSpringDirectArray(TrivialTraits* allocator, uint count) { return (SpringDirect**)AllocateElements(count, 4); }
 	internal static double* AllocateDoubles(ComparableHandle* allocator, uint count) { return (double*)AllocateElements(count, 8); }
 	internal static Vector3d* AllocatePoints(std.Allocator* allocator, uint count) { return (Vector3d*)AllocateElements(count, 12); }
-	internal static ScratchBuffer* ebr(SetAllocator* allocator, uint count) { return (ScratchBuffer*)AllocateElements(count, 28); }
-	internal static ELNBackboneData* ecd(RecordAllocator* allocator, uint count) { return (ELNBackboneData*)AllocateElements(count, 120); }
-	internal static RecordVector* eci(EntryAllocator* allocator, uint count) { return (RecordVector*)AllocateElements(count, 24); }
-	internal static boost.kw* ect(LineAllocator* allocator, uint count) { return (boost.kw*)AllocateElements(count, 84); }
-	internal static FileHandle.CoordData* ecz(CoordAllocator* allocator, uint count) { return (FileHandle.CoordData*)AllocateElements(count, 48); }
-	internal static boost.ub* eea(TiAllocator* allocator, uint count) { return (boost.ub*)AllocateElements(count, 20); }
+	internal static ScratchBuffer* AllocateTripleArray(SetAllocator* allocator, uint count) { return (ScratchBuffer*)AllocateElements(count, 28); }
+	internal static ELNBackboneData* AllocateRecordArray(RecordAllocator* allocator, uint count) { return (ELNBackboneData*)AllocateElements(count, 120); }
+	internal static RecordVector* AllocateEntryArray(EntryAllocator* allocator, uint count) { return (RecordVector*)AllocateElements(count, 24); }
+	internal static boost.kw* AllocateLineArray(LineAllocator* allocator, uint count) { return (boost.kw*)AllocateElements(count, 84); }
+	internal static FileHandle.CoordData* AllocateCoordArray(CoordAllocator* allocator, uint count) { return (FileHandle.CoordData*)AllocateElements(count, 48); }
+	internal static boost.ub* AllocateTiArray(TiAllocator* allocator, uint count) { return (boost.ub*)AllocateElements(count, 20); }
 
 	/// <summary>
 	/// vector::clear for elements that need no destruction: last moves back to first and the
@@ -59,9 +59,9 @@ internal unsafe partial class Module1
 		*(int*)((byte*)vector + 16) = *(int*)((byte*)vector + 12);
 	}
 
-	internal static void djf(DoubleVector* vector) { ClearElements(vector); }
-	internal static void eag(PointVector* vector) { ClearElements(vector); }
-	internal static void fot(CopyHelper* vector) { ClearElements(vector); }
+	internal static void TidyDoubles(DoubleVector* vector) { ClearElements(vector); }
+	internal static void TidyPoints(PointVector* vector) { ClearElements(vector); }
+	internal static void TidyAtoms(CopyHelper* vector) { ClearElements(vector); }
 	internal static void TidyDistances(DistanceVector* vector) { ClearElements(vector); }
 	internal static void TidyFloats(FloatVector* vector) { ClearElements(vector); }
 
@@ -72,7 +72,7 @@ internal unsafe partial class Module1
 	{
 		for (byte* line = *(byte**)((byte*)vector + 12); line != *(byte**)((byte*)vector + 16); line += 28)
 		{
-			gcg((ScratchBuffer*)line);
+			DestroyString((ScratchBuffer*)line);
 		}
 		ClearElements(vector);
 	}
@@ -91,8 +91,8 @@ internal unsafe partial class Module1
 		return (byte*)dest + byteCount;
 	}
 
-	internal static Vector3d* eia(Vector3d* first, Vector3d* last, Vector3d* dest) { return (Vector3d*)CopyElements(first, last, dest, 12); }
-	internal static Vector3d* eib(PointVector* vector, Vector3d* first, Vector3d* last, Vector3d* dest) { return (Vector3d*)CopyElements(first, last, dest, 12); }
+	internal static Vector3d* CopyPoints(Vector3d* first, Vector3d* last, Vector3d* dest) { return (Vector3d*)CopyElements(first, last, dest, 12); }
+	internal static Vector3d* UninitializedCopyPoints(PointVector* vector, Vector3d* first, Vector3d* last, Vector3d* dest) { return (Vector3d*)CopyElements(first, last, dest, 12); }
 
 	/// <summary>
 	/// Assigns each string of [first, last) to the live string at dest onwards: the old text is
@@ -102,8 +102,8 @@ internal unsafe partial class Module1
 	{
 		for (; first != last; first = (ScratchBuffer*)((byte*)first + 28), dest = (ScratchBuffer*)((byte*)dest + 28))
 		{
-			gcg(dest);
-			gcf(dest, first);
+			DestroyString(dest);
+			CopyConstructString(dest, first);
 		}
 		return dest;
 	}
@@ -119,14 +119,14 @@ internal unsafe partial class Module1
 		{
 			for (; first != last; first = (ScratchBuffer*)((byte*)first + 28), next += 28)
 			{
-				gcf((ScratchBuffer*)next, first);
+				CopyConstructString((ScratchBuffer*)next, first);
 			}
 		}
 		catch
 		{
 			for (byte* built = (byte*)dest; built != next; built += 28)
 			{
-				gcg((ScratchBuffer*)built);
+				DestroyString((ScratchBuffer*)built);
 			}
 			throw;
 		}
@@ -147,7 +147,7 @@ internal unsafe partial class Module1
 	/// proxies trade places and their blocks are swapped too, so each points at its new owner;
 	/// then first, last and end are exchanged. The allocators are always equal.
 	/// </summary>
-	internal static void djq(DoubleVector* left, DoubleVector* right)
+	internal static void SwapDoubleVectors(DoubleVector* left, DoubleVector* right)
 	{
 		if (left != right)
 		{
@@ -164,7 +164,7 @@ internal unsafe partial class Module1
 	/// The copy constructor of vector&lt;Atom*&gt; on raw memory: a new proxy, then storage for
 	/// exactly the source's size, which is copied in.
 	/// </summary>
-	internal static CopyHelper* cdl(CopyHelper* dest, CopyHelper* src)
+	internal static CopyHelper* CopyConstructAtomVector(CopyHelper* dest, CopyHelper* src)
 	{
 		AllocateFiNode((FiNode*)dest, (NoOpCopier*)((byte*)dest + 8));
 		if (AllocateIntVectorStorage((IntVector*)dest, (uint)((*(int*)((byte*)src + 16) - *(int*)((byte*)src + 12)) >> 2)))
@@ -179,16 +179,16 @@ internal unsafe partial class Module1
 	/// source clears; a source that fits the capacity is copied over the front; otherwise the old
 	/// block is freed and exactly the source's count reserved and filled.
 	/// </summary>
-	internal static RecordVector* eob(RecordVector* dest, RecordVector* src)
+	internal static RecordVector* AssignRecordVector(RecordVector* dest, RecordVector* src)
 	{
 		if (dest != src)
 		{
-			uint count = RecordCapacity(src);
+			uint count = CountRecords(src);
 			if (count == 0)
 			{
 				ClearElements(dest);
 			}
-			else if (count <= CountRecords(dest))
+			else if (count <= RecordCapacity(dest))
 			{
 				*(int*)((byte*)dest + 16) = (int)CopyElements(*(void**)((byte*)src + 12), *(void**)((byte*)src + 16), *(void**)((byte*)dest + 12), 120);
 			}
@@ -226,7 +226,7 @@ internal unsafe partial class Module1
 		return iterator;
 	}
 
-	internal static VectorBase* dis(VectorBase* iterator, int offset) { return (VectorBase*)AdvanceIterator(iterator, offset, 24); }
+	internal static VectorBase* AdvanceVectorIterator(VectorBase* iterator, int offset) { return (VectorBase*)AdvanceIterator(iterator, offset, 24); }
 	internal static ListCursor* AdvanceCursor(ListCursor* iterator, int offset) { return (ListCursor*)AdvanceIterator(iterator, offset, 44); }
 	internal static DoubleConstIterator* AdvanceDoubleConstIterator(DoubleConstIterator* iterator, int offset) { return (DoubleConstIterator*)AdvanceIterator(iterator, offset, 8); }
 
@@ -269,7 +269,7 @@ internal unsafe partial class Module1
 	/// next token of [next, end), moves next past it and writes it to tok; false means no token is
 	/// left (and tok is empty).
 	/// </summary>
-	internal static bool ejt(boost.lm* separator, dj* next, dj end, ScratchBuffer* token)
+	internal static bool FindNextToken(boost.lm* separator, dj* next, dj end, ScratchBuffer* token)
 	{
 		byte* f = (byte*)separator;
 		sbyte* p = *(sbyte**)((byte*)next + 4);
@@ -382,7 +382,7 @@ internal unsafe partial class Module1
 			text[i] = first[i];
 		}
 		text[length] = 0;
-		ConcatString(token, text);
+		AssignCString(token, text);
 		delete(text);
 	}
 }

@@ -29,7 +29,7 @@ public unsafe class VectorTests
         "floats" => (4, (v, n) => Module1.AllocateIntVectorStorage((std.IntVector*)v, n), (l, r) => Module1.AssignFloats((std.FloatVector*)l, (std.FloatVector*)r)),
         "doubles" => (8, (v, n) => Module1.AllocateDoubleStorage((std.DoubleVector*)v, n), (l, r) => Module1.AssignVectorRange((std.DoubleVector*)l, (std.DoubleVector*)r)),
         "distances" => (8, (v, n) => Module1.AllocateDoubleStorage((std.DoubleVector*)v, n), (l, r) => Module1.AssignFrom((std.DistanceVector*)l, (std.DistanceVector*)r)),
-        "records" => (120, (v, n) => Module1.ReserveRecords((std.RecordVector*)v, n), (l, r) => Module1.eob((std.RecordVector*)l, (std.RecordVector*)r)),
+        "records" => (120, (v, n) => Module1.ReserveRecords((std.RecordVector*)v, n), (l, r) => Module1.AssignRecordVector((std.RecordVector*)l, (std.RecordVector*)r)),
         _ => throw new ArgumentException(name),
     };
 

@@ -14,9 +14,9 @@ internal partial class Module1 {
         // last constructed slot. For example, 3 records give _Dest + 3.
         RecordVector* ptr2 = _Dest + (_Last - _First);
         while (ptr != _Last) {
-            // Each destination slot sits at the same offset as its source. eob builds the record
+            // Each destination slot sits at the same offset as its source. AssignRecordVector builds the record
             // there from *ptr.
-            eob(_Dest + (ptr - _First), ptr);
+            AssignRecordVector(_Dest + (ptr - _First), ptr);
             ptr++;
         }
         return ptr2;
@@ -152,15 +152,15 @@ internal partial class Module1 {
     }
 
     /// <summary>
-    /// Both buffer kinds are released through DisposeOz as std.oz pointers. Their layouts must
+    /// Both buffer kinds are released through DestroyStringStream as std.oz pointers. Their layouts must
     /// therefore begin with that type.
     /// </summary>
     internal static unsafe void FreeDetailBufferA(boost.detail.zi* buffer) {
-        DisposeOz((std.oz*)buffer);
+        DestroyStringStream((std.oz*)buffer);
     }
 
     internal static unsafe void FreeDetailBufferB(boost.detail.zj* buffer) {
-        DisposeOz((std.oz*)buffer);
+        DestroyStringStream((std.oz*)buffer);
     }
 
     /// <summary>
@@ -187,7 +187,7 @@ internal partial class Module1 {
         RecordVector* ptr = _First;
         RecordVector* ptr2 = _Dest + (_Last - _First);
         while (ptr != _Last) {
-            eob(_Dest + (ptr - _First), ptr);
+            AssignRecordVector(_Dest + (ptr - _First), ptr);
             ptr++;
         }
         return ptr2;
@@ -350,7 +350,7 @@ internal partial class Module1 {
     /// </summary>
     internal static unsafe RecordVector* CopyConstructForwardRange(RecordVector* _First, RecordVector* _Last, RecordVector* _Dest, std.forward_iterator_tag iteratorCategory, std._Nonscalar_ptr_iterator_tag pointerTag, std._Range_checked_iterator_tag checkedTag) {
         while (_First != _Last) {
-            eob(_Dest, _First);
+            AssignRecordVector(_Dest, _First);
             _Dest++;
             _First++;
         }
@@ -546,7 +546,7 @@ public struct CopyHelper {
     [SpecialName]
     public static unsafe void CopyElements(CopyHelper* left, CopyHelper* right) {
         // Copying is delegated to the native routine. The struct carries no managed state.
-        Module1.cdl(left, right);
+        Module1.CopyConstructAtomVector(left, right);
     }
 }
 
@@ -557,12 +557,12 @@ public struct CopyHelper {
 public struct ScratchBuffer {
     [SpecialName]
     public static unsafe void AssignFrom(ScratchBuffer* left, ScratchBuffer* right) {
-        Module1.gcf(left, right);
+        Module1.CopyConstructString(left, right);
     }
 
     [SpecialName]
     public static unsafe void ResetState(ScratchBuffer* buffer) {
-        Module1.gcg(buffer);
+        Module1.DestroyString(buffer);
     }
 }
 
