@@ -189,7 +189,7 @@ internal partial class Module1
 	/// <summary>
 	/// Returns the slot at offset 88, the same one RefreshCacheState passes to FindNextToken.
 	/// </summary>
-	internal unsafe static std.ScratchBuffer* GetCacheSlot(boost.ue* cache)
+	internal unsafe static std.ScratchBuffer* GetCacheSlot(boost.TokenIterator* cache)
 	{
 		return (std.ScratchBuffer*)((byte*)cache + 88);
 	}
@@ -198,9 +198,9 @@ internal partial class Module1
 	/// Stores the result of FindNextToken in the flag byte at offset 84. The value at offset 76 is passed by
 	/// value, and the one at offset 68 is passed by address.
 	/// </summary>
-	internal unsafe static boost.tv* RefreshCacheState(boost.ue* cache)
+	internal unsafe static boost.tv* RefreshCacheState(boost.TokenIterator* cache)
 	{
-		*(bool*)((byte*)cache + 84) = Module1.FindNextToken((boost.lm*)cache, (std.dj*)((byte*)cache + 68), *(std.dj*)((byte*)cache + 76), (std.ScratchBuffer*)((byte*)cache + 88));
+		*(bool*)((byte*)cache + 84) = Module1.FindNextToken((boost.CharSeparator*)cache, (std.StringIterator*)((byte*)cache + 68), *(std.StringIterator*)((byte*)cache + 76), (std.ScratchBuffer*)((byte*)cache + 88));
 		return (boost.tv*)cache;
 	}
 
@@ -212,7 +212,7 @@ internal partial class Module1
 		Module1.delete(*(void**)storage);
 	}
 
-	internal unsafe static void FreeStorageB(std.uj* storage)
+	internal unsafe static void FreeTiContainer(std.TiContainer* storage)
 	{
 		Module1.delete(*(void**)storage);
 	}
@@ -739,7 +739,7 @@ internal partial class Module1
 		return (uint)((*(int*)((byte*)points + 16) - *(int*)((byte*)points + 12)) / 12);
 	}
 
-	internal unsafe static std.NoOpMover* ReturnGhSelf(std.NoOpMover* mover)
+	internal unsafe static std.NoOpMover* ReturnNoOpMover(std.NoOpMover* mover)
 	{
 		return mover;
 	}
@@ -766,7 +766,7 @@ internal partial class Module1
 		return true;
 	}
 
-	internal unsafe static std.jw* AllocateLineCont(std.jw* owner, std.LineAllocator* _Al)
+	internal unsafe static std.LineContainer* AllocateLineCont(std.LineContainer* owner, std.LineAllocator* _Al)
 	{
 		void* memory = Module1.@new(4U);
 		std._Aux_cont* auxCont;
@@ -821,7 +821,7 @@ internal partial class Module1
 		return (uint)capacity;
 	}
 
-	internal unsafe static std.us* BeginCoords(std.CoordVector* coords, std.us* result)
+	internal unsafe static std.CoordIterator* BeginCoords(std.CoordVector* coords, std.CoordIterator* result)
 	{
 		FileHandle.CoordData* last = *(FileHandle.CoordData**)((byte*)coords + 16);
 		*(int*)result = 0;
@@ -914,7 +914,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static std.SwapHelper* CopyBasicStringAt(std.tj* source, std.SwapHelper* result)
 	{
-		Module1.AssignBsRef(result, (std.SwapHelper*)((byte*)source + 20));
+		Module1.AssignSwapHelper(result, (std.SwapHelper*)((byte*)source + 20));
 		return result;
 	}
 
@@ -974,7 +974,7 @@ internal partial class Module1
 		return *(int*)((byte*)left + 4) == *(int*)((byte*)_Right + 4);
 	}
 
-	internal unsafe static std.ti* BeginTi(std.TiVector* items, std.ti* result)
+	internal unsafe static std.TiIterator* BeginTi(std.TiVector* items, std.TiIterator* result)
 	{
 		boost.ub* first = *(boost.ub**)((byte*)items + 12);
 		*(int*)result = 0;
@@ -987,7 +987,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static std.ti* EndTi(std.TiVector* items, std.ti* result)
+	internal unsafe static std.TiIterator* EndTi(std.TiVector* items, std.TiIterator* result)
 	{
 		boost.ub* last = *(boost.ub**)((byte*)items + 16);
 		*(int*)result = 0;
@@ -1043,7 +1043,7 @@ internal partial class Module1
 		*(int*)((byte*)items + 20) = 0;
 	}
 
-	internal unsafe static std.uj* AllocateTiCont(std.uj* owner, std.TiAllocator* _Al)
+	internal unsafe static std.TiContainer* AllocateTiCont(std.TiContainer* owner, std.TiAllocator* _Al)
 	{
 		void* memory = Module1.@new(4U);
 		std._Aux_cont* auxCont;
@@ -1078,22 +1078,22 @@ internal partial class Module1
 		Module1.delete(*(void**)storage);
 	}
 
-	internal unsafe static std.TiAllocator* ReturnUgAllocator(std.TiAllocator* allocator)
+	internal unsafe static std.TiAllocator* ReturnTiAllocator(std.TiAllocator* allocator)
 	{
 		return allocator;
 	}
 
-	internal unsafe static std.TiAllocator* AssignUgAllocator(std.TiAllocator* allocator, std.TiAllocator* other)
+	internal unsafe static std.TiAllocator* AssignTiAllocator(std.TiAllocator* allocator, std.TiAllocator* other)
 	{
 		return allocator;
 	}
 
-	internal unsafe static boost.tv* CastToTv(boost.ue* cache)
+	internal unsafe static boost.tv* CastToTv(boost.TokenIterator* cache)
 	{
 		return (boost.tv*)cache;
 	}
 
-	internal unsafe static boost.tv* CastToTvAlt(boost.ue* cache)
+	internal unsafe static boost.tv* CastToTvAlt(boost.TokenIterator* cache)
 	{
 		return (boost.tv*)cache;
 	}
@@ -1110,12 +1110,12 @@ internal partial class Module1
 		return holder;
 	}
 
-	internal unsafe static std.ScratchBuffer* ReinterpretRf(std.ListValueStorage* _Val)
+	internal unsafe static std.ScratchBuffer* ReinterpretListValueStorage(std.ListValueStorage* _Val)
 	{
 		return (std.ScratchBuffer*)_Val;
 	}
 
-	internal unsafe static std.ScratchBuffer* ReinterpretRg(std.MapValueStorage* _Val)
+	internal unsafe static std.ScratchBuffer* ReinterpretMapValueStorage(std.MapValueStorage* _Val)
 	{
 		return (std.ScratchBuffer*)_Val;
 	}

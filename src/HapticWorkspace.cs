@@ -872,7 +872,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// This hands theList to AssignAtomVector together with the struct address at byte offset 272.
     /// </summary>
-    internal static unsafe void HapticsSetAtomList(RaldedexHaptics* a, std.ed* theList)
+    internal static unsafe void HapticsSetAtomList(RaldedexHaptics* a, std.AtomVector* theList)
     {
         AssignAtomVector((std.CopyHelper*)((byte*)a + 272), (std.CopyHelper*)theList);
     }

@@ -110,27 +110,27 @@ using std;
             delete(*(void**)holder);
         }
 
-        internal static unsafe void FreeQqHolder(ListNodeStorage* holder)
+        internal static unsafe void FreeListNodeStorage(ListNodeStorage* holder)
         {
             delete(*(void**)holder);
         }
 
-        internal static unsafe void FreeQrHolder(MapNodeStorage* holder)
+        internal static unsafe void FreeMapNodeStorage(MapNodeStorage* holder)
         {
             delete(*(void**)holder);
         }
 
-        internal static unsafe void FreeQsHolder(ListHolderQs* holder)
+        internal static unsafe void FreeListComparerHolder(ListComparerHolder* holder)
         {
             delete(*(void**)holder);
         }
 
-        internal static unsafe void FreeQtHolder(ListHolderQt* holder)
+        internal static unsafe void FreeMapComparerHolder(MapComparerHolder* holder)
         {
             delete(*(void**)holder);
         }
 
-        internal static unsafe ListAllocator* ReturnAllocatorPx(ListContainer* __unnamed000, ListAllocator* __result)
+        internal static unsafe ListAllocator* ReturnListAllocator(ListContainer* __unnamed000, ListAllocator* __result)
         {
             return __result;
         }
@@ -139,7 +139,7 @@ using std;
             return __result;
         }
 
-        internal static unsafe void FreeQxHolder(ListHolderQx* holder)
+        internal static unsafe void FreeListAllocatorHolder(ListAllocatorHolder* holder)
         {
             delete(*(void**)holder);
         }
@@ -151,7 +151,7 @@ using std;
         {
             return _Left;
         }
-        internal static unsafe MapAllocator* ReturnAllocatorQg(MapContainer* __unnamed000, MapAllocator* __result)
+        internal static unsafe MapAllocator* ReturnMapAllocator(MapContainer* __unnamed000, MapAllocator* __result)
         {
             return __result;
         }
@@ -160,12 +160,12 @@ using std;
             return __result;
         }
 
-        internal static unsafe void FreeQyHolder(ListHolderQy* holder)
+        internal static unsafe void FreeMapAllocatorHolder(MapAllocatorHolder* holder)
         {
             delete(*(void**)holder);
         }
         [SpecialName]
-        internal static unsafe MapAllocator* AssignAllocatorQg(MapAllocator* _Left, MapAllocator* _Right)
+        internal static unsafe MapAllocator* AssignMapAllocator(MapAllocator* _Left, MapAllocator* _Right)
         {
             return _Left;
         }
@@ -489,7 +489,7 @@ using std;
             return *(int*)(((int)_Left) + 4) != *(int*)(((int)_Right) + 4);
         }
 
-        internal static unsafe ListHolderQs* ConstructQsHolder(ListHolderQs* __result, KeyComparer _Parg, ListAllocator* _Al)
+        internal static unsafe ListComparerHolder* ConstructListComparerHolder(ListComparerHolder* __result, KeyComparer _Parg, ListAllocator* _Al)
         {
             void* pv = @new(4); // typesize == 4
             var auxPtr = (std._Aux_cont*)pv;
@@ -520,7 +520,7 @@ using std;
         {
             DestroyListValue(unchecked((ListValueStorage*)(((int)_Ptr) + 12)));
         }
-        internal static unsafe ListHolderQt* ConstructQtHolder(ListHolderQt* __result, KeyComparer _Parg, MapAllocator* _Al)
+        internal static unsafe MapComparerHolder* ConstructMapComparerHolder(MapComparerHolder* __result, KeyComparer _Parg, MapAllocator* _Al)
         {
             void* pv = @new(4); // typesize == 4
             var auxPtr = (std._Aux_cont*)pv;
@@ -609,7 +609,7 @@ using std;
             return __result;
         }
 
-        internal static unsafe void DestroyRgStorage(MapValueStorage* _This)
+        internal static unsafe void DestroyMapValueStorage(MapValueStorage* _This)
         {
             DestroyString((ScratchBuffer*)_This);
         }
@@ -625,7 +625,7 @@ using std;
             return __result;
         }
 
-        internal static unsafe ListHolderQx* ConstructQxHolder(ListHolderQx* __result, ListAllocator* _Al)
+        internal static unsafe ListAllocatorHolder* ConstructListAllocatorHolder(ListAllocatorHolder* __result, ListAllocator* _Al)
         {
             void* pv = @new(4); // typesize == 4
             var auxPtr = (std._Aux_cont*)pv;
@@ -652,7 +652,7 @@ using std;
             *(int*)((int)(__result)) = (int)ptr;
             return __result;
         }
-        internal static unsafe ListHolderQy* ConstructQyHolder(ListHolderQy* __result, MapAllocator* _Al)
+        internal static unsafe MapAllocatorHolder* ConstructMapAllocatorHolder(MapAllocatorHolder* __result, MapAllocator* _Al)
         {
             void* pv = @new(4); // typesize == 4
             var auxPtr = (std._Aux_cont*)pv;
@@ -715,7 +715,7 @@ using std;
             return ((uint)(unchecked(((int)(((*(int*)(unchecked(((int)_This) + 16)))) - (*(int*)(unchecked(((int)_This) + 12))))) >> 2)));
         }
 
-        internal static unsafe ListLinkAllocator* ReturnRbAllocator(ListLinkAllocator* _This, ListAllocator* __unnamed000)
+        internal static unsafe ListLinkAllocator* ListLinkAllocatorFrom(ListLinkAllocator* _This, ListAllocator* __unnamed000)
         {
             return _This;
         }
@@ -724,7 +724,7 @@ using std;
         {
         }
 
-        internal static unsafe MapLinkAllocator* ReturnRdAllocator(MapLinkAllocator* _This, MapAllocator* __unnamed000)
+        internal static unsafe MapLinkAllocator* MapLinkAllocatorFrom(MapLinkAllocator* _This, MapAllocator* __unnamed000)
         {
             return _This;
         }
@@ -733,7 +733,7 @@ using std;
         {
         }
 
-        internal static unsafe ListNodeAllocator* ReturnRaAllocator(ListNodeAllocator* _This, ListAllocator* __unnamed000)
+        internal static unsafe ListNodeAllocator* ListNodeAllocatorFrom(ListNodeAllocator* _This, ListAllocator* __unnamed000)
         {
             return _This;
         }
@@ -746,7 +746,7 @@ using std;
             }
         }
 
-        internal static unsafe MapNodeAllocator* ReturnRcAllocator(MapNodeAllocator* _This, MapAllocator* __unnamed000)
+        internal static unsafe MapNodeAllocator* MapNodeAllocatorFrom(MapNodeAllocator* _This, MapAllocator* __unnamed000)
         {
             return _This;
         }
@@ -770,12 +770,12 @@ using std;
             DestroyString((ScratchBuffer*)_Right);
         }
 
-        internal static unsafe AllocatorAdapter* ReturnFcAllocator(AllocatorAdapter* _this, ListAllocator* __unnamed000)
+        internal static unsafe AllocatorAdapter* AdapterFromListAllocator(AllocatorAdapter* _this, ListAllocator* __unnamed000)
         {
             return _this;
         }
 
-        internal static unsafe AllocatorAdapter* ReturnFcAllocatorQg(AllocatorAdapter* _this, MapAllocator* __unnamed000)
+        internal static unsafe AllocatorAdapter* AdapterFromMapAllocator(AllocatorAdapter* _this, MapAllocator* __unnamed000)
         {
             return _this;
         }

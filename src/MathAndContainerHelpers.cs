@@ -310,7 +310,7 @@ internal unsafe partial class Module1
         return MaxPointCount;
     }
 
-    internal static std.SequenceBase* InitKjWithAllocator(std.SequenceBase* container, std.Allocator* _Al)
+    internal static std.SequenceBase* InitSequenceBaseWithAllocator(std.SequenceBase* container, std.Allocator* _Al)
     {
         void* block = @new(4u);
         std._Aux_cont* proxy = null;
@@ -561,13 +561,13 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static boost.algorithm.detail.FinderState* AssignTq(boost.algorithm.detail.FinderState* left, boost.algorithm.detail.FinderState* rightHand)
+    internal static boost.algorithm.detail.FinderState* AssignFinderState(boost.algorithm.detail.FinderState* left, boost.algorithm.detail.FinderState* rightHand)
     {
         AssignShared((std.StateBase*)left, (std.StateBase*)rightHand);
         return left;
     }
 
-    internal static std.RangeState* AssignTr(std.RangeState* left, std.RangeState* rightHand)
+    internal static std.RangeState* AssignRangeState(std.RangeState* left, std.RangeState* rightHand)
     {
         AssignShared((std.StateBase*)left, (std.StateBase*)rightHand);
         return left;

@@ -386,7 +386,7 @@ internal partial class Module1
         _facetHead = created;
     }
 
-    internal static unsafe std.SwapHelper* AssignBsRef(std.SwapHelper* target, std.SwapHelper* source)
+    internal static unsafe std.SwapHelper* AssignSwapHelper(std.SwapHelper* target, std.SwapHelper* source)
     {
         return target;
     }
@@ -639,7 +639,7 @@ internal partial class Module1
         return iterator;
     }
 
-    internal static unsafe std.TrivialAllocator* AssignEgRef(std.TrivialAllocator* target, std.TrivialAllocator* source)
+    internal static unsafe std.TrivialAllocator* AssignTrivialAllocator(std.TrivialAllocator* target, std.TrivialAllocator* source)
     {
         return target;
     }
@@ -717,7 +717,7 @@ internal partial class Module1
     /// A 4-byte auxiliary node points back at the buffer, and the buffer's first word points at
     /// that node. If the allocation yields null, the buffer's first word is set to null.
     /// </summary>
-    internal static unsafe std.SpringDirectBuffer* AllocateEnNode(std.SpringDirectBuffer* buffer, std.TrivialTraits* _Al)
+    internal static unsafe std.SpringDirectBuffer* AllocateSpringDirectBuffer(std.SpringDirectBuffer* buffer, std.TrivialTraits* _Al)
     {
         void* memory = @new(4u);
         std._Aux_cont* container = null;
@@ -742,17 +742,17 @@ internal partial class Module1
         return buffer;
     }
 
-    internal static unsafe void FreeFiBufferNode(std.FiBuffer* buffer)
+    internal static unsafe void FreeSpringDirectContainer(std.SpringDirectContainer* buffer)
     {
         delete(*(void**)buffer);
     }
 
-    internal static unsafe std.TrivialTraits* AssignEkRef(std.TrivialTraits* target, std.TrivialTraits* source)
+    internal static unsafe std.TrivialTraits* AssignTrivialTraits(std.TrivialTraits* target, std.TrivialTraits* source)
     {
         return target;
     }
 
-    internal static unsafe std.NoOpTraits* AssignEoRef(std.NoOpTraits* target, std.NoOpTraits* source)
+    internal static unsafe std.NoOpTraits* AssignNoOpTraits(std.NoOpTraits* target, std.NoOpTraits* source)
     {
         return target;
     }
@@ -766,7 +766,7 @@ internal partial class Module1
     {
     }
 
-    internal static unsafe std.FiBuffer* AllocateEwNode(std.FiBuffer* buffer, std.TrivialTraits* _Al)
+    internal static unsafe std.SpringDirectContainer* AllocateSpringDirectContainer(std.SpringDirectContainer* buffer, std.TrivialTraits* _Al)
     {
         void* memory = @new(4u);
         std._Aux_cont* container = null;
@@ -775,7 +775,7 @@ internal partial class Module1
         {
             if (memory != null)
             {
-                *(std.FiBuffer**)memory = buffer;
+                *(std.SpringDirectContainer**)memory = buffer;
                 container = (std._Aux_cont*)memory;
             }
             constructed = true;
@@ -846,7 +846,7 @@ internal partial class Module1
         return state;
     }
 
-    internal static unsafe uint GetEkMaxSize(std.TrivialTraits* traits)
+    internal static unsafe uint GetTrivialTraitsMaxSize(std.TrivialTraits* traits)
     {
         return 1073741823u;
     }
@@ -855,7 +855,7 @@ internal partial class Module1
     {
     }
 
-    internal static unsafe std.AllocatorAdapter* BindFcAllocator(std.AllocatorAdapter* adapter, std.TrivialTraits* traits)
+    internal static unsafe std.AllocatorAdapter* AdapterFromTrivialTraits(std.AllocatorAdapter* adapter, std.TrivialTraits* traits)
     {
         return adapter;
     }
@@ -947,12 +947,12 @@ internal partial class Module1
         *(int*)iterator = *(int*)_Pcont;
     }
 
-    internal static unsafe std.NoOpAllocator* AssignEsRef(std.NoOpAllocator* target, std.NoOpAllocator* source)
+    internal static unsafe std.NoOpAllocator* AssignNoOpAllocator(std.NoOpAllocator* target, std.NoOpAllocator* source)
     {
         return target;
     }
 
-    internal static unsafe uint GetFdMaxSize(std.NoOpCopier* copier)
+    internal static unsafe uint GetNoOpCopierMaxSize(std.NoOpCopier* copier)
     {
         return 1073741823u;
     }
@@ -987,7 +987,7 @@ internal partial class Module1
         return container;
     }
 
-    internal static unsafe std.AllocatorAdapter* ReturnFcSelf(std.AllocatorAdapter* adapter, std.NoOpCopier* copier)
+    internal static unsafe std.AllocatorAdapter* AdapterFromNoOpCopier(std.AllocatorAdapter* adapter, std.NoOpCopier* copier)
     {
         return adapter;
     }
@@ -1036,7 +1036,7 @@ internal partial class Module1
         return node;
     }
 
-    internal static unsafe std.NoOpCopier* AssignFdRef(std.NoOpCopier* target, std.NoOpCopier* source)
+    internal static unsafe std.NoOpCopier* AssignNoOpCopier(std.NoOpCopier* target, std.NoOpCopier* source)
     {
         return target;
     }
@@ -1075,12 +1075,12 @@ internal partial class Module1
         delete((void*)_Ptr);
     }
 
-    internal static unsafe void FreeFiBuffer(std.FiNode* node)
+    internal static unsafe void FreeFiNode(std.FiNode* node)
     {
         delete(*(void**)node);
     }
 
-    internal static unsafe void FreeFjBuffer(std.FjNode* node)
+    internal static unsafe void FreeFjNode(std.FjNode* node)
     {
         delete(*(void**)node);
     }

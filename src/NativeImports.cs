@@ -107,7 +107,7 @@ internal partial class Module1
 	[global::System.Runtime.InteropServices.DllImport("msvcp90.dll", EntryPoint="??1?$basic_stringstream@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@UAE@XZ", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[global::System.Security.SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void DestroyStringStream(std.oz* stream);
+	public static extern unsafe void DestroyStringStream(std.StringStream* stream);
 
 	[global::System.Runtime.InteropServices.DllImport("msvcp90.dll", EntryPoint="?_Lockit_ctor@_Lockit@std@@SAXH@Z", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl)]
 	[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]

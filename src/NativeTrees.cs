@@ -8,7 +8,7 @@ using std;
 /// the isnil byte. Only the head has isnil set; its parent is the root and its left and right are
 /// the leftmost and rightmost nodes, and every missing child points at the head. The routines
 /// below take the isnil offset of their tree: 53 (ListContainer2), 65 (ListContainer),
-/// 45 (MapContainer) or 29 (xh).
+/// 45 (MapContainer) or 29 (IntKeyMap).
 /// </summary>
 internal unsafe partial class Module1
 {
@@ -18,8 +18,8 @@ internal unsafe partial class Module1
 	internal static void StepConstIteratorForward(ListContainer2.const_iterator* iterator) { StepTreeIterator((byte*)iterator, 53, true); }
 	internal static void StepConstListIteratorForward(ListContainer.const_iterator* iterator) { StepTreeIterator((byte*)iterator, 65, true); }
 	internal static void StepConstMapIteratorForward(MapContainer.const_iterator* iterator) { StepTreeIterator((byte*)iterator, 45, true); }
-	internal static void StepTreeConstIteratorForward(xh.const_iterator* iterator) { StepTreeIterator((byte*)iterator, 29, true); }
-	internal static void StepTreeConstIteratorBackward(xh.const_iterator* iterator) { StepTreeIterator((byte*)iterator, 29, false); }
+	internal static void StepTreeConstIteratorForward(IntKeyMap.const_iterator* iterator) { StepTreeIterator((byte*)iterator, 29, true); }
+	internal static void StepTreeConstIteratorBackward(IntKeyMap.const_iterator* iterator) { StepTreeIterator((byte*)iterator, 29, false); }
 
 	// lower_bound by string key (_Lbound), behind FindIterator, FindMapIterator and FindSetIterator.
 	internal static Tree._Node* LowerBoundNode(ListContainer2* tree, ScratchBuffer* key) { return (Tree._Node*)LowerBound((byte*)tree, 53, key); }

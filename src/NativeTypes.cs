@@ -99,10 +99,10 @@ internal struct FileHandle {
 [NativeCppClass] internal struct ListHolderQn { }
 [NativeCppClass] internal struct ListHolderQo { }
 [NativeCppClass] internal struct ListHolderQp { }
-[NativeCppClass] internal struct ListHolderQs { }
-[NativeCppClass] internal struct ListHolderQt { }
-[NativeCppClass] internal struct ListHolderQx { }
-[NativeCppClass] internal struct ListHolderQy { }
+[NativeCppClass] internal struct ListComparerHolder { }
+[NativeCppClass] internal struct MapComparerHolder { }
+[NativeCppClass] internal struct ListAllocatorHolder { }
+[NativeCppClass] internal struct MapAllocatorHolder { }
 [NativeCppClass] internal struct ListIteratorRef { }
 [NativeCppClass] internal struct ListLinkAllocator { }
 [NativeCppClass] internal struct ListNodeAllocator { }
@@ -128,7 +128,7 @@ internal struct FileHandle {
 [NativeCppClass] internal struct Vector { }
 [NativeCppClass] internal struct VectorBase { }
 [NativeCppClass] internal struct VectorIterator2 { }
-[NativeCppClass] internal struct VectorIterator3 { }
+[NativeCppClass] internal struct DoubleVectorIterator { }
 [NativeCppClass] internal struct VidPlayer { }
 [NativeCppClass] internal struct Wrapper { }
 [NativeCppClass] internal struct ZeroedRh { }
@@ -148,8 +148,8 @@ namespace std {
     [StructLayout(LayoutKind.Sequential, Size=0x18), NativeCppClass] internal struct SpringDirectVector { }
     [StructLayout(LayoutKind.Sequential, Size=0x18), NativeCppClass] internal struct TiVector { }
     [StructLayout(LayoutKind.Sequential, Size=0x18), NativeCppClass] internal struct TripleVector { }
-    [StructLayout(LayoutKind.Sequential, Size=0x18), NativeCppClass] internal struct yk { }
-    [StructLayout(LayoutKind.Sequential, Size=0x18), NativeCppClass] internal struct ym { }
+    [StructLayout(LayoutKind.Sequential, Size=0x18), NativeCppClass] internal struct ModelPointerVector { }
+    [StructLayout(LayoutKind.Sequential, Size=0x18), NativeCppClass] internal struct Vector3dPointerVector { }
     [StructLayout(LayoutKind.Sequential, Size=0x18), NativeCppClass] internal struct RecordVector { }
     [StructLayout(LayoutKind.Sequential, Size=0x20), NativeCppClass]
     internal struct ListContainer {
@@ -167,7 +167,7 @@ namespace std {
         [StructLayout(LayoutKind.Sequential, Size=8), NativeCppClass] internal struct const_iterator { }
     }
     [StructLayout(LayoutKind.Sequential, Size=0x20), NativeCppClass]
-    internal struct xh {
+    internal struct IntKeyMap {
         [StructLayout(LayoutKind.Sequential, Size=8), NativeCppClass] internal struct iterator { }
         [StructLayout(LayoutKind.Sequential, Size=8), NativeCppClass] internal struct const_iterator { }
     }
@@ -184,7 +184,7 @@ namespace std {
         [StructLayout(LayoutKind.Sequential, Size=0x30), NativeCppClass] internal struct _Node { }
     }
     [NativeCppClass]
-    internal struct xm {
+    internal struct IntKeyMapNodeStorage {
         [StructLayout(LayoutKind.Sequential, Size=0x20), NativeCppClass] internal struct _Node { }
     }
     [StructLayout(LayoutKind.Sequential, Size=0x8), NativeCppClass] internal struct CheckedIterator { }
@@ -205,15 +205,15 @@ namespace std {
     [StructLayout(LayoutKind.Sequential, Size=0x8), NativeCppClass] internal struct TripleIterator { }
     [StructLayout(LayoutKind.Sequential, Size=0x8), NativeCppClass] internal struct VectorIterator { }
     [StructLayout(LayoutKind.Sequential, Size=0x8), NativeCppClass] internal struct kh { }
-    [StructLayout(LayoutKind.Sequential, Size=0x8), NativeCppClass] internal struct ti { }
-    [StructLayout(LayoutKind.Sequential, Size=0x8), NativeCppClass] internal struct us { }
-    [StructLayout(LayoutKind.Sequential, Size=0x8), NativeCppClass] internal struct dj { }
+    [StructLayout(LayoutKind.Sequential, Size=0x8), NativeCppClass] internal struct TiIterator { }
+    [StructLayout(LayoutKind.Sequential, Size=0x8), NativeCppClass] internal struct CoordIterator { }
+    [StructLayout(LayoutKind.Sequential, Size=0x8), NativeCppClass] internal struct StringIterator { }
     [NativeCppClass] internal struct ListValueStorage { }
     [NativeCppClass] internal struct NodeValue { }
     [NativeCppClass] internal struct MapValueStorage { }
-    [NativeCppClass] internal struct xv { }
-    [NativeCppClass] internal struct xn { }
-    [NativeCppClass] internal struct xw { }
+    [NativeCppClass] internal struct IntKeyMapValueStorage { }
+    [NativeCppClass] internal struct IntKeyMapComparerHolder { }
+    [NativeCppClass] internal struct IntKeyMapAllocatorHolder { }
     [NativeCppClass] internal struct AllocatorAdapter { }
     [NativeCppClass] internal struct ComparableHandle { }
     [NativeCppClass] internal struct CoordAllocator { }
@@ -225,11 +225,11 @@ namespace std {
     [NativeCppClass] internal struct SetAllocator { }
     [NativeCppClass] internal struct TiAllocator { }
     [NativeCppClass] internal struct fc { }
-    [NativeCppClass] internal struct xo { }
-    [NativeCppClass] internal struct xy { }
-    [NativeCppClass] internal struct xz { }
-    [NativeCppClass] internal struct yo { }
-    [NativeCppClass] internal struct ys { }
+    [NativeCppClass] internal struct IntKeyMapAllocator { }
+    [NativeCppClass] internal struct IntKeyMapNodeAllocator { }
+    [NativeCppClass] internal struct IntKeyMapLinkAllocator { }
+    [NativeCppClass] internal struct ModelPointerAllocator { }
+    [NativeCppClass] internal struct Vector3dPointerAllocator { }
     [NativeCppClass] internal struct yw { }
     [NativeCppClass] internal struct Allocator { }
     [NativeCppClass] internal struct AllocatorHolder { }
@@ -237,18 +237,18 @@ namespace std {
     [NativeCppClass] internal struct ContainerBase { }
     [NativeCppClass] internal struct SequenceBase { }
     [NativeCppClass] internal struct CoordContainer { }
-    [NativeCppClass] internal struct FiBuffer { }
+    [NativeCppClass] internal struct SpringDirectContainer { }
     [NativeCppClass] internal struct FiNode { }
     [NativeCppClass] internal struct FjNode { }
     [NativeCppClass] internal struct SpringDirectBuffer { }
     [NativeCppClass] internal struct js { }
     [NativeCppClass] internal struct jt { }
-    [NativeCppClass] internal struct jw { }
+    [NativeCppClass] internal struct LineContainer { }
     [NativeCppClass] internal struct kg { }
     [NativeCppClass] internal struct ki { }
     [NativeCppClass] internal struct ln { }
     [NativeCppClass] internal struct lo { }
-    [NativeCppClass] internal struct uj { }
+    [NativeCppClass] internal struct TiContainer { }
     [NativeCppClass] internal struct uf { }
     [NativeCppClass] internal struct uk { }
     [NativeCppClass] internal struct ul { }
@@ -273,11 +273,11 @@ namespace std {
     [StructLayout(LayoutKind.Sequential, Size=0x28), NativeCppClass] internal struct runtime_error { }
     [NativeCppClass] internal struct StateBase { }
     [NativeCppClass] internal struct RangeState { }
-    [NativeCppClass] internal struct oz { }
+    [NativeCppClass] internal struct StringStream { }
     [NativeCppClass] internal struct tj { }
     [NativeCppClass] internal struct tk { }
-    [NativeCppClass] internal struct ed { }
-    [NativeCppClass] internal struct xi { }
+    [NativeCppClass] internal struct AtomVector { }
+    [NativeCppClass] internal struct IntKeyComparer { }
     [NativeCppClass] internal struct random_access_iterator_tag { }
     [NativeCppClass] internal struct forward_iterator_tag { }
     [NativeCppClass] internal struct _Scalar_ptr_iterator_tag { }
@@ -299,15 +299,15 @@ namespace std {
 
 namespace boost {
     [StructLayout(LayoutKind.Sequential, Size=0x54), NativeCppClass] internal struct kw { }
-    [StructLayout(LayoutKind.Sequential, Size=0x44), NativeCppClass] internal struct lm { }
+    [StructLayout(LayoutKind.Sequential, Size=0x44), NativeCppClass] internal struct CharSeparator { }
     [NativeCppClass] internal struct tv { }
     [StructLayout(LayoutKind.Sequential, Size=0x14), NativeCppClass] internal struct ub { }
-    [StructLayout(LayoutKind.Sequential, Size=0x74), NativeCppClass] internal struct ue { }
+    [StructLayout(LayoutKind.Sequential, Size=0x74), NativeCppClass] internal struct TokenIterator { }
     namespace algorithm {
         [NativeCppClass] internal struct is_equal { }
         namespace detail {
             [NativeCppClass] internal struct FinderState { }
-            [StructLayout(LayoutKind.Sequential, Size=0xc), NativeCppClass] internal struct vn { }
+            [StructLayout(LayoutKind.Sequential, Size=0xc), NativeCppClass] internal struct StringFinder { }
         }
     }
     namespace detail {
@@ -317,7 +317,7 @@ namespace boost {
 }
 
 namespace j {
-    [NativeCppClass] internal struct iq { }
+    [NativeCppClass] internal struct CharArray { }
 }
 
 // The C++ runtime's start-up types (<CrtImplementationDetails>).

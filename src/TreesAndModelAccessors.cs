@@ -8,56 +8,56 @@ internal partial class Module1 {
 	/// <summary>
 	/// Node layout: left at offset 0, parent at 4, right at 8, value at 12 and color byte at 28.
 	/// </summary>
-	internal static unsafe std.xm._Node** TreeLeft(std.xm._Node* _Pnode) {
-		return (std.xm._Node**)_Pnode;
+	internal static unsafe std.IntKeyMapNodeStorage._Node** TreeLeft(std.IntKeyMapNodeStorage._Node* _Pnode) {
+		return (std.IntKeyMapNodeStorage._Node**)_Pnode;
 	}
 
-	internal static unsafe std.xm._Node** TreeParent(std.xm._Node* _Pnode) {
-		return (std.xm._Node**)((byte*)_Pnode + 4);
+	internal static unsafe std.IntKeyMapNodeStorage._Node** TreeParent(std.IntKeyMapNodeStorage._Node* _Pnode) {
+		return (std.IntKeyMapNodeStorage._Node**)((byte*)_Pnode + 4);
 	}
 
-	internal static unsafe std.xm._Node** TreeRight(std.xm._Node* _Pnode) {
-		return (std.xm._Node**)((byte*)_Pnode + 8);
+	internal static unsafe std.IntKeyMapNodeStorage._Node** TreeRight(std.IntKeyMapNodeStorage._Node* _Pnode) {
+		return (std.IntKeyMapNodeStorage._Node**)((byte*)_Pnode + 8);
 	}
 
-	internal static unsafe std.xv* TreeValue(std.xm._Node* _Pnode) {
-		return (std.xv*)((byte*)_Pnode + 12);
+	internal static unsafe std.IntKeyMapValueStorage* TreeValue(std.IntKeyMapNodeStorage._Node* _Pnode) {
+		return (std.IntKeyMapValueStorage*)((byte*)_Pnode + 12);
 	}
 
 	/// <summary>
 	/// The element count is read from offset 28.
 	/// </summary>
-	internal static unsafe uint TreeSize(std.xh* a) {
+	internal static unsafe uint TreeSize(std.IntKeyMap* a) {
 		return (uint)*(int*)((byte*)a + 28);
 	}
 
-	internal static unsafe std.xm._Node** TreeRightmost(std.xh* a) {
-		return (std.xm._Node**)((byte*)*(std.xm._Node**)((byte*)a + 24) + 8);
+	internal static unsafe std.IntKeyMapNodeStorage._Node** TreeRightmost(std.IntKeyMap* a) {
+		return (std.IntKeyMapNodeStorage._Node**)((byte*)*(std.IntKeyMapNodeStorage._Node**)((byte*)a + 24) + 8);
 	}
 
-	internal static unsafe int* TreeKey(std.xv* _Val) {
+	internal static unsafe int* TreeKey(std.IntKeyMapValueStorage* _Val) {
 		return (int*)_Val;
 	}
 
 	[SpecialName]
-	internal static unsafe std.xo* AllocatorAssign(std.xo* a, std.xo* b) {
+	internal static unsafe std.IntKeyMapAllocator* AllocatorAssign(std.IntKeyMapAllocator* a, std.IntKeyMapAllocator* b) {
 		return a;
 	}
 
-	internal static unsafe void NodeAllocatorDeallocate(std.xy* a, std.xm._Node* _Ptr, uint __unnamed001) {
+	internal static unsafe void NodeAllocatorDeallocate(std.IntKeyMapNodeAllocator* a, std.IntKeyMapNodeStorage._Node* _Ptr, uint __unnamed001) {
 		delete((void*)_Ptr);
 	}
 
-	internal static unsafe void NodePtrAllocatorDestroy(std.xz* a, std.xm._Node** _Ptr) {
+	internal static unsafe void NodePtrAllocatorDestroy(std.IntKeyMapLinkAllocator* a, std.IntKeyMapNodeStorage._Node** _Ptr) {
 	}
 
 	/// <summary>
 	/// The first word takes the owner word from the container's first word. A null container
 	/// reaches the invalid-parameter handler before that read.
 	/// </summary>
-	internal static unsafe std.xh.iterator* TreeIteratorInit(std.xh.iterator* a, std.xm._Node* _Pnode, std.xh* _Plist) {
+	internal static unsafe std.IntKeyMap.iterator* TreeIteratorInit(std.IntKeyMap.iterator* a, std.IntKeyMapNodeStorage._Node* _Pnode, std.IntKeyMap* _Plist) {
 		*(int*)a = 0;
-		*(std.xm._Node**)((byte*)a + 4) = _Pnode;
+		*(std.IntKeyMapNodeStorage._Node**)((byte*)a + 4) = _Pnode;
 		if (_Plist == null) {
 			_invalid_parameter_noinfo();
 		}
@@ -65,18 +65,18 @@ internal partial class Module1 {
 		return a;
 	}
 
-	internal static unsafe std.xh.const_iterator* ConstIteratorInit(std.xh.const_iterator* a) {
+	internal static unsafe std.IntKeyMap.const_iterator* ConstIteratorInit(std.IntKeyMap.const_iterator* a) {
 		*(int*)a = 0;
 		*(int*)((byte*)a + 4) = 0;
 		return a;
 	}
 
-	internal static unsafe std.xh.const_iterator* ConstIteratorDecrement(std.xh.const_iterator* a) {
+	internal static unsafe std.IntKeyMap.const_iterator* ConstIteratorDecrement(std.IntKeyMap.const_iterator* a) {
 		StepTreeConstIteratorBackward(a);
 		return a;
 	}
 
-	internal static unsafe std.xh.const_iterator* ConstIteratorIncrement(std.xh.const_iterator* a) {
+	internal static unsafe std.IntKeyMap.const_iterator* ConstIteratorIncrement(std.IntKeyMap.const_iterator* a) {
 		StepTreeConstIteratorForward(a);
 		return a;
 	}
@@ -91,11 +91,11 @@ internal partial class Module1 {
 		return a;
 	}
 
-	internal static unsafe sbyte* NodeColor(std.xm._Node* _Pnode) {
+	internal static unsafe sbyte* NodeColor(std.IntKeyMapNodeStorage._Node* _Pnode) {
 		return (sbyte*)((byte*)_Pnode + 28);
 	}
 
-	internal static unsafe uint TreeMaxSize(std.xh* a) {
+	internal static unsafe uint TreeMaxSize(std.IntKeyMap* a) {
 		return 268435455u;
 	}
 
@@ -103,22 +103,22 @@ internal partial class Module1 {
 	/// The head node pointer sits at offset 24 of the tree. Its left link gives the leftmost node,
 	/// its parent link the root, and its right link the rightmost node.
 	/// </summary>
-	internal static unsafe std.xm._Node** TreeLeftmost(std.xh* a) {
-		return (std.xm._Node**)*(std.xm._Node**)((byte*)a + 24);
+	internal static unsafe std.IntKeyMapNodeStorage._Node** TreeLeftmost(std.IntKeyMap* a) {
+		return (std.IntKeyMapNodeStorage._Node**)*(std.IntKeyMapNodeStorage._Node**)((byte*)a + 24);
 	}
 
-	internal static unsafe std.xm._Node** TreeRoot(std.xh* a) {
-		return (std.xm._Node**)((byte*)*(std.xm._Node**)((byte*)a + 24) + 4);
+	internal static unsafe std.IntKeyMapNodeStorage._Node** TreeRoot(std.IntKeyMap* a) {
+		return (std.IntKeyMapNodeStorage._Node**)((byte*)*(std.IntKeyMapNodeStorage._Node**)((byte*)a + 24) + 4);
 	}
 
-	internal static unsafe std.xh.iterator* IteratorIncrement(std.xh.iterator* a) {
-		StepTreeConstIteratorForward((std.xh.const_iterator*)a);
+	internal static unsafe std.IntKeyMap.iterator* IteratorIncrement(std.IntKeyMap.iterator* a) {
+		StepTreeConstIteratorForward((std.IntKeyMap.const_iterator*)a);
 		return a;
 	}
 
-	internal static unsafe std.xh.const_iterator* ConstIteratorInit(std.xh.const_iterator* a, std.xm._Node* _Pnode, std.xh* _Plist) {
+	internal static unsafe std.IntKeyMap.const_iterator* ConstIteratorInit(std.IntKeyMap.const_iterator* a, std.IntKeyMapNodeStorage._Node* _Pnode, std.IntKeyMap* _Plist) {
 		*(int*)a = 0;
-		*(std.xm._Node**)((byte*)a + 4) = _Pnode;
+		*(std.IntKeyMapNodeStorage._Node**)((byte*)a + 4) = _Pnode;
 		if (_Plist == null) {
 			_invalid_parameter_noinfo();
 		}
@@ -127,7 +127,7 @@ internal partial class Module1 {
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool ConstIteratorNotEqual(std.xh.const_iterator* a, std.xh.const_iterator* _Right) {
+	internal static unsafe bool ConstIteratorNotEqual(std.IntKeyMap.const_iterator* a, std.IntKeyMap.const_iterator* _Right) {
 		uint _Myproxy = (uint)*(int*)a;
 		if (_Myproxy == 0u || (int)_Myproxy != *(int*)_Right) {
 			_invalid_parameter_noinfo();
@@ -139,14 +139,14 @@ internal partial class Module1 {
 	/// A node whose byte at offset 29 is nonzero ends the walk, so calling this on such a node
 	/// frees nothing. The right subtree is freed by recursion and the left chain by the loop.
 	/// </summary>
-	internal static unsafe void TreeEraseSubtree(std.xh* a, std.xm._Node* _Rootnode) {
-		std.xm._Node* _Pnode = _Rootnode;
+	internal static unsafe void TreeEraseSubtree(std.IntKeyMap* a, std.IntKeyMapNodeStorage._Node* _Rootnode) {
+		std.IntKeyMapNodeStorage._Node* _Pnode = _Rootnode;
 		if (*((sbyte*)_Rootnode + 29) == 0) {
 			do {
-				TreeEraseSubtree(a, *(std.xm._Node**)((byte*)_Pnode + 8));
+				TreeEraseSubtree(a, *(std.IntKeyMapNodeStorage._Node**)((byte*)_Pnode + 8));
 				// The left child is read before the node is deleted, because its memory is gone
 				// afterwards.
-				_Pnode = *(std.xm._Node**)_Pnode;
+				_Pnode = *(std.IntKeyMapNodeStorage._Node**)_Pnode;
 				delete((void*)_Rootnode);
 				_Rootnode = _Pnode;
 			} while (*((sbyte*)_Pnode + 29) == 0);
@@ -157,12 +157,12 @@ internal partial class Module1 {
 	/// Allocates a 4-byte block that points back at the container and stores it in the container's
 	/// first word. If the block setup throws, the block is freed and the exception is rethrown.
 	/// </summary>
-	internal static unsafe std.xm* InitAuxContainer(std.xm* a, std.xi* _Parg, std.xo* _Al) {
+	internal static unsafe std.IntKeyMapNodeStorage* InitAuxContainer(std.IntKeyMapNodeStorage* a, std.IntKeyComparer* _Parg, std.IntKeyMapAllocator* _Al) {
 		void* block = @new(4u);
 		std._Aux_cont* proxy = null;
 		try {
 			if (block != null) {
-				*(std.xm**)block = a;
+				*(std.IntKeyMapNodeStorage**)block = a;
 				proxy = (std._Aux_cont*)block;
 			}
 		} catch {
@@ -173,26 +173,26 @@ internal partial class Module1 {
 		return a;
 	}
 
-	internal static unsafe uint AllocatorMaxSize(std.xo* a) {
+	internal static unsafe uint AllocatorMaxSize(std.IntKeyMapAllocator* a) {
 		return 268435455u;
 	}
 
-	internal static unsafe void NodeAllocatorDestroy(std.xy* a, std.xm._Node* _Ptr) {
+	internal static unsafe void NodeAllocatorDestroy(std.IntKeyMapNodeAllocator* a, std.IntKeyMapNodeStorage._Node* _Ptr) {
 	}
 
-	internal static unsafe void NodePtrAllocatorConstruct(std.xz* a, std.xm._Node** _Ptr, std.xm._Node** _Val) {
+	internal static unsafe void NodePtrAllocatorConstruct(std.IntKeyMapLinkAllocator* a, std.IntKeyMapNodeStorage._Node** _Ptr, std.IntKeyMapNodeStorage._Node** _Val) {
 		// A null destination is skipped and nothing is written.
 		if (_Ptr != null) {
 			*(int*)_Ptr = *(int*)_Val;
 		}
 	}
 
-	internal static unsafe std.xn* InitAuxContainer(std.xn* a, std.xi _Parg, std.xo* _Al) {
+	internal static unsafe std.IntKeyMapComparerHolder* InitAuxContainer(std.IntKeyMapComparerHolder* a, std.IntKeyComparer _Parg, std.IntKeyMapAllocator* _Al) {
 		void* block = @new(4u);
 		std._Aux_cont* proxy = null;
 		try {
 			if (block != null) {
-				*(std.xn**)block = a;
+				*(std.IntKeyMapComparerHolder**)block = a;
 				proxy = (std._Aux_cont*)block;
 			}
 		} catch {
@@ -203,12 +203,12 @@ internal partial class Module1 {
 		return a;
 	}
 
-	internal static unsafe std.xw* InitAuxContainer(std.xw* a, std.xo* _Al) {
+	internal static unsafe std.IntKeyMapAllocatorHolder* InitAuxContainer(std.IntKeyMapAllocatorHolder* a, std.IntKeyMapAllocator* _Al) {
 		void* block = @new(4u);
 		std._Aux_cont* proxy = null;
 		try {
 			if (block != null) {
-				*(std.xw**)block = a;
+				*(std.IntKeyMapAllocatorHolder**)block = a;
 				proxy = (std._Aux_cont*)block;
 			}
 		} catch {
@@ -219,27 +219,27 @@ internal partial class Module1 {
 		return a;
 	}
 
-	internal static unsafe void DestroyNodePtr(std.xm._Node** _Ptr) {
+	internal static unsafe void DestroyNodePtr(std.IntKeyMapNodeStorage._Node** _Ptr) {
 	}
 
-	internal static unsafe std.xz* NodePtrAllocatorFrom(std.xz* a, std.xo* b) {
+	internal static unsafe std.IntKeyMapLinkAllocator* NodePtrAllocatorFrom(std.IntKeyMapLinkAllocator* a, std.IntKeyMapAllocator* b) {
 		return a;
 	}
 
-	internal static unsafe std.xy* NodeAllocatorFrom(std.xy* a, std.xo* b) {
+	internal static unsafe std.IntKeyMapNodeAllocator* NodeAllocatorFrom(std.IntKeyMapNodeAllocator* a, std.IntKeyMapAllocator* b) {
 		return a;
 	}
 
-	internal static unsafe void DestroyNode(std.xm._Node* _Ptr) {
+	internal static unsafe void DestroyNode(std.IntKeyMapNodeStorage._Node* _Ptr) {
 	}
 
-	internal static unsafe void ConstructNodePtr(std.xm._Node** _Ptr, std.xm._Node** _Val) {
+	internal static unsafe void ConstructNodePtr(std.IntKeyMapNodeStorage._Node** _Ptr, std.IntKeyMapNodeStorage._Node** _Val) {
 		if (_Ptr != null) {
 			*(int*)_Ptr = *(int*)_Val;
 		}
 	}
 
-	internal static unsafe std.fc* ProxyAllocatorFrom(std.fc* a, std.xo* b) {
+	internal static unsafe std.fc* ProxyAllocatorFrom(std.fc* a, std.IntKeyMapAllocator* b) {
 		return a;
 	}
 

@@ -596,7 +596,7 @@ internal unsafe partial class Module1
 		return (uint)count;
 	}
 
-	internal static VectorIterator3* MakeBeginIterator(Vector* vector, VectorIterator3* _Result)
+	internal static DoubleVectorIterator* MakeBeginIterator(Vector* vector, DoubleVectorIterator* _Result)
 	{
 		DoubleVector* position = (DoubleVector*)(*(int*)((byte*)vector + 12));
 		*(int*)_Result = 0;
@@ -614,7 +614,7 @@ internal unsafe partial class Module1
 		return wrapper;
 	}
 
-	internal static VectorIterator3* MakeEndIterator(Vector* vector, VectorIterator3* _Result)
+	internal static DoubleVectorIterator* MakeEndIterator(Vector* vector, DoubleVectorIterator* _Result)
 	{
 		DoubleVector* position = (DoubleVector*)(*(int*)((byte*)vector + 16));
 		*(int*)_Result = 0;
@@ -646,7 +646,7 @@ internal unsafe partial class Module1
 	/// _Ptr may lie anywhere from the element at byte 12 up to the pointer at byte 16 inclusive, so
 	/// a one-past-end position is accepted.
 	/// </summary>
-	internal static VectorIterator3* CreateIteratorAt(VectorIterator3* iterator, DoubleVector* _Ptr, std._Container_base_aux* _Pvector)
+	internal static DoubleVectorIterator* CreateIteratorAt(DoubleVectorIterator* iterator, DoubleVector* _Ptr, std._Container_base_aux* _Pvector)
 	{
 		*(int*)iterator = 0;
 		if (_Pvector == null || (DoubleVector*)(*(int*)((byte*)_Pvector + 12)) > _Ptr || _Ptr > (DoubleVector*)(*(int*)((byte*)_Pvector + 16)))
@@ -658,7 +658,7 @@ internal unsafe partial class Module1
 		return iterator;
 	}
 
-	internal static VectorIterator3* OffsetIterator(VectorIterator3* iterator, int _Off)
+	internal static DoubleVectorIterator* OffsetIterator(DoubleVectorIterator* iterator, int _Off)
 	{
 		AdvanceVectorIterator((VectorBase*)iterator, _Off);
 		return iterator;

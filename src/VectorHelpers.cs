@@ -139,7 +139,7 @@ internal unsafe partial class Module1
 	internal static void DestroyIntVector(IntVector* vector)
 	{
 		FreeIntVectorBuffer(vector);
-		FreeFiBuffer((FiNode*)vector);
+		FreeFiNode((FiNode*)vector);
 	}
 
 	/// <summary>
@@ -269,7 +269,7 @@ internal unsafe partial class Module1
 	/// next token of [next, end), moves next past it and writes it to tok; false means no token is
 	/// left (and tok is empty).
 	/// </summary>
-	internal static bool FindNextToken(boost.lm* separator, dj* next, dj end, ScratchBuffer* token)
+	internal static bool FindNextToken(boost.CharSeparator* separator, StringIterator* next, StringIterator end, ScratchBuffer* token)
 	{
 		byte* f = (byte*)separator;
 		sbyte* p = *(sbyte**)((byte*)next + 4);

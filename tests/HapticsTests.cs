@@ -130,7 +130,7 @@ public unsafe class HapticsTests
         for (int i = 0; i < 3; i++) atoms[i] = 0x1000 * (i + 1);
         *(int*)(list + 12) = (int)atoms;
         *(int*)(list + 16) = *(int*)(list + 20) = (int)(atoms + 3);
-        Module1.HapticsSetAtomList(a, (std.ed*)list);
+        Module1.HapticsSetAtomList(a, (std.AtomVector*)list);
         int* first = *(int**)((byte*)a + 284);
         Assert.True(first != atoms);
         Assert.Equal(new[] { 0x1000, 0x2000, 0x3000 }, new[] { first[0], first[1], first[2] });

@@ -79,7 +79,7 @@ public unsafe class StringTests
         *(sbyte**)(cache + 72) = first;
         *(sbyte**)(cache + 80) = first + text.Length;
         var tokens = new List<string>();
-        while (Module1.RefreshCacheState((boost.ue*)cache) != null && cache[84] != 0) tokens.Add(Text(cache + 88));
+        while (Module1.RefreshCacheState((boost.TokenIterator*)cache) != null && cache[84] != 0) tokens.Add(Text(cache + 88));
         Assert.Equal(expected, string.Join("/", tokens));
         Assert.Equal("", Text(cache + 88));
     }

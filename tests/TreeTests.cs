@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>
 /// The red-black trees of NativeTrees.cs, built by hand: a 32-byte container with a proxy block at
 /// +0 (the owner word of its iterators), the head at +24 and the size at +28. Trees are named by
-/// their isnil offset: 53 ListContainer2, 65 ListContainer, 45 MapContainer, 29 xh.
+/// their isnil offset: 53 ListContainer2, 65 ListContainer, 45 MapContainer, 29 IntKeyMap.
 /// </summary>
 public unsafe class TreeTests
 {
@@ -23,7 +23,7 @@ public unsafe class TreeTests
 
     static string Key(byte* node) => Marshal.PtrToStringAnsi((IntPtr)(node + 16), *(int*)(node + 32));
 
-    // A balanced tree over nodes, whose keys are "b", "d", "f"... in order (xh: 0, 2, 4...).
+    // A balanced tree over nodes, whose keys are "b", "d", "f"... in order (IntKeyMap: 0, 2, 4...).
     // A ListContainer value holds the vector<double> {i, i + 0.5}, a MapContainer value the word 10i.
     static byte* NewTree(int isnil, byte*[] nodes)
     {
@@ -73,15 +73,15 @@ public unsafe class TreeTests
         if (isnil == 53 && !forward) Module1.ValidateIterator((std.ListContainer2.iterator*)it);
         if (isnil == 65) Module1.IncrementConstListIterator((std.ListContainer.const_iterator*)it);
         if (isnil == 45) Module1.IncrementConstMapIterator((std.MapContainer.const_iterator*)it);
-        if (isnil == 29 && forward) Module1.ConstIteratorIncrement((std.xh.const_iterator*)it);
-        if (isnil == 29 && !forward) Module1.ConstIteratorDecrement((std.xh.const_iterator*)it);
+        if (isnil == 29 && forward) Module1.ConstIteratorIncrement((std.IntKeyMap.const_iterator*)it);
+        if (isnil == 29 && !forward) Module1.ConstIteratorDecrement((std.IntKeyMap.const_iterator*)it);
     }
 
     static bool Same(int isnil, byte* a, byte* b) =>
         isnil == 53 ? Module1.ConstIteratorEquals((std.ListContainer2.const_iterator*)a, (std.ListContainer2.const_iterator*)b)
         : isnil == 65 ? Module1.ConstListIteratorEquals((std.ListContainer.const_iterator*)a, (std.ListContainer.const_iterator*)b)
         : isnil == 45 ? Module1.ConstMapIteratorEquals((std.MapContainer.const_iterator*)a, (std.MapContainer.const_iterator*)b)
-        : !Module1.ConstIteratorNotEqual((std.xh.const_iterator*)a, (std.xh.const_iterator*)b);
+        : !Module1.ConstIteratorNotEqual((std.IntKeyMap.const_iterator*)a, (std.IntKeyMap.const_iterator*)b);
 
     [Theory]
     [InlineData(53)]

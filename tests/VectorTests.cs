@@ -138,7 +138,7 @@ public unsafe class VectorTests
         foreach (var (offset, expected) in new[] { (3, 3), (-2, 1) })
         {
             if (stride == 8) Module1.AdvanceDoubleIterator((std.DoubleIterator*)it, offset);
-            else if (stride == 24) Module1.OffsetIterator((VectorIterator3*)it, offset);
+            else if (stride == 24) Module1.OffsetIterator((DoubleVectorIterator*)it, offset);
             else Module1.InitAtOffset((std.ListRange*)it, offset);
             Assert.True(At(it, 4) == first + expected * stride);
         }
@@ -154,8 +154,8 @@ public unsafe class VectorTests
         *(byte**)(v + 16) = first + 2 * 24;
         *(byte**)(v + 20) = first + 4 * 24;
         byte* begin = (byte*)Module1.@new(8), end = (byte*)Module1.@new(8);
-        Module1.MakeBeginIterator((Vector*)v, (VectorIterator3*)begin);
-        Module1.MakeEndIterator((Vector*)v, (VectorIterator3*)end);
+        Module1.MakeBeginIterator((Vector*)v, (DoubleVectorIterator*)begin);
+        Module1.MakeEndIterator((Vector*)v, (DoubleVectorIterator*)end);
         Assert.Equal(2u, Module1.GetVectorSize((Vector*)v));
         Assert.True(*(int**)begin == proxy && At(begin, 4) == first && *(int**)end == proxy && At(end, 4) == first + 48);
         Assert.Equal(2, Module1.VectorDistance((VectorBase*)end, (VectorBase*)begin));
@@ -194,12 +194,12 @@ public unsafe class VectorTests
     public void AssignTrCopiesTheSetAndAssignTqEmptiesIt()
     {
         byte* left = CharSet("z"), right = CharSet("ma");
-        Module1.AssignTr((std.RangeState*)left, (std.RangeState*)right);
+        Module1.AssignRangeState((std.RangeState*)left, (std.RangeState*)right);
         byte* head = At(left, 24), root = At(head, 4);
         Assert.True(root != At(At(right, 24), 4) && At(root, 4) == head && At(root, 8) == head);
         Assert.Equal("mam", $"{(char)root[12]}{(char)(*(byte**)head)[12]}{(char)At(head, 8)[12]}");
         Assert.True(*(byte**)root == *(byte**)head && *(byte**)(*(byte**)root + 4) == root && *(int*)(left + 28) == 2);
-        Module1.AssignTq((boost.algorithm.detail.FinderState*)left, (boost.algorithm.detail.FinderState*)CharSet(""));
+        Module1.AssignFinderState((boost.algorithm.detail.FinderState*)left, (boost.algorithm.detail.FinderState*)CharSet(""));
         Assert.True(At(head, 4) == head && *(byte**)head == head && At(head, 8) == head && *(int*)(left + 28) == 0);
     }
 }

@@ -26,7 +26,7 @@ internal partial class Module1 {
     /// Writes the pointer stored at *_Val into _Count consecutive slots. _Val itself is never
     /// written. A count of 0 writes nothing.
     /// </summary>
-    internal static unsafe void FillModelPointers(ELNBackboneRenderingModel** _First, uint _Count, ELNBackboneRenderingModel** _Val, std.yo* _Al) {
+    internal static unsafe void FillModelPointers(ELNBackboneRenderingModel** _First, uint _Count, ELNBackboneRenderingModel** _Val, std.ModelPointerAllocator* _Al) {
         while (_Count > 0) {
             _Count--;
             *((ELNBackboneRenderingModel***)_First) = *((ELNBackboneRenderingModel***)_Val);
@@ -34,7 +34,7 @@ internal partial class Module1 {
         }
     }
 
-    internal static unsafe void FillVectorPointers(Vector3d** _First, uint _Count, Vector3d** _Val, std.ys* _Al) {
+    internal static unsafe void FillVectorPointers(Vector3d** _First, uint _Count, Vector3d** _Val, std.Vector3dPointerAllocator* _Al) {
         while (_Count > 0) {
             _Count--;
             *((Vector3d***)_First) = *((Vector3d***)_Val);
@@ -46,10 +46,10 @@ internal partial class Module1 {
     /// The elements are raw pointers, so there is nothing to destroy. The range and the allocator
     /// are ignored.
     /// </summary>
-    internal static unsafe void DestroyModelRange(ELNBackboneRenderingModel** _First, ELNBackboneRenderingModel** _Last, std.yo* _Al) {
+    internal static unsafe void DestroyModelRange(ELNBackboneRenderingModel** _First, ELNBackboneRenderingModel** _Last, std.ModelPointerAllocator* _Al) {
     }
 
-    internal static unsafe ELNBackboneRenderingModel** MoveModelPointers(std.yk* vector, ELNBackboneRenderingModel** _First, ELNBackboneRenderingModel** _Last, ELNBackboneRenderingModel** _Ptr) {
+    internal static unsafe ELNBackboneRenderingModel** MoveModelPointers(std.ModelPointerVector* vector, ELNBackboneRenderingModel** _First, ELNBackboneRenderingModel** _Last, ELNBackboneRenderingModel** _Ptr) {
         // The byte count is the element count times 4, the pointer size in a 32-bit process. For
         // example, 5 pointers move 20 bytes.
         uint num = (uint)((int)(_Last - _First));
@@ -92,21 +92,21 @@ internal partial class Module1 {
     /// <summary>
     /// The adapter pointer comes back unchanged; the allocator argument is not used.
     /// </summary>
-    internal static unsafe AllocatorAdapter* GetBaseAddressModel(AllocatorAdapter* adapter, std.yo* allocator) {
+    internal static unsafe AllocatorAdapter* GetBaseAddressModel(AllocatorAdapter* adapter, std.ModelPointerAllocator* allocator) {
         return adapter;
     }
 
     /// <summary>
     /// Raw pointers need no destruction, so this body stays empty.
     /// </summary>
-    internal static unsafe void DestroyVectorRange(Vector3d** _First, Vector3d** _Last, std.ys* _Al) {
+    internal static unsafe void DestroyVectorRange(Vector3d** _First, Vector3d** _Last, std.Vector3dPointerAllocator* _Al) {
     }
 
     /// <summary>
     /// Same forward move as the model version: 4 bytes per pointer, overlap allowed, result one
     /// past the copy.
     /// </summary>
-    internal static unsafe Vector3d** MoveVectorPointers(std.ym* vector, Vector3d** _First, Vector3d** _Last, Vector3d** _Ptr) {
+    internal static unsafe Vector3d** MoveVectorPointers(std.Vector3dPointerVector* vector, Vector3d** _First, Vector3d** _Last, Vector3d** _Ptr) {
         uint num = (uint)((int)(_Last - _First));
         uint num2 = num * 4;
         if (num > 0) {
@@ -137,7 +137,7 @@ internal partial class Module1 {
         return dest;
     }
 
-    internal static unsafe AllocatorAdapter* GetBaseAddressVector(AllocatorAdapter* adapter, std.ys* allocator) {
+    internal static unsafe AllocatorAdapter* GetBaseAddressVector(AllocatorAdapter* adapter, std.Vector3dPointerAllocator* allocator) {
         return adapter;
     }
 
@@ -152,22 +152,22 @@ internal partial class Module1 {
     }
 
     /// <summary>
-    /// Both buffer kinds are released through DestroyStringStream as std.oz pointers. Their layouts must
+    /// Both buffer kinds are released through DestroyStringStream as std.StringStream pointers. Their layouts must
     /// therefore begin with that type.
     /// </summary>
     internal static unsafe void FreeDetailBufferA(boost.detail.zi* buffer) {
-        DestroyStringStream((std.oz*)buffer);
+        DestroyStringStream((std.StringStream*)buffer);
     }
 
     internal static unsafe void FreeDetailBufferB(boost.detail.zj* buffer) {
-        DestroyStringStream((std.oz*)buffer);
+        DestroyStringStream((std.StringStream*)buffer);
     }
 
     /// <summary>
     /// The Search text must be NUL-terminated; the scan stops at the first zero byte. An empty
     /// string gives begin equal to end.
     /// </summary>
-    internal static unsafe boost.algorithm.detail.vn* InitStringSearch(boost.algorithm.detail.vn* finder, j.iq* Search) {
+    internal static unsafe boost.algorithm.detail.StringFinder* InitStringSearch(boost.algorithm.detail.StringFinder* finder, j.CharArray* Search) {
         sbyte* end = (sbyte*)Search;
         while (*end != 0) {
             end++;
@@ -200,7 +200,7 @@ internal partial class Module1 {
         return new std._Scalar_ptr_iterator_tag();
     }
 
-    internal static unsafe void FillModelPointersChecked(ELNBackboneRenderingModel** _First, uint _Count, ELNBackboneRenderingModel** _Val, std.yo* allocator, std._Scalar_ptr_iterator_tag pointerTag, std._Range_checked_iterator_tag checkedTag) {
+    internal static unsafe void FillModelPointersChecked(ELNBackboneRenderingModel** _First, uint _Count, ELNBackboneRenderingModel** _Val, std.ModelPointerAllocator* allocator, std._Scalar_ptr_iterator_tag pointerTag, std._Range_checked_iterator_tag checkedTag) {
         while (_Count > 0) {
             _Count--;
             *((ELNBackboneRenderingModel***)_First) = *((ELNBackboneRenderingModel***)_Val);
@@ -212,7 +212,7 @@ internal partial class Module1 {
         return new std._Scalar_ptr_iterator_tag();
     }
 
-    internal static unsafe void FillVectorPointersChecked(Vector3d** _First, uint _Count, Vector3d** _Val, std.ys* allocator, std._Scalar_ptr_iterator_tag pointerTag, std._Range_checked_iterator_tag checkedTag) {
+    internal static unsafe void FillVectorPointersChecked(Vector3d** _First, uint _Count, Vector3d** _Val, std.Vector3dPointerAllocator* allocator, std._Scalar_ptr_iterator_tag pointerTag, std._Range_checked_iterator_tag checkedTag) {
         while (_Count > 0) {
             _Count--;
             *((Vector3d***)_First) = *((Vector3d***)_Val);
@@ -223,14 +223,14 @@ internal partial class Module1 {
     /// <summary>
     /// Raw pointers need no destruction, and the tag does not change that.
     /// </summary>
-    internal static unsafe void DestroyModelRangeTagged(ELNBackboneRenderingModel** _First, ELNBackboneRenderingModel** _Last, std.yo* _Al, std._Scalar_ptr_iterator_tag pointerTag) {
+    internal static unsafe void DestroyModelRangeTagged(ELNBackboneRenderingModel** _First, ELNBackboneRenderingModel** _Last, std.ModelPointerAllocator* _Al, std._Scalar_ptr_iterator_tag pointerTag) {
     }
 
     /// <summary>
     /// Forward copy of _Last - _First pointers to _Dest, 4 bytes each. It returns _Dest plus the
     /// count.
     /// </summary>
-    internal static unsafe ELNBackboneRenderingModel** MoveModelPointersCopy(ELNBackboneRenderingModel** _First, ELNBackboneRenderingModel** _Last, ELNBackboneRenderingModel** _Dest, std.yo* _Al) {
+    internal static unsafe ELNBackboneRenderingModel** MoveModelPointersCopy(ELNBackboneRenderingModel** _First, ELNBackboneRenderingModel** _Last, ELNBackboneRenderingModel** _Dest, std.ModelPointerAllocator* _Al) {
         uint num = (uint)((int)(_Last - _First));
         uint num2 = num * 4;
         if (num > 0) {
@@ -277,13 +277,13 @@ internal partial class Module1 {
         return dest;
     }
 
-    internal static unsafe void DestroyVectorRangeTagged(Vector3d** _First, Vector3d** _Last, std.ys* _Al, std._Scalar_ptr_iterator_tag pointerTag) {
+    internal static unsafe void DestroyVectorRangeTagged(Vector3d** _First, Vector3d** _Last, std.Vector3dPointerAllocator* _Al, std._Scalar_ptr_iterator_tag pointerTag) {
     }
 
     /// <summary>
     /// Forward copy of vector pointers. The result is one past the last written slot.
     /// </summary>
-    internal static unsafe Vector3d** MoveVectorPointersCopy(Vector3d** _First, Vector3d** _Last, Vector3d** _Dest, std.ys* _Al) {
+    internal static unsafe Vector3d** MoveVectorPointersCopy(Vector3d** _First, Vector3d** _Last, Vector3d** _Dest, std.Vector3dPointerAllocator* _Al) {
         uint num = (uint)((int)(_Last - _First));
         uint num2 = num * 4;
         if (num > 0) {
@@ -334,7 +334,7 @@ internal partial class Module1 {
     /// <summary>
     /// Same setup as InitStringSearch. The comparer is ignored and not stored in the finder.
     /// </summary>
-    internal static unsafe boost.algorithm.detail.vn* InitStringSearchComparer(boost.algorithm.detail.vn* finder, j.iq* Search, boost.algorithm.is_equal Comp) {
+    internal static unsafe boost.algorithm.detail.StringFinder* InitStringSearchComparer(boost.algorithm.detail.StringFinder* finder, j.CharArray* Search, boost.algorithm.is_equal Comp) {
         sbyte* end = (sbyte*)Search;
         while (*end != 0) {
             end++;
@@ -379,7 +379,7 @@ internal partial class Module1 {
     /// <summary>
     /// Forward memmove_s copy. An empty range skips the call and returns _Dest.
     /// </summary>
-    internal static unsafe ELNBackboneRenderingModel** MoveModelPointersUndefinedChecked(ELNBackboneRenderingModel** _First, ELNBackboneRenderingModel** _Last, ELNBackboneRenderingModel** _Dest, std.yo* _Al, std._Undefined_move_tag moveTag, std._Range_checked_iterator_tag checkedTag) {
+    internal static unsafe ELNBackboneRenderingModel** MoveModelPointersUndefinedChecked(ELNBackboneRenderingModel** _First, ELNBackboneRenderingModel** _Last, ELNBackboneRenderingModel** _Dest, std.ModelPointerAllocator* _Al, std._Undefined_move_tag moveTag, std._Range_checked_iterator_tag checkedTag) {
         uint num = (uint)((int)(_Last - _First));
         uint num2 = num * 4;
         if (num > 0) {
@@ -408,7 +408,7 @@ internal partial class Module1 {
         return dest;
     }
 
-    internal static unsafe Vector3d** MoveVectorPointersUndefinedChecked(Vector3d** _First, Vector3d** _Last, Vector3d** _Dest, std.ys* _Al, std._Undefined_move_tag moveTag, std._Range_checked_iterator_tag checkedTag) {
+    internal static unsafe Vector3d** MoveVectorPointersUndefinedChecked(Vector3d** _First, Vector3d** _Last, Vector3d** _Dest, std.Vector3dPointerAllocator* _Al, std._Undefined_move_tag moveTag, std._Range_checked_iterator_tag checkedTag) {
         uint num = (uint)((int)(_Last - _First));
         uint num2 = num * 4;
         if (num > 0) {
@@ -434,7 +434,7 @@ internal partial class Module1 {
     /// <summary>
     /// Reinterprets the text pointer as bytes without scanning it.
     /// </summary>
-    internal static unsafe sbyte* ToSbytePointer(j.iq* r) {
+    internal static unsafe sbyte* ToSbytePointer(j.CharArray* r) {
         return (sbyte*)r;
     }
 
@@ -442,7 +442,7 @@ internal partial class Module1 {
     /// Returns the address of the NUL terminator, so end minus start is the length. For example,
     /// "abc" ends 3 bytes in.
     /// </summary>
-    internal static unsafe sbyte* FindStringEnd(j.iq* r) {
+    internal static unsafe sbyte* FindStringEnd(j.CharArray* r) {
         sbyte* end = (sbyte*)r;
         while (*end != 0) {
             end++;
@@ -477,7 +477,7 @@ internal partial class Module1 {
         }
     }
 
-    internal static unsafe ELNBackboneRenderingModel** MoveModelPointersCopyUnchecked(ELNBackboneRenderingModel** _First, ELNBackboneRenderingModel** _Last, ELNBackboneRenderingModel** _Dest, std.yo* _Al) {
+    internal static unsafe ELNBackboneRenderingModel** MoveModelPointersCopyUnchecked(ELNBackboneRenderingModel** _First, ELNBackboneRenderingModel** _Last, ELNBackboneRenderingModel** _Dest, std.ModelPointerAllocator* _Al) {
         uint num = (uint)((int)(_Last - _First));
         uint num2 = num * 4;
         if (num > 0) {
@@ -486,7 +486,7 @@ internal partial class Module1 {
         return _Dest + num;
     }
 
-    internal static unsafe Vector3d** MoveVectorPointersCopyUnchecked(Vector3d** _First, Vector3d** _Last, Vector3d** _Dest, std.ys* _Al) {
+    internal static unsafe Vector3d** MoveVectorPointersCopyUnchecked(Vector3d** _First, Vector3d** _Last, Vector3d** _Dest, std.Vector3dPointerAllocator* _Al) {
         uint num = (uint)((int)(_Last - _First));
         uint num2 = num * 4;
         if (num > 0) {
@@ -517,7 +517,7 @@ internal partial class Module1 {
     /// <summary>
     /// The scalar-tagged variant does the same 4-byte-per-pointer forward move.
     /// </summary>
-    internal static unsafe ELNBackboneRenderingModel** MoveModelPointersScalarChecked(ELNBackboneRenderingModel** _First, ELNBackboneRenderingModel** _Last, ELNBackboneRenderingModel** _Dest, std.yo* allocator, std._Scalar_ptr_iterator_tag pointerTag, std._Range_checked_iterator_tag checkedTag) {
+    internal static unsafe ELNBackboneRenderingModel** MoveModelPointersScalarChecked(ELNBackboneRenderingModel** _First, ELNBackboneRenderingModel** _Last, ELNBackboneRenderingModel** _Dest, std.ModelPointerAllocator* allocator, std._Scalar_ptr_iterator_tag pointerTag, std._Range_checked_iterator_tag checkedTag) {
         uint num = (uint)((int)(_Last - _First));
         uint num2 = num * 4;
         if (num > 0) {
@@ -526,7 +526,7 @@ internal partial class Module1 {
         return _Dest + num;
     }
 
-    internal static unsafe Vector3d** MoveVectorPointersScalarChecked(Vector3d** _First, Vector3d** _Last, Vector3d** _Dest, std.ys* allocator, std._Scalar_ptr_iterator_tag pointerTag, std._Range_checked_iterator_tag checkedTag) {
+    internal static unsafe Vector3d** MoveVectorPointersScalarChecked(Vector3d** _First, Vector3d** _Last, Vector3d** _Dest, std.Vector3dPointerAllocator* allocator, std._Scalar_ptr_iterator_tag pointerTag, std._Range_checked_iterator_tag checkedTag) {
         uint num = (uint)((int)(_Last - _First));
         uint num2 = num * 4;
         if (num > 0) {
@@ -567,13 +567,13 @@ public struct ScratchBuffer {
 }
 
 /// <summary>
-/// Assignment is forwarded to AssignBsRef. This struct keeps no managed fields.
+/// Assignment is forwarded to AssignSwapHelper. This struct keeps no managed fields.
 /// </summary>
 [DebugInfoInPDB, NativeCppClass, MiscellaneousBits(0x40)]
 internal struct SwapHelper {
     [SpecialName]
     public static unsafe void SwapWith(SwapHelper* left, SwapHelper* right) {
-        Module1.AssignBsRef(left, right);
+        Module1.AssignSwapHelper(left, right);
     }
 }
 
