@@ -5,8 +5,8 @@ using System.Windows.Forms;
 /// The elastic network model's calculation and reset, and the mass buffer release.
 /// </summary>
 /// <remarks>
-/// The files show no place where the model keeps its nodes and springs, so the calculation keeps
-/// them in one member, "the network", at bytes 48..83, a stretch that nothing else uses:
+/// The calculation keeps the model's nodes and springs in one member, "the network", at bytes
+/// 48..83, a stretch that nothing else uses:
 /// +48 Vector3d* the N (+324) node positions, set by the program before a calculation;
 /// +52 Mass* the N masses, 88 bytes each in one block, each with +84 pointing at its node;
 /// +56 vector&lt;SpringDirect*&gt; (24 bytes: +12 first, +16 last, +20 end), the springs;

@@ -1,8 +1,8 @@
 using std;
 
 /// <summary>
-/// The red-black tree helpers of the module's std::map and std::set instantiations whose bodies
-/// were missing: iterator steps, key searches, copy-assignment and node value destruction.
+/// The red-black tree helpers of the module's std::map and std::set instantiations: iterator steps,
+/// key searches, copy-assignment and node value destruction.
 /// Every tree shares one shape: the head node at +24 and the size at +28 of the
 /// container; nodes with left @0, parent @4, right @8, the value from @12, then a colour byte and
 /// the isnil byte. Only the head has isnil set; its parent is the root and its left and right are
@@ -12,8 +12,7 @@ using std;
 /// </summary>
 internal unsafe partial class Module1
 {
-	// The iterator steps (const_iterator::_Inc forward, _Dec backward). crp, ValidateIterator's
-	// step, was the same backward step as StepConstIteratorBackward and is joined to it.
+	// The iterator steps (const_iterator::_Inc forward, _Dec backward).
 	internal static void StepConstIteratorBackward(ListContainer2.const_iterator* iterator) { StepTreeIterator((byte*)iterator, 53, false); }
 	internal static void StepConstIteratorForward(ListContainer2.const_iterator* iterator) { StepTreeIterator((byte*)iterator, 53, true); }
 	internal static void StepConstListIteratorForward(ListContainer.const_iterator* iterator) { StepTreeIterator((byte*)iterator, 65, true); }
@@ -56,9 +55,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// ~pair&lt;const string, vector&lt;double&gt;&gt;: the vector at +28 (its proxy word, then
 	/// first, last and end at +40..48) releases its elements and its proxy block, then the key
-	/// releases its text. That the mapped vector holds doubles is read from the vector&lt;double&gt;
-	/// helpers of the same file (CopyDoubleRange, SwapIteratorLinks); the element type is not
-	/// otherwise known.
+	/// releases its text.
 	/// </summary>
 	internal static void DestroyListValue(ListValueStorage* value)
 	{

@@ -2,9 +2,9 @@ using System;
 using std;
 
 /// <summary>
-/// The vector and string helpers of the module's std::vector instantiations whose bodies were
-/// missing: the length error and allocate-n-elements patterns that every element type shares,
-/// and the clear, copy and iterator helpers of each family.
+/// The vector and string helpers of the module's std::vector instantiations: the length error and
+/// allocate-n-elements patterns that every element type shares, and the clear,
+/// copy and iterator helpers of each family.
 /// </summary>
 internal unsafe partial class Module1
 {

@@ -99,7 +99,7 @@ const char *string_c_str(void *s)
 
 /* basic_ifstream::close. The module imports no member that opens a file or constructs a stream
  * (CloseLoader only closes the loader's reader), so no stream here ever has a file to close;
- * and it reads no stream state afterwards. The least working behaviour is to close nothing:
+ * and it reads no stream state afterwards. So it closes nothing:
  * a no-op that leaves the object's bytes alone. */
 void ifstream_close(void *stream)
 {

@@ -7,8 +7,7 @@ public unsafe class HapticsTests
     /// <summary>A zeroed RaldedexHaptics with the box (-1,-1,-1)..(1,1,1) at +1384.</summary>
     private static RaldedexHaptics* NewHaptics()
     {
-        var a = (RaldedexHaptics*)Module1.@new(1484);
-        for (int i = 0; i < 1484; i++) ((byte*)a)[i] = 0;
+        var a = (RaldedexHaptics*)Module1.NewZeroed(1484);
         for (int i = 0; i < 6; i++) *((double*)a + 173 + i) = i < 3 ? -1 : 1;
         return a;
     }

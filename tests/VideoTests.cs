@@ -24,8 +24,7 @@ public unsafe class VideoTests
     // (+304) and its 2048 x 2048 RGB pixels (+312), each byte from pixel(index); none without it.
     static VidPlayer* NewPlayer(Func<int, byte> pixel = null)
     {
-        var p = (VidPlayer*)Module1.@new(320);
-        for (int i = 0; i < 320; i += 4) *(int*)((byte*)p + i) = 0;
+        var p = (VidPlayer*)Module1.NewZeroed(320);
         Module1.InitVidPlayer(p);
         Assert.NotEqual(0, At(p, 308));
         byte* bits = pixel == null ? null : (byte*)Module1.@new(TextureBytes);
