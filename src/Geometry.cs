@@ -17,10 +17,10 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal static void FromSphericalCoords(Vector3d* a, SphericalCoords sph)
 	{
-		double sinTheta = Math.Sin((double)sph.theta);
-		a->x = (float)((double)sph.r * sinTheta * Math.Cos((double)sph.phi));
-		a->y = (float)((double)sph.r * sinTheta * Math.Sin((double)sph.phi));
-		a->z = (float)((double)sph.r * Math.Cos((double)sph.theta));
+		double sinTheta = Math.Sin(sph.theta);
+		a->x = (float)(sph.r * sinTheta * Math.Cos(sph.phi));
+		a->y = (float)(sph.r * sinTheta * Math.Sin(sph.phi));
+		a->z = (float)(sph.r * Math.Cos(sph.theta));
 	}
 
 	/// <summary>
@@ -31,21 +31,21 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal static void ArcBallMapToSphere(ArcBall_t* a, Tuple2f_t* NewPt, Tuple3f_t* NewVec)
 	{
-		float x = (float)((double)NewPt->x * (double)a->AdjustWidth - 1.0);
-		float y = (float)(1.0 - (double)NewPt->y * (double)a->AdjustHeight);
-		float length = (float)((double)x * (double)x + (double)y * (double)y);
+		float x = (float)((double)NewPt->x * a->AdjustWidth - 1.0);
+		float y = (float)(1.0 - (double)NewPt->y * a->AdjustHeight);
+		float length = (float)((double)x * x + (double)y * y);
 		if (length > 1f)
 		{
-			float norm = (float)(1.0 / Math.Sqrt((double)length));
-			NewVec->x = (float)((double)x * (double)norm);
-			NewVec->y = (float)((double)y * (double)norm);
+			float norm = (float)(1.0 / Math.Sqrt(length));
+			NewVec->x = (float)((double)x * norm);
+			NewVec->y = (float)((double)y * norm);
 			NewVec->z = 0f;
 		}
 		else
 		{
 			NewVec->x = x;
 			NewVec->y = y;
-			NewVec->z = (float)Math.Sqrt(1.0 - (double)length);
+			NewVec->z = (float)Math.Sqrt(1.0 - length);
 		}
 	}
 
@@ -77,7 +77,7 @@ internal unsafe partial class Module1
 			while (*(float*)(first + i * 8) < pivot);
 			if (i >= j)
 			{
-				return (float)j;
+				return j;
 			}
 			long swap = *(long*)(first + i * 8);
 			*(long*)(first + i * 8) = *(long*)(first + j * 8);

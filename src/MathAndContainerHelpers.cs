@@ -88,7 +88,6 @@ internal unsafe partial class Module1
         // Square-and-multiply needs O(log |_Y|) multiplications. For 3^5 (binary 101) product goes
         // 3, then 243, while _X is squared to 9 and then 81. An exponent of 0 returns 1.
         uint exponent;
-        float result;
         if (_Y >= 0)
         {
             exponent = (uint)_Y;
@@ -115,16 +114,8 @@ internal unsafe partial class Module1
             }
             _X = (float)((double)_X * _X);
         }
-        if (_Y < 0)
-        {
-            // A negative exponent takes the reciprocal, so a zero base gives infinity.
-            result = (float)(1.0 / (double)product);
-        }
-        else
-        {
-            result = product;
-        }
-        return result;
+        // A negative exponent takes the reciprocal, so a zero base gives infinity.
+        return _Y < 0 ? (float)(1.0 / product) : product;
     }
 
     internal static float pow(float _X, int _Y)
@@ -766,7 +757,7 @@ internal unsafe partial class Module1
     {
         byte* first = ReadPointer(container, FirstOffset);
         *(int*)pos = 0;
-        if (!(first <= ReadPointer(container, LastOffset)))
+        if (first > ReadPointer(container, LastOffset))
         {
             _invalid_parameter_noinfo();
         }
@@ -779,7 +770,7 @@ internal unsafe partial class Module1
     {
         byte* last = ReadPointer(container, LastOffset);
         *(int*)destination = 0;
-        if (!(ReadPointer(container, FirstOffset) <= last))
+        if (ReadPointer(container, FirstOffset) > last)
         {
             _invalid_parameter_noinfo();
         }

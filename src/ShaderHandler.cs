@@ -9,12 +9,12 @@ internal class ShaderHandler : IDisposable {
     void Finalize() {
     }
     protected virtual void Dispose(bool disposing) {
-        if (!(disposing)) {
-            this.Finalize();
+        if (!disposing) {
+            Finalize();
         }
     }
     public void Dispose() {
-        this.Dispose(true);
+        Dispose(true);
         GC.SuppressFinalize(this);
     }
 }

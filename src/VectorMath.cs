@@ -42,63 +42,63 @@ internal partial class Module1
 
 	/// <summary>
 	/// Selection sort into descending order. Each time a new maximum is moved into place, column
-	/// num of v is swapped with that maximum's column, so every eigenvector stays with its
+	/// i of v is swapped with that maximum's column, so every eigenvector stays with its
 	/// eigenvalue. An n of 0 or 1 leaves both arrays unchanged.
 	/// </summary>
 	internal static unsafe void SortEigenvalues(double* d, double* v, int n)
 	{
-		int num = 1;
+		int i = 1;
 		if (1 < n)
 		{
 			// Indexing is 1-based: d[1..n] holds the values and v is an (n+1)×(n+1) row-major
 			// block with stride n+1. So d needs n+1 entries and v needs (n+1)², and row 0 and
-			// column 0 are never touched. ptr starts at v[1][1] and moves one column right per
-			// outer pass.
-			double* ptr = v + n + 2;
+			// column 0 are never touched. columnTop starts at v[1][1] and moves one column right
+			// per outer pass.
+			double* columnTop = v + n + 2;
 			do
 			{
-				int num2 = num;
-				double num3 = d[num];
-				int num4 = num + 1;
-				if (num + 1 <= n)
+				int maxIndex = i;
+				double maxValue = d[i];
+				int j = i + 1;
+				if (i + 1 <= n)
 				{
 					do
 					{
 						// With >=, the last of several equal maxima wins, so a tie still causes a
 						// swap. For d = {_, 2, 5, 5} the first pass picks index 3.
-						if (d[num4] >= num3)
+						if (d[j] >= maxValue)
 						{
-							num2 = num4;
-							num3 = d[num4];
+							maxIndex = j;
+							maxValue = d[j];
 						}
-						num4++;
+						j++;
 					}
-					while (num4 <= n);
-					if (num2 != num)
+					while (j <= n);
+					if (maxIndex != i)
 					{
-						d[num2] = d[num];
-						d[num] = num3;
-						// ptr2 starts at v[1][num2]. Both pointers step by n+1 to walk down their
-						// columns for n rows.
-						double* ptr2 = v + num2 + n + 1;
-						double* ptr3 = ptr;
-						int num5 = n;
+						d[maxIndex] = d[i];
+						d[i] = maxValue;
+						// maxCell starts at v[1][maxIndex]. Both pointers step by n+1 to walk down
+						// their columns for n rows.
+						double* maxCell = v + maxIndex + n + 1;
+						double* cell = columnTop;
+						int rows = n;
 						do
 						{
-							num3 = *ptr3;
-							*ptr3 = *ptr2;
-							*ptr2 = num3;
-							ptr3 += n + 1;
-							ptr2 += n + 1;
-							num5--;
+							maxValue = *cell;
+							*cell = *maxCell;
+							*maxCell = maxValue;
+							cell += n + 1;
+							maxCell += n + 1;
+							rows--;
 						}
-						while (num5 > 0);
+						while (rows > 0);
 					}
 				}
-				num++;
-				ptr++;
+				i++;
+				columnTop++;
 			}
-			while (num < n);
+			while (i < n);
 		}
 	}
 
@@ -119,8 +119,8 @@ internal partial class Module1
 		end->z = 0f;
 		// A width or height of 1 divides by zero in double and stores infinity; no exception is
 		// raised.
-		a->AdjustWidth = (float)(1.0 / (((double)NewWidth - 1.0) * 0.5));
-		a->AdjustHeight = (float)(1.0 / (((double)NewHeight - 1.0) * 0.5));
+		a->AdjustWidth = (float)(1.0 / ((NewWidth - 1.0) * 0.5));
+		a->AdjustHeight = (float)(1.0 / ((NewHeight - 1.0) * 0.5));
 		return a;
 	}
 
@@ -133,29 +133,29 @@ internal partial class Module1
 
 	internal static unsafe float DotTuple3f(Tuple3f_t* NewObj, Tuple3f_t* v1)
 	{
-		return (float)((double)NewObj->y * (double)v1->y + (double)NewObj->x * (double)v1->x + (double)NewObj->z * (double)v1->z);
+		return (float)((double)NewObj->y * v1->y + (double)NewObj->x * v1->x + (double)NewObj->z * v1->z);
 	}
 
 	internal static unsafe float LengthSquaredTuple3f(Tuple3f_t *NewObj)
 	{
-		double num = NewObj->y;
+		double y = NewObj->y;
 		double x = NewObj->x;
 		double z = NewObj->z;
-		return (float)(x * x + num * num + z * z);
+		return (float)(x * x + y * y + z * z);
 	}
 
 	internal static unsafe float LengthTuple3f(Tuple3f_t *NewObj)
 	{
-		double num = NewObj->y;
+		double y = NewObj->y;
 		double x = NewObj->x;
 		double z = NewObj->z;
-		return (float)Math.Sqrt((double)(float)(x * x + num * num + z * z));
+		return (float)Math.Sqrt((double)(float)(x * x + y * y + z * z));
 	}
 
 	internal static unsafe void SetArcBallBounds(ArcBall_t* a, float NewWidth, float NewHeight)
 	{
-		a->AdjustWidth = (float)(1.0 / (((double)NewWidth - 1.0) * 0.5));
-		a->AdjustHeight = (float)(1.0 / (((double)NewHeight - 1.0) * 0.5));
+		a->AdjustWidth = (float)(1.0 / ((NewWidth - 1.0) * 0.5));
+		a->AdjustHeight = (float)(1.0 / ((NewHeight - 1.0) * 0.5));
 	}
 
 	internal static unsafe Vector2d* InitVector2d(Vector2d* a)
@@ -181,22 +181,22 @@ internal partial class Module1
 
 	internal static unsafe Vector2d* ScaleVector2d(Vector2d* a, Vector2d* b, float scale)
 	{
-		b->x = (float)((double)a->x * (double)scale);
-		b->y = (float)((double)a->y * (double)scale);
+		b->x = (float)((double)a->x * scale);
+		b->y = (float)((double)a->y * scale);
 		return b;
 	}
 
 	internal static unsafe Vector2d* AddVector2d(Vector2d* a, Vector2d* b, Vector2d* c)
 	{
-		b->x = (float)((double)c->x + (double)a->x);
-		b->y = (float)((double)c->y + (double)a->y);
+		b->x = (float)((double)c->x + a->x);
+		b->y = (float)((double)c->y + a->y);
 		return b;
 	}
 
 	internal static unsafe Vector2d* SubtractVector2d(Vector2d* a, Vector2d* b, Vector2d* c)
 	{
-		b->x = (float)((double)a->x - (double)c->x);
-		b->y = (float)((double)a->y - (double)c->y);
+		b->x = (float)((double)a->x - c->x);
+		b->y = (float)((double)a->y - c->y);
 		return b;
 	}
 
@@ -206,18 +206,18 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe float AngleBetweenVector2d(Vector2d* first, Vector2d* second)
 	{
-		double num = first->y;
+		double y = first->y;
 		double x = first->x;
-		float num2 = (float)Math.Sqrt((double)(float)(x * x + num * num));
-		double num3 = second->y;
+		float firstLength = (float)Math.Sqrt((double)(float)(x * x + y * y));
+		double y2 = second->y;
 		double x2 = second->x;
 		// A zero-length input gives 0/0 and NaN. A cosine rounded just past ±1 also gives NaN.
-		float num3f = (float)Math.Acos((double)(float)((double)(float)((double)second->y * (double)first->y + (double)first->x * (double)second->x) / (double)(float)((double)(float)Math.Sqrt((double)(float)(num3 * num3 + x2 * x2)) * (double)num2)));
+		float angle = (float)Math.Acos((double)(float)((double)(float)((double)second->y * (double)first->y + (double)first->x * (double)second->x) / (double)(float)((double)(float)Math.Sqrt((double)(float)(y2 * y2 + x2 * x2)) * (double)firstLength)));
 		if (!IsPointLeftOfEdge(0f, 0f, first->x, first->y, second->x, second->y))
 		{
-			num3f = (float)(6.283185307179586 - num3f);
+			angle = (float)(2 * Math.PI - angle);
 		}
-		return num3f;
+		return angle;
 	}
 
 	/// <summary>
@@ -226,22 +226,22 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe Vector2d* ReflectVector2d(Vector2d* a, Vector2d* b, Vector2d* d, Vector2d* normal)
 	{
-		float num = (float)((double)d->x * (double)normal->x + (double)d->y * (double)normal->y) * 2f;
-		b->x = (float)(0.0 - (float)((double)((float)((double)normal->x * (double)num) - (double)d->x)));
-		b->y = (float)(0.0 - (float)((double)((float)((double)num * (double)normal->y) - (double)d->y)));
+		float twiceDot = (float)((double)d->x * (double)normal->x + (double)d->y * (double)normal->y) * 2f;
+		b->x = (float)(0.0 - (float)((double)((float)((double)normal->x * (double)twiceDot) - (double)d->x)));
+		b->y = (float)(0.0 - (float)((double)((float)((double)twiceDot * (double)normal->y) - (double)d->y)));
 		return b;
 	}
 
 	internal static unsafe float DotVector2d(Vector2d* first, Vector2d* second)
 	{
-		return (float)((double)first->y * (double)second->y + (double)first->x * (double)second->x);
+		return (float)((double)first->y * second->y + (double)first->x * second->x);
 	}
 
 	internal static unsafe float LengthVector2d(Vector2d* a)
 	{
-		double num = a->y;
+		double y = a->y;
 		double x = a->x;
-		return (float)Math.Sqrt((double)(float)(x * x + num * num));
+		return (float)Math.Sqrt((double)(float)(x * x + y * y));
 	}
 
 	/// <summary>
@@ -249,11 +249,11 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void NormalizeVector2d(Vector2d* a)
 	{
-		double num = a->y;
+		double y = a->y;
 		double x = a->x;
-		float num2 = (float)Math.Sqrt((double)(float)(x * x + num * num));
-		a->x = (float)((double)a->x / (double)num2);
-		a->y = (float)((double)a->y / (double)num2);
+		float length = (float)Math.Sqrt((double)(float)(x * x + y * y));
+		a->x = (float)((double)a->x / length);
+		a->y = (float)((double)a->y / length);
 	}
 
 	/// <summary>
@@ -299,17 +299,17 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe Vector3d *CrossVector3d(Vector3d *a, Vector3d *b, Vector3d *c)
 	{
-		b->x = (float)((double)c->z * (double)a->y - (double)c->y * (double)a->z);
-		b->y = (float)((double)a->z * (double)c->x - (double)a->x * (double)c->z);
-		b->z = (float)((double)c->y * (double)a->x - (double)c->x * (double)a->y);
+		b->x = (float)((double)c->z * a->y - (double)c->y * a->z);
+		b->y = (float)((double)a->z * c->x - (double)a->x * c->z);
+		b->z = (float)((double)c->y * a->x - (double)c->x * a->y);
 		return b;
 	}
 
 	internal static unsafe Vector3d *ScaleVector3d(Vector3d *a, Vector3d *b, float scale)
 	{
-		b->x = (float)((double)a->x * (double)scale);
-		b->y = (float)((double)a->y * (double)scale);
-		b->z = (float)((double)a->z * (double)scale);
+		b->x = (float)((double)a->x * scale);
+		b->y = (float)((double)a->y * scale);
+		b->z = (float)((double)a->z * scale);
 		return b;
 	}
 
@@ -318,25 +318,25 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe Vector3d *DivideVector3d(Vector3d *a, Vector3d *b, float scale)
 	{
-		b->x = (float)((double)a->x / (double)scale);
-		b->y = (float)((double)a->y / (double)scale);
-		b->z = (float)((double)a->z / (double)scale);
+		b->x = (float)((double)a->x / scale);
+		b->y = (float)((double)a->y / scale);
+		b->z = (float)((double)a->z / scale);
 		return b;
 	}
 
 	internal static unsafe Vector3d *SubtractVector3d(Vector3d *a, Vector3d *b, Vector3d *c)
 	{
-		b->x = (float)((double)a->x - (double)c->x);
-		b->y = (float)((double)a->y - (double)c->y);
-		b->z = (float)((double)a->z - (double)c->z);
+		b->x = (float)((double)a->x - c->x);
+		b->y = (float)((double)a->y - c->y);
+		b->z = (float)((double)a->z - c->z);
 		return b;
 	}
 
 	internal static unsafe Vector3d *AddVector3d(Vector3d *a, Vector3d *b, Vector3d *c)
 	{
-		b->x = (float)((double)c->x + (double)a->x);
-		b->y = (float)((double)c->y + (double)a->y);
-		b->z = (float)((double)c->z + (double)a->z);
+		b->x = (float)((double)c->x + a->x);
+		b->y = (float)((double)c->y + a->y);
+		b->z = (float)((double)c->z + a->z);
 		return b;
 	}
 
@@ -345,20 +345,20 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe bool NotEqualVector3d(Vector3d *a, Vector3d *b)
 	{
-		return ((!((double)a->x == (double)b->x)) || (!((double)a->y == (double)b->y))) || ((!((double)a->z == (double)b->z))) ? true : false;
+		return a->x != b->x || a->y != b->y || a->z != b->z;
 	}
 
 	internal static unsafe bool EqualVector3d(Vector3d *a, Vector3d *b)
 	{
-		return (((!((double)a->x == (double)b->x)) || (!((double)a->y == (double)b->y))) || ((!((double)a->z == (double)b->z))) ? 0 : 1) != 0;
+		return a->x == b->x && a->y == b->y && a->z == b->z;
 	}
 
 	/// <summary>
 	/// An index above 2 returns 0 instead of throwing.
 	/// </summary>
-	internal static unsafe float GetVector3dComponent(Vector3d *a, uint b)
+	internal static unsafe float GetVector3dComponent(Vector3d *a, uint index)
 	{
-		switch (b)
+		switch (index)
 		{
 		case 0u:
 			return a->x;
@@ -376,45 +376,45 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe Vector3d *NegateVector3d(Vector3d *a, Vector3d *b)
 	{
-		float num = -a->x;
-		float num2 = -a->y;
-		float num3 = -a->z;
-		b->x = num;
-		b->y = num2;
-		b->z = num3;
+		float x = -a->x;
+		float y = -a->y;
+		float z = -a->z;
+		b->x = x;
+		b->y = y;
+		b->z = z;
 		return b;
 	}
 
 	internal static unsafe float DistanceVector3d(Vector3d *a, Vector3d *toDo)
 	{
-		double num = (double)toDo->y - (double)a->y;
-		double num2 = (double)toDo->x - (double)a->x;
-		double num3 = (double)toDo->z - (double)a->z;
-		return (float)Math.Sqrt((double)(float)(num2 * num2 + num * num + num3 * num3));
+		double dy = (double)toDo->y - a->y;
+		double dx = (double)toDo->x - a->x;
+		double dz = (double)toDo->z - a->z;
+		return (float)Math.Sqrt((double)(float)(dx * dx + dy * dy + dz * dz));
 	}
 
 	internal static unsafe double SquaredDistanceVector3dDouble(Vector3d* a, Vector3d* toDo)
 	{
-		double num = (double)toDo->y - (double)a->y;
-		double num2 = (double)toDo->x - (double)a->x;
-		double num3 = (double)toDo->z - (double)a->z;
-		return num2 * num2 + num * num + num3 * num3;
+		double dy = (double)toDo->y - a->y;
+		double dx = (double)toDo->x - a->x;
+		double dz = (double)toDo->z - a->z;
+		return dx * dx + dy * dy + dz * dz;
 	}
 
 	internal static unsafe float SquaredDistanceVector3d(Vector3d *a, Vector3d *toDo)
 	{
-		double num = (double)toDo->y - (double)a->y;
-		double num2 = (double)toDo->x - (double)a->x;
-		double num3 = (double)toDo->z - (double)a->z;
-		return (float)(num2 * num2 + num * num + num3 * num3);
+		double dy = (double)toDo->y - a->y;
+		double dx = (double)toDo->x - a->x;
+		double dz = (double)toDo->z - a->z;
+		return (float)(dx * dx + dy * dy + dz * dz);
 	}
 
 	internal static unsafe Vector3d *ReflectVector3d(Vector3d *a, Vector3d *b, Vector3d *d, Vector3d *normal)
 	{
-		float num = (float)((double)d->x * (double)normal->x + (double)d->y * (double)normal->y + (double)d->z * (double)normal->z) * 2f;
-		b->x = (float)(0.0 - (float)((double)((float)((double)normal->x * (double)num) - (double)d->x)));
-		b->y = (float)(0.0 - (float)((double)((float)((double)num * (double)normal->y) - (double)d->y)));
-		b->z = (float)(0.0 - (float)((double)((float)((double)normal->z * (double)num) - (double)d->z)));
+		float twiceDot = (float)((double)d->x * (double)normal->x + (double)d->y * (double)normal->y + (double)d->z * (double)normal->z) * 2f;
+		b->x = (float)(0.0 - (float)((double)((float)((double)normal->x * (double)twiceDot) - (double)d->x)));
+		b->y = (float)(0.0 - (float)((double)((float)((double)twiceDot * (double)normal->y) - (double)d->y)));
+		b->z = (float)(0.0 - (float)((double)((float)((double)normal->z * (double)twiceDot) - (double)d->z)));
 		return b;
 	}
 
@@ -423,61 +423,61 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe bool NearlyEqualVector3d(Vector3d *vector1, Vector3d *vector2, float threshold)
 	{
-		return ((((float)Math.Abs((double)((float)((double)vector1->x - (double)vector2->x))) < (double)threshold) && ((float)Math.Abs((double)((float)((double)vector1->y - (double)vector2->y))) < (double)threshold)) && ((float)Math.Abs((double)((float)((double)vector1->z - (double)vector2->z))) < (double)threshold)) ? true : false;
+		return ((float)Math.Abs((double)((float)((double)vector1->x - (double)vector2->x))) < (double)threshold) && ((float)Math.Abs((double)((float)((double)vector1->y - (double)vector2->y))) < (double)threshold) && ((float)Math.Abs((double)((float)((double)vector1->z - (double)vector2->z))) < (double)threshold);
 	}
 
 	internal static unsafe bool SameVector3d(Vector3d *toBeTested1, Vector3d *toBeTested2)
 	{
-		return (((!((double)toBeTested1->x == (double)toBeTested2->x)) || (!((double)toBeTested1->y == (double)toBeTested2->y))) || ((!((double)toBeTested1->z == (double)toBeTested2->z))) ? 0 : 1) != 0;
+		return toBeTested1->x == toBeTested2->x && toBeTested1->y == toBeTested2->y && toBeTested1->z == toBeTested2->z;
 	}
 
 	internal static unsafe void NormalizeVector3d(Vector3d *a)
 	{
-		double num = a->y;
+		double y = a->y;
 		double x = a->x;
 		double z = a->z;
-		float num2 = (float)Math.Sqrt((double)(float)(x * x + num * num + z * z));
+		float length = (float)Math.Sqrt((double)(float)(x * x + y * y + z * z));
 		// A zero vector is left as it is.
-		if (num2 != 0f)
+		if (length != 0f)
 		{
-			a->x = (float)((double)a->x / (double)num2);
-			a->y = (float)((double)a->y / (double)num2);
-			a->z = (float)((double)a->z / (double)num2);
+			a->x = (float)((double)a->x / length);
+			a->y = (float)((double)a->y / length);
+			a->z = (float)((double)a->z / length);
 		}
 	}
 
 	internal static unsafe float LengthVector3d(Vector3d *a)
 	{
-		double num = a->y;
+		double y = a->y;
 		double x = a->x;
 		double z = a->z;
-		return (float)Math.Sqrt((double)(float)(x * x + num * num + z * z));
+		return (float)Math.Sqrt((double)(float)(x * x + y * y + z * z));
 	}
 
 	internal static unsafe float LengthSquaredVector3d(Vector3d *a)
 	{
-		double num = a->y;
+		double y = a->y;
 		double x = a->x;
 		double z = a->z;
-		return (float)((float)(x * x) + num * num + z * z);
+		return (float)((float)(x * x) + y * y + z * z);
 	}
 
 	internal static unsafe float AngleBetweenVector3d(Vector3d *first, Vector3d *second)
 	{
-		double num = first->y;
+		double y = first->y;
 		double x = first->x;
 		double z = first->z;
-		float num2 = (float)Math.Sqrt((double)(float)(x * x + num * num + z * z));
-		double num3 = second->y;
+		float firstLength = (float)Math.Sqrt((double)(float)(x * x + y * y + z * z));
+		double y2 = second->y;
 		double x2 = second->x;
 		double z2 = second->z;
-		float num3f = (float)Math.Acos((double)(float)((double)(float)((double)second->y * (double)first->y + (double)first->x * (double)second->x + (double)second->z * (double)first->z) / (double)(float)((double)(float)Math.Sqrt((double)(float)(num3 * num3 + x2 * x2 + z2 * z2)) * (double)num2)));
-		return num3f;
+		float angle = (float)Math.Acos((double)(float)((double)(float)((double)second->y * (double)first->y + (double)first->x * (double)second->x + (double)second->z * (double)first->z) / (double)(float)((double)(float)Math.Sqrt((double)(float)(y2 * y2 + x2 * x2 + z2 * z2)) * (double)firstLength)));
+		return angle;
 	}
 
 	internal static unsafe float DotVector3d(Vector3d *first, Vector3d *second)
 	{
-		return (float)((double)first->y * (double)second->y + (double)first->x * (double)second->x + (double)first->z * (double)second->z);
+		return (float)((double)first->y * second->y + (double)first->x * second->x + (double)first->z * second->z);
 	}
 
 	/// <summary>
@@ -486,9 +486,9 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe Vector3d *SetCrossVector3d(Vector3d *a, Vector3d *first, Vector3d *second)
 	{
-		a->x = (float)((double)first->y * (double)second->z - (double)first->z * (double)second->y);
-		a->y = (float)((double)first->z * (double)second->x - (double)first->x * (double)second->z);
-		a->z = (float)((double)second->y * (double)first->x - (double)second->x * (double)first->y);
+		a->x = (float)((double)first->y * second->z - (double)first->z * second->y);
+		a->y = (float)((double)first->z * second->x - (double)first->x * second->z);
+		a->z = (float)((double)second->y * first->x - (double)second->x * first->y);
 		return a;
 	}
 
@@ -500,23 +500,23 @@ internal partial class Module1
 	internal static unsafe SphericalCoords* ToSphericalCoords(Vector3d *a, SphericalCoords *b)
 	{
 		b->phi = 0f;
-		double num2 = a->y;
+		double y = a->y;
 		double x = a->x;
-		double num3 = x * x;
+		double xSquared = x * x;
 		double z = a->z;
-		float num4 = (float)Math.Sqrt((double)(float)(num2 * num2 + num3 + z * z));
-		b->r = num4;
-		double num5 = a->y;
+		float r = (float)Math.Sqrt((double)(float)(y * y + xSquared + z * z));
+		b->r = r;
+		double planeY = a->y;
 		// On the z axis ρ is 0, so phi becomes NaN. The zero vector also makes theta NaN.
-		float num5f = (float)Math.Sqrt((double)(float)(num5 * num5 + num3));
-		b->theta = (float)Math.Acos((double)(float)((double)a->z / (double)num4));
+		float rho = (float)Math.Sqrt((double)(float)(planeY * planeY + xSquared));
+		b->theta = (float)Math.Acos((double)(float)((double)a->z / (double)r));
 		if (a->x >= 0f)
 		{
-			b->phi = (float)Math.Asin((double)(float)((double)a->y / (double)num5f));
+			b->phi = (float)Math.Asin((double)(float)((double)a->y / (double)rho));
 		}
 		else
 		{
-			b->phi = (float)(3.141592653589793 - (float)Math.Asin((double)(float)((double)a->y / (double)num5f)));
+			b->phi = (float)(Math.PI - (float)Math.Asin((double)(float)((double)a->y / (double)rho)));
 		}
 		return b;
 	}
@@ -527,9 +527,9 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe Vector3d *PackToUnitRange(Vector3d *a, Vector3d *b)
 	{
-		b->x = (float)(((double)a->x + 1.0) * 0.5);
-		b->y = (float)(((double)a->y + 1.0) * 0.5);
-		b->z = (float)(((double)a->z + 1.0) * 0.5);
+		b->x = (float)((a->x + 1.0) * 0.5);
+		b->y = (float)((a->y + 1.0) * 0.5);
+		b->z = (float)((a->z + 1.0) * 0.5);
 		return b;
 	}
 
@@ -548,12 +548,12 @@ internal partial class Module1
 
 	internal static float fabsf(float _X)
 	{
-		return (float)Math.Abs(_X);
+		return Math.Abs(_X);
 	}
 
 	internal static float fabs(float _X)
 	{
-		return (float)Math.Abs(_X);
+		return Math.Abs(_X);
 	}
 
 	/// <summary>
@@ -580,39 +580,39 @@ internal partial class Module1
 
 	internal static unsafe Vector4d *ScaleVector4d(Vector4d *a, Vector4d *b, float scale)
 	{
-		b->x = (float)((double)a->x * (double)scale);
-		b->y = (float)((double)a->y * (double)scale);
-		b->z = (float)((double)a->z * (double)scale);
-		b->w = (float)((double)a->w * (double)scale);
+		b->x = (float)((double)a->x * scale);
+		b->y = (float)((double)a->y * scale);
+		b->z = (float)((double)a->z * scale);
+		b->w = (float)((double)a->w * scale);
 		return b;
 	}
 
 	internal static unsafe Vector4d *SubtractVector4d(Vector4d *a, Vector4d *b, Vector4d *c)
 	{
-		b->x = (float)((double)a->x - (double)c->x);
-		b->y = (float)((double)a->y - (double)c->y);
-		b->z = (float)((double)a->z - (double)c->z);
-		b->w = (float)((double)a->w - (double)c->w);
+		b->x = (float)((double)a->x - c->x);
+		b->y = (float)((double)a->y - c->y);
+		b->z = (float)((double)a->z - c->z);
+		b->w = (float)((double)a->w - c->w);
 		return b;
 	}
 
 	internal static unsafe Vector4d *AddVector4d(Vector4d *a, Vector4d *b, Vector4d *c)
 	{
-		b->x = (float)((double)c->x + (double)a->x);
-		b->y = (float)((double)c->y + (double)a->y);
-		b->z = (float)((double)c->z + (double)a->z);
-		b->w = (float)((double)c->w + (double)a->w);
+		b->x = (float)((double)c->x + a->x);
+		b->y = (float)((double)c->y + a->y);
+		b->z = (float)((double)c->z + a->z);
+		b->w = (float)((double)c->w + a->w);
 		return b;
 	}
 
 	internal static unsafe bool NotEqualVector4d(Vector4d *a, Vector4d *b)
 	{
-		return ((((!((double)a->x == (double)b->x)) || (!((double)a->y == (double)b->y))) || ((!((double)a->z == (double)b->z))) ? true : false) || (!((double)a->w == (double)b->w))) ? true : false;
+		return a->x != b->x || a->y != b->y || a->z != b->z || a->w != b->w;
 	}
 
-	internal static unsafe float GetVector4dComponent(Vector4d *a, uint b)
+	internal static unsafe float GetVector4dComponent(Vector4d *a, uint index)
 	{
-		switch (b)
+		switch (index)
 		{
 		case 0u:
 			return a->x;
@@ -629,20 +629,20 @@ internal partial class Module1
 
 	internal static unsafe Vector4d* NegateVector4d(Vector4d *a, Vector4d *b)
 	{
-		float num = -a->x;
-		float num2 = -a->y;
-		float num3 = -a->z;
-		float num4 = -a->w;
-		b->x = num;
-		b->y = num2;
-		b->z = num3;
-		b->w = num4;
+		float x = -a->x;
+		float y = -a->y;
+		float z = -a->z;
+		float w = -a->w;
+		b->x = x;
+		b->y = y;
+		b->z = z;
+		b->w = w;
 		return b;
 	}
 
 	internal static unsafe bool NearlyEqualVector4d(Vector4d *vector1, Vector4d *vector2, float threshold)
 	{
-		return (((((float)Math.Abs((double)((float)((double)vector1->x - (double)vector2->x))) < (double)threshold) && ((float)Math.Abs((double)((float)((double)vector1->y - (double)vector2->y))) < (double)threshold)) && ((float)Math.Abs((double)((float)((double)vector1->z - (double)vector2->z))) < (double)threshold)) && ((float)Math.Abs((double)((float)((double)vector1->w - (double)vector2->w))) < (double)threshold)) ? true : false;
+		return ((float)Math.Abs((double)((float)((double)vector1->x - (double)vector2->x))) < (double)threshold) && ((float)Math.Abs((double)((float)((double)vector1->y - (double)vector2->y))) < (double)threshold) && ((float)Math.Abs((double)((float)((double)vector1->z - (double)vector2->z))) < (double)threshold) && ((float)Math.Abs((double)((float)((double)vector1->w - (double)vector2->w))) < (double)threshold);
 	}
 
 	/// <summary>
@@ -650,32 +650,32 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void NormalizeVector4d(Vector4d *a)
 	{
-		double num = a->y;
+		double y = a->y;
 		double x = a->x;
 		double z = a->z;
-		double num2 = (double)a->w * (double)a->w;
-		float num3 = (float)Math.Sqrt((double)(float)(x * x + num * num + z * z + num2));
-		if (num3 != 0f)
+		double wSquared = (double)a->w * a->w;
+		float length = (float)Math.Sqrt((double)(float)(x * x + y * y + z * z + wSquared));
+		if (length != 0f)
 		{
-			a->x = (float)((double)a->x / (double)num3);
-			a->y = (float)((double)a->y / (double)num3);
-			a->z = (float)((double)a->z / (double)num3);
-			a->w = (float)((double)a->w / (double)num3);
+			a->x = (float)((double)a->x / length);
+			a->y = (float)((double)a->y / length);
+			a->z = (float)((double)a->z / length);
+			a->w = (float)((double)a->w / length);
 		}
 	}
 
 	internal static unsafe float LengthVector4d(Vector4d *a)
 	{
-		double num = a->y;
+		double y = a->y;
 		double x = a->x;
 		double z = a->z;
-		double num2 = (double)a->w * (double)a->w;
-		return (float)Math.Sqrt((double)(float)(x * x + num * num + z * z + num2));
+		double wSquared = (double)a->w * a->w;
+		return (float)Math.Sqrt((double)(float)(x * x + y * y + z * z + wSquared));
 	}
 
 	internal static unsafe float DotVector4d(Vector4d *first, Vector4d *second)
 	{
-		return (float)((double)first->y * (double)second->y + (double)first->x * (double)second->x + (double)first->z * (double)second->z + (double)first->w * (double)second->w);
+		return (float)((double)first->y * second->y + (double)first->x * second->x + (double)first->z * second->z + (double)first->w * second->w);
 	}
 
 	/// <summary>
@@ -684,13 +684,10 @@ internal partial class Module1
 	internal static unsafe Matrix2d *InitMatrix2d(Matrix2d *a)
 	{
 		float* values = (float*)a;
-		int num = 0;
-		do
+		for (int i = 0; i < 16; i++)
 		{
-			values[num] = 0f;
-			num++;
+			values[i] = 0f;
 		}
-		while (num < 16);
 		return a;
 	}
 
@@ -700,13 +697,10 @@ internal partial class Module1
 	internal static unsafe Matrix2d *InitMatrix2d(Matrix2d *a, double *newVals)
 	{
 		float* values = (float*)a;
-		int num = 0;
-		do
+		for (int i = 0; i < 16; i++)
 		{
-			values[num] = (float)newVals[num];
-			num++;
+			values[i] = (float)newVals[i];
 		}
-		while (num < 16);
 		return a;
 	}
 
@@ -721,25 +715,19 @@ internal partial class Module1
 	internal static unsafe void ZeroMatrix2d(Matrix2d *a)
 	{
 		float* values = (float*)a;
-		int num = 0;
-		do
+		for (int i = 0; i < 16; i++)
 		{
-			values[num] = 0f;
-			num++;
+			values[i] = 0f;
 		}
-		while (num < 16);
 	}
 
 	internal static unsafe void IdentityMatrix2d(Matrix2d *a)
 	{
 		float* values = (float*)a;
-		int num = 0;
-		do
+		for (int i = 0; i < 16; i++)
 		{
-			values[num] = 0f;
-			num++;
+			values[i] = 0f;
 		}
-		while (num < 16);
 		// The diagonal of the 16-float block sits at indices 0, 5, 10 and 15.
 		values[0] = 1f;
 		values[5] = 1f;
@@ -754,39 +742,39 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void SetRotationMatrix2d(Matrix2d *a, float x, float y, float z, float theta)
 	{
-		double num = x;
-		double num2 = y;
-		double num3 = z;
-		float num4 = (float)Math.Sqrt((double)(float)(num2 * num2 + num * num + num3 * num3));
+		double axisX = x;
+		double axisY = y;
+		double axisZ = z;
+		float length = (float)Math.Sqrt((double)(float)(axisY * axisY + axisX * axisX + axisZ * axisZ));
 		// An axis shorter than 1e-6 leaves the whole matrix untouched and reports nothing.
-		if (!((double)num4 < 1E-06))
+		if (!(length < 1E-06))
 		{
 			float* values = (float*)a;
-			x /= num4;
-			y /= num4;
-			z /= num4;
-			float num5 = (float)Math.Cos((double)theta);
-			float num6 = (float)Math.Sin((double)theta);
-			float num7 = (float)(1.0 - (double)num5);
-			double num8 = (double)num7 * (double)x;
-			values[0] = (float)((double)x * num8 + (double)num5);
-			double num9 = (double)y * num8;
-			double num10 = (double)num6 * (double)z;
-			values[1] = (float)(num9 - num10);
-			double num11 = (double)z * num8;
-			double num12 = (double)num6 * (double)y;
-			values[2] = (float)(num12 + num11);
+			x /= length;
+			y /= length;
+			z /= length;
+			float cos = (float)Math.Cos(theta);
+			float sin = (float)Math.Sin(theta);
+			float t = (float)(1.0 - cos);
+			double tx = (double)t * x;
+			values[0] = (float)(x * tx + cos);
+			double txy = y * tx;
+			double sinZ = (double)sin * z;
+			values[1] = (float)(txy - sinZ);
+			double txz = z * tx;
+			double sinY = (double)sin * y;
+			values[2] = (float)(sinY + txz);
 			values[3] = 0f;
-			values[4] = (float)(num10 + num9);
-			double num13 = (double)num7 * (double)y;
-			values[5] = (float)((double)y * num13 + (double)num5);
-			double num14 = (double)z * num13;
-			double num15 = (double)num6 * (double)x;
-			values[6] = (float)(num14 - num15);
+			values[4] = (float)(sinZ + txy);
+			double ty = (double)t * y;
+			values[5] = (float)(y * ty + cos);
+			double tyz = z * ty;
+			double sinX = (double)sin * x;
+			values[6] = (float)(tyz - sinX);
 			values[7] = 0f;
-			values[8] = (float)(num11 - num12);
-			values[9] = (float)(num15 + num14);
-			values[10] = (float)((double)num7 * (double)z * (double)z + (double)num5);
+			values[8] = (float)(txz - sinY);
+			values[9] = (float)(sinX + tyz);
+			values[10] = (float)((double)t * z * z + cos);
 			// Entries 12..15 are never written, so the caller has to set them first, for example
 			// with IdentityMatrix2d.
 			values[11] = 0f;
