@@ -53,12 +53,12 @@ internal partial class Module1
 	internal unsafe static int MapDeviceMode(RaldedexHaptics* a)
 	{
 		int result = 0;
-		int num = *(int*)((IntPtr)a + 1312);
-		if (num == 1)
+		int mode = *(int*)((IntPtr)a + 1312);
+		if (mode == 1)
 		{
 			result = 2;
 		}
-		else if (num == 4)
+		else if (mode == 4)
 		{
 			result = 1;
 		}
@@ -75,48 +75,48 @@ internal partial class Module1
 	{
 		if (a != _Right)
 		{
-			int num2;
+			int count;
 			Atom** firstOfCopy;
-			int num7;
-			int num6;
-			int num = *(int*)((IntPtr)_Right + 16);
-			num7 = *(int*)((IntPtr)_Right + 12);
-			num2 = num - num7 >> 2;
+			int sourceFirst;
+			int targetSize;
+			int sourceLast = *(int*)((IntPtr)_Right + 16);
+			sourceFirst = *(int*)((IntPtr)_Right + 12);
+			count = sourceLast - sourceFirst >> 2;
 			// An empty source goes to TidyAtoms instead of being copied.
-			if (num2 == 0)
+			if (count == 0)
 			{
 				TidyAtoms(a);
 			}
 			else
 			{
 				firstOfCopy = (Atom**)(*(int*)((IntPtr)a + 12));
-				num6 = *(int*)((IntPtr)a + 16) - (int)firstOfCopy >> 2;
+				targetSize = *(int*)((IntPtr)a + 16) - (int)firstOfCopy >> 2;
 				// The counts are compared as unsigned, so the three branches are: the source fits
 				// in the current size, it fits in the capacity, or it needs a new block.
-				if ((uint)num2 <= (uint)num6)
+				if ((uint)count <= (uint)targetSize)
 				{
-					CopyRange((Atom**)num7, (Atom**)num, firstOfCopy);
+					CopyRange((Atom**)sourceFirst, (Atom**)sourceLast, firstOfCopy);
 					*(int*)((IntPtr)a + 16) = (*(int*)((IntPtr)_Right + 16) - *(int*)((IntPtr)_Right + 12) >> 2) * 4 + *(int*)((IntPtr)a + 12);
 				}
 				else
 				{
-					int num4;
+					int targetCapacity;
 					if (firstOfCopy == null)
 					{
-						num4 = 0;
+						targetCapacity = 0;
 					}
 					else
 					{
-						num4 = *(int*)((IntPtr)a + 20) - (int)firstOfCopy >> 2;
+						targetCapacity = *(int*)((IntPtr)a + 20) - (int)firstOfCopy >> 2;
 					}
-					if ((uint)num2 <= (uint)num4)
+					if ((uint)count <= (uint)targetCapacity)
 					{
-						int num3 = *(int*)((IntPtr)_Right + 12);
+						int copyFirst = *(int*)((IntPtr)_Right + 12);
 						// Splits the source at the old size. The leading part overwrites the live
 						// elements, and the rest is copied into the spare capacity.
-						Atom** ptr = (Atom**)(num6 * 4 + num3);
-						CopyRange((Atom**)num3, ptr, firstOfCopy);
-						*(int*)((IntPtr)a + 16) = (int)CopyRangeInVector(a, ptr, (Atom**)(*(int*)((IntPtr)_Right + 16)), (Atom**)(*(int*)((IntPtr)a + 16)));
+						Atom** middle = (Atom**)(targetSize * 4 + copyFirst);
+						CopyRange((Atom**)copyFirst, middle, firstOfCopy);
+						*(int*)((IntPtr)a + 16) = (int)CopyRangeInVector(a, middle, (Atom**)(*(int*)((IntPtr)_Right + 16)), (Atom**)(*(int*)((IntPtr)a + 16)));
 					}
 					else
 					{
@@ -126,8 +126,8 @@ internal partial class Module1
 							// returns false, +16 is not rewritten.
 							delete((void*)firstOfCopy);
 						}
-						int num5 = *(int*)((IntPtr)_Right + 16) - *(int*)((IntPtr)_Right + 12) >> 2;
-						if (AllocateIntVectorStorage((std.IntVector*)a, (uint)num5))
+						int newCount = *(int*)((IntPtr)_Right + 16) - *(int*)((IntPtr)_Right + 12) >> 2;
+						if (AllocateIntVectorStorage((std.IntVector*)a, (uint)newCount))
 						{
 							*(int*)((IntPtr)a + 16) = (int)CopyRangeInVector(a, (Atom**)(*(int*)((IntPtr)_Right + 12)), (Atom**)(*(int*)((IntPtr)_Right + 16)), (Atom**)(*(int*)((IntPtr)a + 12)));
 						}
@@ -143,88 +143,82 @@ internal partial class Module1
 	{
 		// A Normal handle with no target yet. The handle value is kept as a 32-bit int, so this
 		// layout assumes a 32-bit process.
-		IntPtr obj = (IntPtr)GCHandle.Alloc(null);
-		*(int*)a = (int)obj.ToPointer();
+		IntPtr handle = (IntPtr)GCHandle.Alloc(null);
+		*(int*)a = (int)handle.ToPointer();
 		return a;
 	}
 
 	[DebuggerStepThrough]
 	internal unsafe static void FreeHandleSlotA(HandleSlotA* a)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)a);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle handle = (GCHandle)new IntPtr(*(int*)a);
+		handle.Free();
 		*(int*)a = 0;
 	}
 
 	[DebuggerStepThrough]
 	internal unsafe static HandleSlotB* AllocHandleSlotB(HandleSlotB* a)
 	{
-		IntPtr obj = (IntPtr)GCHandle.Alloc(null);
-		*(int*)a = (int)obj.ToPointer();
+		IntPtr handle = (IntPtr)GCHandle.Alloc(null);
+		*(int*)a = (int)handle.ToPointer();
 		return a;
 	}
 
 	[DebuggerStepThrough]
 	internal unsafe static void FreeHandleSlotB(HandleSlotB* a)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)a);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle handle = (GCHandle)new IntPtr(*(int*)a);
+		handle.Free();
 		*(int*)a = 0;
 	}
 
 	[DebuggerStepThrough]
 	internal unsafe static ButtonHandle* AllocButtonHandle(ButtonHandle* a)
 	{
-		IntPtr obj = (IntPtr)GCHandle.Alloc(null);
-		*(int*)a = (int)obj.ToPointer();
+		IntPtr handle = (IntPtr)GCHandle.Alloc(null);
+		*(int*)a = (int)handle.ToPointer();
 		return a;
 	}
 
 	[DebuggerStepThrough]
 	internal unsafe static void FreeButtonHandle(ButtonHandle* a)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)a);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle handle = (GCHandle)new IntPtr(*(int*)a);
+		handle.Free();
 		*(int*)a = 0;
 	}
 
 	[DebuggerStepThrough]
 	internal unsafe static ButtonHandle* SetButtonHandleTarget(ButtonHandle* a, Button t)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)a);
-		GCHandle gCHandle = (GCHandle)intPtr;
+		GCHandle handle = (GCHandle)new IntPtr(*(int*)a);
 		// The handle must be allocated. While it holds the control, the control stays reachable
 		// until the handle is freed.
-		gCHandle.Target = t;
+		handle.Target = t;
 		return a;
 	}
 
 	[DebuggerStepThrough]
 	internal unsafe static CheckBoxHandle* AllocCheckBoxHandle(CheckBoxHandle* a)
 	{
-		IntPtr obj = (IntPtr)GCHandle.Alloc(null);
-		*(int*)a = (int)obj.ToPointer();
+		IntPtr handle = (IntPtr)GCHandle.Alloc(null);
+		*(int*)a = (int)handle.ToPointer();
 		return a;
 	}
 
 	[DebuggerStepThrough]
 	internal unsafe static void FreeCheckBoxHandle(CheckBoxHandle* a)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)a);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle handle = (GCHandle)new IntPtr(*(int*)a);
+		handle.Free();
 		*(int*)a = 0;
 	}
 
 	[DebuggerStepThrough]
 	internal unsafe static CheckBoxHandle* SetCheckBoxHandleTarget(CheckBoxHandle* a, CheckBox t)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)a);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Target = t;
+		GCHandle handle = (GCHandle)new IntPtr(*(int*)a);
+		handle.Target = t;
 		return a;
 	}
 
@@ -254,25 +248,21 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool AreIteratorsEqualChecked(VectorIterator2* a, VectorIterator2* _Right)
 	{
-		uint num = (uint)(*(int*)a);
-		int num2;
-		num2 = ((num != 0) ? 1 : 0);
-		if ((byte)num2 == 0 || (((int)num == *(int*)_Right) ? 1 : 0) == 0)
+		uint container = (uint)(*(int*)a);
+		if (container == 0 || (int)container != *(int*)_Right)
 		{
 			_invalid_parameter_noinfo();
 		}
 		// Returns true when the positions at +4 differ. Both iterators must carry the same
 		// non-null container word, otherwise _invalid_parameter_noinfo is called first.
-		return ((*(int*)((IntPtr)a + 4) != *(int*)((IntPtr)_Right + 4)) ? 1 : 0) != 0;
+		return *(int*)((IntPtr)a + 4) != *(int*)((IntPtr)_Right + 4);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool AreIteratorsEqual(VectorIterator2* a, VectorIterator2* _Right)
 	{
-		uint num = (uint)(*(int*)a);
-		int num2;
-		num2 = ((num != 0) ? 1 : 0);
-		if ((byte)num2 == 0 || (((int)num == *(int*)_Right) ? 1 : 0) == 0)
+		uint container = (uint)(*(int*)a);
+		if (container == 0 || (int)container != *(int*)_Right)
 		{
 			_invalid_parameter_noinfo();
 		}
@@ -283,43 +273,40 @@ internal partial class Module1
 
 	internal unsafe static Atom** CopyRange(Atom** _First, Atom** _Last, Atom** _Dest)
 	{
-		int num2;
-		int num3 = (int)_Last - (int)_First >> 2;
-		int num = num3 * 4;
-		num2 = num + (int)_Dest;
-		if (num3 > 0)
+		int count = (int)_Last - (int)_First >> 2;
+		int byteCount = count * 4;
+		int end = byteCount + (int)_Dest;
+		if (count > 0)
 		{
 			// memmove_s tolerates overlapping ranges. The return value is the end of the
 			// destination.
-			memmove_s((void*)_Dest, (uint)num, (void*)_First, (uint)num);
+			memmove_s((void*)_Dest, (uint)byteCount, (void*)_First, (uint)byteCount);
 		}
-		return (Atom**)num2;
+		return (Atom**)end;
 	}
 
 	internal unsafe static Atom** CopyRangeInVector(CopyHelper* a, Atom** _First, Atom** _Last, Atom** _Ptr)
 	{
-		int num2;
-		uint num = (uint)((int)_Last - (int)_First >> 2);
-		num2 = (int)(num * 4);
-		int num3 = num2 + (int)_Ptr;
-		if (num > 0)
+		uint count = (uint)((int)_Last - (int)_First >> 2);
+		int byteCount = (int)(count * 4);
+		int end = byteCount + (int)_Ptr;
+		if (count > 0)
 		{
-			memmove_s((void*)_Ptr, (uint)num2, (void*)_First, (uint)num2);
+			memmove_s((void*)_Ptr, (uint)byteCount, (void*)_First, (uint)byteCount);
 		}
-		return (Atom**)num3;
+		return (Atom**)end;
 	}
 
 	internal unsafe static Atom** CopyRangeScalar(Atom** _First, Atom** _Last, Atom** _Dest, random_access_iterator_tag __unnamed003, _Scalar_ptr_iterator_tag __unnamed004, _Range_checked_iterator_tag __unnamed005)
 	{
-		int num2;
-		int num3 = (int)_Last - (int)_First >> 2;
-		int num = num3 * 4;
-		num2 = num + (int)_Dest;
-		if (num3 > 0)
+		int count = (int)_Last - (int)_First >> 2;
+		int byteCount = count * 4;
+		int end = byteCount + (int)_Dest;
+		if (count > 0)
 		{
-			memmove_s((void*)_Dest, (uint)num, (void*)_First, (uint)num);
+			memmove_s((void*)_Dest, (uint)byteCount, (void*)_First, (uint)byteCount);
 		}
-		return (Atom**)num2;
+		return (Atom**)end;
 	}
 
 	/// <summary>
@@ -340,17 +327,16 @@ internal partial class Module1
 
 	internal unsafe static float NormalizeMatrixAndGetScale(Matrix4f_t* NewObj, Matrix3f_t* rot3, Matrix4f_t* rot4)
 	{
-		float result = 0f;
-		double num = *(float*)((IntPtr)NewObj + 4);
-		double num2 = *(float*)NewObj;
-		double num3 = *(float*)((IntPtr)NewObj + 8);
-		double num4 = *(float*)((IntPtr)NewObj + 16);
-		double num5 = *(float*)((IntPtr)NewObj + 20);
-		double num6 = *(float*)((IntPtr)NewObj + 24);
-		double num7 = *(float*)((IntPtr)NewObj + 32);
-		double num8 = *(float*)((IntPtr)NewObj + 36);
-		double num9 = *(float*)((IntPtr)NewObj + 40);
-		result = (float)Math.Sqrt((double)(float)((num2 * num2 + num * num + num3 * num3 + num4 * num4 + num5 * num5 + num6 * num6 + num7 * num7 + num8 * num8 + num9 * num9) / 3.0));
+		double m1 = *(float*)((IntPtr)NewObj + 4);
+		double m0 = *(float*)NewObj;
+		double m2 = *(float*)((IntPtr)NewObj + 8);
+		double m4 = *(float*)((IntPtr)NewObj + 16);
+		double m5 = *(float*)((IntPtr)NewObj + 20);
+		double m6 = *(float*)((IntPtr)NewObj + 24);
+		double m8 = *(float*)((IntPtr)NewObj + 32);
+		double m9 = *(float*)((IntPtr)NewObj + 36);
+		double m10 = *(float*)((IntPtr)NewObj + 40);
+		float result = (float)Math.Sqrt((double)(float)((m0 * m0 + m1 * m1 + m2 * m2 + m4 * m4 + m5 * m5 + m6 * m6 + m8 * m8 + m9 * m9 + m10 * m10) / 3.0));
 		if (rot3 != null)
 		{
 			*(float*)rot3 = *(float*)NewObj;
@@ -362,30 +348,30 @@ internal partial class Module1
 			*(float*)((IntPtr)rot3 + 24) = *(float*)((IntPtr)NewObj + 32);
 			*(float*)((IntPtr)rot3 + 28) = *(float*)((IntPtr)NewObj + 36);
 			*(float*)((IntPtr)rot3 + 32) = *(float*)((IntPtr)NewObj + 40);
-			double num10 = *(float*)((IntPtr)NewObj + 4);
-			num2 = *(float*)NewObj;
-			double num11 = *(float*)((IntPtr)NewObj + 8);
+			double column0Y = *(float*)((IntPtr)NewObj + 4);
+			m0 = *(float*)NewObj;
+			double column0Z = *(float*)((IntPtr)NewObj + 8);
 			// Each norm is read from NewObj, not from the output. This keeps rot4 == NewObj
 			// correct, because a column's norm is taken before that column is scaled. A
 			// zero-length column makes the factor infinite, and that column becomes NaN.
-			float num12 = (float)(1.0 / (float)Math.Sqrt((double)(float)(num2 * num2 + num10 * num10 + num11 * num11)));
-			*(float*)rot3 = *(float*)rot3 * num12;
-			*(float*)((IntPtr)rot3 + 4) = *(float*)((IntPtr)rot3 + 4) * num12;
-			*(float*)((IntPtr)rot3 + 8) = *(float*)((IntPtr)rot3 + 8) * num12;
-			double num13 = *(float*)((IntPtr)NewObj + 20);
-			double num14 = *(float*)((IntPtr)NewObj + 16);
-			double num15 = *(float*)((IntPtr)NewObj + 24);
-			num12 = (float)(1.0 / (float)Math.Sqrt((double)(float)(num14 * num14 + num13 * num13 + num15 * num15)));
-			*(float*)((IntPtr)rot3 + 12) = *(float*)((IntPtr)rot3 + 12) * num12;
-			*(float*)((IntPtr)rot3 + 16) = *(float*)((IntPtr)rot3 + 16) * num12;
-			*(float*)((IntPtr)rot3 + 20) = *(float*)((IntPtr)rot3 + 20) * num12;
-			double num16 = *(float*)((IntPtr)NewObj + 36);
-			double num17 = *(float*)((IntPtr)NewObj + 32);
-			double num18 = *(float*)((IntPtr)NewObj + 40);
-			num12 = (float)(1.0 / (float)Math.Sqrt((double)(float)(num17 * num17 + num16 * num16 + num18 * num18)));
-			*(float*)((IntPtr)rot3 + 24) = *(float*)((IntPtr)rot3 + 24) * num12;
-			*(float*)((IntPtr)rot3 + 28) = *(float*)((IntPtr)rot3 + 28) * num12;
-			*(float*)((IntPtr)rot3 + 32) = *(float*)((IntPtr)rot3 + 32) * num12;
+			float inverseNorm = (float)(1.0 / (float)Math.Sqrt((double)(float)(m0 * m0 + column0Y * column0Y + column0Z * column0Z)));
+			*(float*)rot3 = *(float*)rot3 * inverseNorm;
+			*(float*)((IntPtr)rot3 + 4) = *(float*)((IntPtr)rot3 + 4) * inverseNorm;
+			*(float*)((IntPtr)rot3 + 8) = *(float*)((IntPtr)rot3 + 8) * inverseNorm;
+			double column1Y = *(float*)((IntPtr)NewObj + 20);
+			double column1X = *(float*)((IntPtr)NewObj + 16);
+			double column1Z = *(float*)((IntPtr)NewObj + 24);
+			inverseNorm = (float)(1.0 / (float)Math.Sqrt((double)(float)(column1X * column1X + column1Y * column1Y + column1Z * column1Z)));
+			*(float*)((IntPtr)rot3 + 12) = *(float*)((IntPtr)rot3 + 12) * inverseNorm;
+			*(float*)((IntPtr)rot3 + 16) = *(float*)((IntPtr)rot3 + 16) * inverseNorm;
+			*(float*)((IntPtr)rot3 + 20) = *(float*)((IntPtr)rot3 + 20) * inverseNorm;
+			double column2Y = *(float*)((IntPtr)NewObj + 36);
+			double column2X = *(float*)((IntPtr)NewObj + 32);
+			double column2Z = *(float*)((IntPtr)NewObj + 40);
+			inverseNorm = (float)(1.0 / (float)Math.Sqrt((double)(float)(column2X * column2X + column2Y * column2Y + column2Z * column2Z)));
+			*(float*)((IntPtr)rot3 + 24) = *(float*)((IntPtr)rot3 + 24) * inverseNorm;
+			*(float*)((IntPtr)rot3 + 28) = *(float*)((IntPtr)rot3 + 28) * inverseNorm;
+			*(float*)((IntPtr)rot3 + 32) = *(float*)((IntPtr)rot3 + 32) * inverseNorm;
 		}
 		if (rot4 != null)
 		{
@@ -393,27 +379,27 @@ internal partial class Module1
 			{
 				CopyMatrix4(rot4, NewObj);
 			}
-			double num19 = *(float*)((IntPtr)NewObj + 4);
-			num2 = *(float*)NewObj;
-			double num20 = *(float*)((IntPtr)NewObj + 8);
-			float num21 = (float)(1.0 / (float)Math.Sqrt((double)(float)(num2 * num2 + num19 * num19 + num20 * num20)));
-			*(float*)rot4 = *(float*)rot4 * num21;
-			*(float*)((IntPtr)rot4 + 4) = *(float*)((IntPtr)rot4 + 4) * num21;
-			*(float*)((IntPtr)rot4 + 8) = *(float*)((IntPtr)rot4 + 8) * num21;
-			double num22 = *(float*)((IntPtr)NewObj + 20);
-			double num23 = *(float*)((IntPtr)NewObj + 16);
-			double num24 = *(float*)((IntPtr)NewObj + 24);
-			num21 = (float)(1.0 / (float)Math.Sqrt((double)(float)(num23 * num23 + num22 * num22 + num24 * num24)));
-			*(float*)((IntPtr)rot4 + 16) = *(float*)((IntPtr)rot4 + 16) * num21;
-			*(float*)((IntPtr)rot4 + 20) = *(float*)((IntPtr)rot4 + 20) * num21;
-			*(float*)((IntPtr)rot4 + 24) = *(float*)((IntPtr)rot4 + 24) * num21;
-			double num25 = *(float*)((IntPtr)NewObj + 36);
-			double num26 = *(float*)((IntPtr)NewObj + 32);
-			double num27 = *(float*)((IntPtr)NewObj + 40);
-			num21 = (float)(1.0 / (float)Math.Sqrt((double)(float)(num26 * num26 + num25 * num25 + num27 * num27)));
-			*(float*)((IntPtr)rot4 + 32) = *(float*)((IntPtr)rot4 + 32) * num21;
-			*(float*)((IntPtr)rot4 + 36) = *(float*)((IntPtr)rot4 + 36) * num21;
-			*(float*)((IntPtr)rot4 + 40) = *(float*)((IntPtr)rot4 + 40) * num21;
+			double column0Y = *(float*)((IntPtr)NewObj + 4);
+			m0 = *(float*)NewObj;
+			double column0Z = *(float*)((IntPtr)NewObj + 8);
+			float inverseNorm = (float)(1.0 / (float)Math.Sqrt((double)(float)(m0 * m0 + column0Y * column0Y + column0Z * column0Z)));
+			*(float*)rot4 = *(float*)rot4 * inverseNorm;
+			*(float*)((IntPtr)rot4 + 4) = *(float*)((IntPtr)rot4 + 4) * inverseNorm;
+			*(float*)((IntPtr)rot4 + 8) = *(float*)((IntPtr)rot4 + 8) * inverseNorm;
+			double column1Y = *(float*)((IntPtr)NewObj + 20);
+			double column1X = *(float*)((IntPtr)NewObj + 16);
+			double column1Z = *(float*)((IntPtr)NewObj + 24);
+			inverseNorm = (float)(1.0 / (float)Math.Sqrt((double)(float)(column1X * column1X + column1Y * column1Y + column1Z * column1Z)));
+			*(float*)((IntPtr)rot4 + 16) = *(float*)((IntPtr)rot4 + 16) * inverseNorm;
+			*(float*)((IntPtr)rot4 + 20) = *(float*)((IntPtr)rot4 + 20) * inverseNorm;
+			*(float*)((IntPtr)rot4 + 24) = *(float*)((IntPtr)rot4 + 24) * inverseNorm;
+			double column2Y = *(float*)((IntPtr)NewObj + 36);
+			double column2X = *(float*)((IntPtr)NewObj + 32);
+			double column2Z = *(float*)((IntPtr)NewObj + 40);
+			inverseNorm = (float)(1.0 / (float)Math.Sqrt((double)(float)(column2X * column2X + column2Y * column2Y + column2Z * column2Z)));
+			*(float*)((IntPtr)rot4 + 32) = *(float*)((IntPtr)rot4 + 32) * inverseNorm;
+			*(float*)((IntPtr)rot4 + 36) = *(float*)((IntPtr)rot4 + 36) * inverseNorm;
+			*(float*)((IntPtr)rot4 + 40) = *(float*)((IntPtr)rot4 + 40) * inverseNorm;
 		}
 		return result;
 	}
@@ -473,45 +459,44 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void QuaternionToMatrix3(Matrix3f_t* NewObj, Tuple4f_t* q1)
 	{
-		double num = *(float*)((IntPtr)q1 + 4);
-		double num2 = *(float*)q1;
-		double num3 = *(float*)((IntPtr)q1 + 8);
-		double num4 = *(float*)((IntPtr)q1 + 12);
-		float num5 = (float)(num2 * num2 + num * num + num3 * num3 + num4 * num4);
-		float num6;
-		if (num5 > 0f)
+		double y = *(float*)((IntPtr)q1 + 4);
+		double x = *(float*)q1;
+		double z = *(float*)((IntPtr)q1 + 8);
+		double w = *(float*)((IntPtr)q1 + 12);
+		float lengthSquared = (float)(x * x + y * y + z * z + w * w);
+		float factor;
+		if (lengthSquared > 0f)
 		{
-			num6 = (float)(2.0 / (double)num5);
+			factor = (float)(2.0 / lengthSquared);
 		}
 		else
 		{
 			// A zero quaternion gives factor 0, so the result is the identity. Example: q =
 			// (0,0,0,2) gives |q|^2 = 4 and factor 0.5, and every product that uses x, y or z is
 			// 0, which again gives the identity.
-			num6 = 0f;
+			factor = 0f;
 		}
-		float num7 = num6;
-		float num8 = *(float*)q1 * num7;
-		float num9 = num7 * *(float*)((IntPtr)q1 + 4);
-		float num10 = num7 * *(float*)((IntPtr)q1 + 8);
-		float num11 = *(float*)((IntPtr)q1 + 12) * num8;
-		float num12 = *(float*)((IntPtr)q1 + 12) * num9;
-		float num13 = *(float*)((IntPtr)q1 + 12) * num10;
-		float num14 = *(float*)q1 * num8;
-		float num15 = *(float*)q1 * num9;
-		float num16 = *(float*)q1 * num10;
-		float num17 = num9 * *(float*)((IntPtr)q1 + 4);
-		float num18 = num10 * *(float*)((IntPtr)q1 + 4);
-		float num19 = num10 * *(float*)((IntPtr)q1 + 8);
-		*(float*)NewObj = (float)(1.0 - ((double)num19 + (double)num17));
-		*(float*)((IntPtr)NewObj + 12) = (float)((double)num15 - (double)num13);
-		*(float*)((IntPtr)NewObj + 24) = (float)((double)num16 + (double)num12);
-		*(float*)((IntPtr)NewObj + 4) = (float)((double)num15 + (double)num13);
-		*(float*)((IntPtr)NewObj + 16) = (float)(1.0 - ((double)num19 + (double)num14));
-		*(float*)((IntPtr)NewObj + 28) = (float)((double)num18 - (double)num11);
-		*(float*)((IntPtr)NewObj + 8) = (float)((double)num16 - (double)num12);
-		*(float*)((IntPtr)NewObj + 20) = (float)((double)num18 + (double)num11);
-		*(float*)((IntPtr)NewObj + 32) = (float)(1.0 - ((double)num17 + (double)num14));
+		float xs = *(float*)q1 * factor;
+		float ys = factor * *(float*)((IntPtr)q1 + 4);
+		float zs = factor * *(float*)((IntPtr)q1 + 8);
+		float wx = *(float*)((IntPtr)q1 + 12) * xs;
+		float wy = *(float*)((IntPtr)q1 + 12) * ys;
+		float wz = *(float*)((IntPtr)q1 + 12) * zs;
+		float xx = *(float*)q1 * xs;
+		float xy = *(float*)q1 * ys;
+		float xz = *(float*)q1 * zs;
+		float yy = ys * *(float*)((IntPtr)q1 + 4);
+		float yz = zs * *(float*)((IntPtr)q1 + 4);
+		float zz = zs * *(float*)((IntPtr)q1 + 8);
+		*(float*)NewObj = (float)(1.0 - ((double)zz + (double)yy));
+		*(float*)((IntPtr)NewObj + 12) = (float)((double)xy - (double)wz);
+		*(float*)((IntPtr)NewObj + 24) = (float)((double)xz + (double)wy);
+		*(float*)((IntPtr)NewObj + 4) = (float)((double)xy + (double)wz);
+		*(float*)((IntPtr)NewObj + 16) = (float)(1.0 - ((double)zz + (double)xx));
+		*(float*)((IntPtr)NewObj + 28) = (float)((double)yz - (double)wx);
+		*(float*)((IntPtr)NewObj + 8) = (float)((double)xz - (double)wy);
+		*(float*)((IntPtr)NewObj + 20) = (float)((double)yz + (double)wx);
+		*(float*)((IntPtr)NewObj + 32) = (float)(1.0 - ((double)yy + (double)xx));
 	}
 
 	internal unsafe static void ReleaseMassBuffer(Mass* a)
@@ -526,13 +511,13 @@ internal partial class Module1
 	internal unsafe static bool ClearNegligibleForce(Mass* a)
 	{
 		float x = *(float*)((IntPtr)a + 48);
-		if ((double)Math.Abs(x) < 0.001)
+		if (Math.Abs(x) < 0.001)
 		{
 			float y = *(float*)((IntPtr)a + 52);
-			if ((double)Math.Abs(y) < 0.001)
+			if (Math.Abs(y) < 0.001)
 			{
 				float z = *(float*)((IntPtr)a + 56);
-				if ((double)Math.Abs(z) < 0.001)
+				if (Math.Abs(z) < 0.001)
 				{
 					*(float*)((IntPtr)a + 48) = 0f;
 					*(float*)((IntPtr)a + 52) = 0f;
@@ -606,17 +591,15 @@ internal partial class Module1
 
 	internal unsafe static void CacheAtomVectorBounds(SuperAtom* a)
 	{
-		SuperAtom* ptr = (SuperAtom*)((IntPtr)a + 344);
-		CopyHelper* ptr2 = (CopyHelper*)ptr;
+		CopyHelper* atomVector = (CopyHelper*)((IntPtr)a + 344);
 		// An empty embedded vector at +344 calls _invalid_parameter_noinfo before anything is
 		// cached.
-		if (0u >= (uint)(*(int*)((IntPtr)ptr2 + 16) - *(int*)((IntPtr)ptr2 + 12) >> 2))
+		if ((uint)(*(int*)((IntPtr)atomVector + 16) - *(int*)((IntPtr)atomVector + 12) >> 2) == 0u)
 		{
 			_invalid_parameter_noinfo();
 		}
-		*(int*)((IntPtr)a + 336) = *(int*)((IntPtr)ptr2 + 12);
-		CopyHelper* ptr3 = (CopyHelper*)ptr;
-		*(int*)((IntPtr)a + 340) = *(int*)((IntPtr)ptr3 + 16) - *(int*)((IntPtr)ptr3 + 12) >> 2;
+		*(int*)((IntPtr)a + 336) = *(int*)((IntPtr)atomVector + 12);
+		*(int*)((IntPtr)a + 340) = *(int*)((IntPtr)atomVector + 16) - *(int*)((IntPtr)atomVector + 12) >> 2;
 	}
 
 	/// <summary>
@@ -823,9 +806,9 @@ internal partial class Module1
 	{
 		// The copy must outlive AssignCString and is freed only after it returns, so AssignCString
 		// must not keep the pointer.
-		sbyte* ptr = (sbyte*)Marshal.StringToHGlobalAnsi(s).ToPointer();
-		AssignCString(os, ptr);
-		Marshal.FreeHGlobal((IntPtr)ptr);
+		sbyte* ansiText = (sbyte*)Marshal.StringToHGlobalAnsi(s).ToPointer();
+		AssignCString(os, ansiText);
+		Marshal.FreeHGlobal((IntPtr)ansiText);
 	}
 
 	internal unsafe static void LoadFromStream(ElasticNetworkModel* a, InputStream* fin)
