@@ -327,16 +327,17 @@ internal partial class Module1
 
 	internal unsafe static float NormalizeMatrixAndGetScale(Matrix4f_t* NewObj, Matrix3f_t* rot3, Matrix4f_t* rot4)
 	{
-		double m1 = *(float*)((IntPtr)NewObj + 4);
-		double m0 = *(float*)NewObj;
-		double m2 = *(float*)((IntPtr)NewObj + 8);
-		double m4 = *(float*)((IntPtr)NewObj + 16);
-		double m5 = *(float*)((IntPtr)NewObj + 20);
-		double m6 = *(float*)((IntPtr)NewObj + 24);
-		double m8 = *(float*)((IntPtr)NewObj + 32);
-		double m9 = *(float*)((IntPtr)NewObj + 36);
-		double m10 = *(float*)((IntPtr)NewObj + 40);
-		float result = (float)Math.Sqrt((double)(float)((m0 * m0 + m1 * m1 + m2 * m2 + m4 * m4 + m5 * m5 + m6 * m6 + m8 * m8 + m9 * m9 + m10 * m10) / 3.0));
+		float result = 0f;
+		double num = *(float*)((IntPtr)NewObj + 4);
+		double num2 = *(float*)NewObj;
+		double num3 = *(float*)((IntPtr)NewObj + 8);
+		double num4 = *(float*)((IntPtr)NewObj + 16);
+		double num5 = *(float*)((IntPtr)NewObj + 20);
+		double num6 = *(float*)((IntPtr)NewObj + 24);
+		double num7 = *(float*)((IntPtr)NewObj + 32);
+		double num8 = *(float*)((IntPtr)NewObj + 36);
+		double num9 = *(float*)((IntPtr)NewObj + 40);
+		result = (float)Math.Sqrt((double)(float)((num2 * num2 + num * num + num3 * num3 + num4 * num4 + num5 * num5 + num6 * num6 + num7 * num7 + num8 * num8 + num9 * num9) / 3.0));
 		if (rot3 != null)
 		{
 			*(float*)rot3 = *(float*)NewObj;
@@ -348,30 +349,30 @@ internal partial class Module1
 			*(float*)((IntPtr)rot3 + 24) = *(float*)((IntPtr)NewObj + 32);
 			*(float*)((IntPtr)rot3 + 28) = *(float*)((IntPtr)NewObj + 36);
 			*(float*)((IntPtr)rot3 + 32) = *(float*)((IntPtr)NewObj + 40);
-			double column0Y = *(float*)((IntPtr)NewObj + 4);
-			m0 = *(float*)NewObj;
-			double column0Z = *(float*)((IntPtr)NewObj + 8);
+			double num10 = *(float*)((IntPtr)NewObj + 4);
+			num2 = *(float*)NewObj;
+			double num11 = *(float*)((IntPtr)NewObj + 8);
 			// Each norm is read from NewObj, not from the output. This keeps rot4 == NewObj
 			// correct, because a column's norm is taken before that column is scaled. A
 			// zero-length column makes the factor infinite, and that column becomes NaN.
-			float inverseNorm = (float)(1.0 / (float)Math.Sqrt((double)(float)(m0 * m0 + column0Y * column0Y + column0Z * column0Z)));
-			*(float*)rot3 = *(float*)rot3 * inverseNorm;
-			*(float*)((IntPtr)rot3 + 4) = *(float*)((IntPtr)rot3 + 4) * inverseNorm;
-			*(float*)((IntPtr)rot3 + 8) = *(float*)((IntPtr)rot3 + 8) * inverseNorm;
-			double column1Y = *(float*)((IntPtr)NewObj + 20);
-			double column1X = *(float*)((IntPtr)NewObj + 16);
-			double column1Z = *(float*)((IntPtr)NewObj + 24);
-			inverseNorm = (float)(1.0 / (float)Math.Sqrt((double)(float)(column1X * column1X + column1Y * column1Y + column1Z * column1Z)));
-			*(float*)((IntPtr)rot3 + 12) = *(float*)((IntPtr)rot3 + 12) * inverseNorm;
-			*(float*)((IntPtr)rot3 + 16) = *(float*)((IntPtr)rot3 + 16) * inverseNorm;
-			*(float*)((IntPtr)rot3 + 20) = *(float*)((IntPtr)rot3 + 20) * inverseNorm;
-			double column2Y = *(float*)((IntPtr)NewObj + 36);
-			double column2X = *(float*)((IntPtr)NewObj + 32);
-			double column2Z = *(float*)((IntPtr)NewObj + 40);
-			inverseNorm = (float)(1.0 / (float)Math.Sqrt((double)(float)(column2X * column2X + column2Y * column2Y + column2Z * column2Z)));
-			*(float*)((IntPtr)rot3 + 24) = *(float*)((IntPtr)rot3 + 24) * inverseNorm;
-			*(float*)((IntPtr)rot3 + 28) = *(float*)((IntPtr)rot3 + 28) * inverseNorm;
-			*(float*)((IntPtr)rot3 + 32) = *(float*)((IntPtr)rot3 + 32) * inverseNorm;
+			float num12 = (float)(1.0 / (float)Math.Sqrt((double)(float)(num2 * num2 + num10 * num10 + num11 * num11)));
+			*(float*)rot3 = *(float*)rot3 * num12;
+			*(float*)((IntPtr)rot3 + 4) = *(float*)((IntPtr)rot3 + 4) * num12;
+			*(float*)((IntPtr)rot3 + 8) = *(float*)((IntPtr)rot3 + 8) * num12;
+			double num13 = *(float*)((IntPtr)NewObj + 20);
+			double num14 = *(float*)((IntPtr)NewObj + 16);
+			double num15 = *(float*)((IntPtr)NewObj + 24);
+			num12 = (float)(1.0 / (float)Math.Sqrt((double)(float)(num14 * num14 + num13 * num13 + num15 * num15)));
+			*(float*)((IntPtr)rot3 + 12) = *(float*)((IntPtr)rot3 + 12) * num12;
+			*(float*)((IntPtr)rot3 + 16) = *(float*)((IntPtr)rot3 + 16) * num12;
+			*(float*)((IntPtr)rot3 + 20) = *(float*)((IntPtr)rot3 + 20) * num12;
+			double num16 = *(float*)((IntPtr)NewObj + 36);
+			double num17 = *(float*)((IntPtr)NewObj + 32);
+			double num18 = *(float*)((IntPtr)NewObj + 40);
+			num12 = (float)(1.0 / (float)Math.Sqrt((double)(float)(num17 * num17 + num16 * num16 + num18 * num18)));
+			*(float*)((IntPtr)rot3 + 24) = *(float*)((IntPtr)rot3 + 24) * num12;
+			*(float*)((IntPtr)rot3 + 28) = *(float*)((IntPtr)rot3 + 28) * num12;
+			*(float*)((IntPtr)rot3 + 32) = *(float*)((IntPtr)rot3 + 32) * num12;
 		}
 		if (rot4 != null)
 		{
@@ -379,27 +380,27 @@ internal partial class Module1
 			{
 				CopyMatrix4(rot4, NewObj);
 			}
-			double column0Y = *(float*)((IntPtr)NewObj + 4);
-			m0 = *(float*)NewObj;
-			double column0Z = *(float*)((IntPtr)NewObj + 8);
-			float inverseNorm = (float)(1.0 / (float)Math.Sqrt((double)(float)(m0 * m0 + column0Y * column0Y + column0Z * column0Z)));
-			*(float*)rot4 = *(float*)rot4 * inverseNorm;
-			*(float*)((IntPtr)rot4 + 4) = *(float*)((IntPtr)rot4 + 4) * inverseNorm;
-			*(float*)((IntPtr)rot4 + 8) = *(float*)((IntPtr)rot4 + 8) * inverseNorm;
-			double column1Y = *(float*)((IntPtr)NewObj + 20);
-			double column1X = *(float*)((IntPtr)NewObj + 16);
-			double column1Z = *(float*)((IntPtr)NewObj + 24);
-			inverseNorm = (float)(1.0 / (float)Math.Sqrt((double)(float)(column1X * column1X + column1Y * column1Y + column1Z * column1Z)));
-			*(float*)((IntPtr)rot4 + 16) = *(float*)((IntPtr)rot4 + 16) * inverseNorm;
-			*(float*)((IntPtr)rot4 + 20) = *(float*)((IntPtr)rot4 + 20) * inverseNorm;
-			*(float*)((IntPtr)rot4 + 24) = *(float*)((IntPtr)rot4 + 24) * inverseNorm;
-			double column2Y = *(float*)((IntPtr)NewObj + 36);
-			double column2X = *(float*)((IntPtr)NewObj + 32);
-			double column2Z = *(float*)((IntPtr)NewObj + 40);
-			inverseNorm = (float)(1.0 / (float)Math.Sqrt((double)(float)(column2X * column2X + column2Y * column2Y + column2Z * column2Z)));
-			*(float*)((IntPtr)rot4 + 32) = *(float*)((IntPtr)rot4 + 32) * inverseNorm;
-			*(float*)((IntPtr)rot4 + 36) = *(float*)((IntPtr)rot4 + 36) * inverseNorm;
-			*(float*)((IntPtr)rot4 + 40) = *(float*)((IntPtr)rot4 + 40) * inverseNorm;
+			double num19 = *(float*)((IntPtr)NewObj + 4);
+			num2 = *(float*)NewObj;
+			double num20 = *(float*)((IntPtr)NewObj + 8);
+			float num21 = (float)(1.0 / (float)Math.Sqrt((double)(float)(num2 * num2 + num19 * num19 + num20 * num20)));
+			*(float*)rot4 = *(float*)rot4 * num21;
+			*(float*)((IntPtr)rot4 + 4) = *(float*)((IntPtr)rot4 + 4) * num21;
+			*(float*)((IntPtr)rot4 + 8) = *(float*)((IntPtr)rot4 + 8) * num21;
+			double num22 = *(float*)((IntPtr)NewObj + 20);
+			double num23 = *(float*)((IntPtr)NewObj + 16);
+			double num24 = *(float*)((IntPtr)NewObj + 24);
+			num21 = (float)(1.0 / (float)Math.Sqrt((double)(float)(num23 * num23 + num22 * num22 + num24 * num24)));
+			*(float*)((IntPtr)rot4 + 16) = *(float*)((IntPtr)rot4 + 16) * num21;
+			*(float*)((IntPtr)rot4 + 20) = *(float*)((IntPtr)rot4 + 20) * num21;
+			*(float*)((IntPtr)rot4 + 24) = *(float*)((IntPtr)rot4 + 24) * num21;
+			double num25 = *(float*)((IntPtr)NewObj + 36);
+			double num26 = *(float*)((IntPtr)NewObj + 32);
+			double num27 = *(float*)((IntPtr)NewObj + 40);
+			num21 = (float)(1.0 / (float)Math.Sqrt((double)(float)(num26 * num26 + num25 * num25 + num27 * num27)));
+			*(float*)((IntPtr)rot4 + 32) = *(float*)((IntPtr)rot4 + 32) * num21;
+			*(float*)((IntPtr)rot4 + 36) = *(float*)((IntPtr)rot4 + 36) * num21;
+			*(float*)((IntPtr)rot4 + 40) = *(float*)((IntPtr)rot4 + 40) * num21;
 		}
 		return result;
 	}
@@ -459,44 +460,45 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void QuaternionToMatrix3(Matrix3f_t* NewObj, Tuple4f_t* q1)
 	{
-		double y = *(float*)((IntPtr)q1 + 4);
-		double x = *(float*)q1;
-		double z = *(float*)((IntPtr)q1 + 8);
-		double w = *(float*)((IntPtr)q1 + 12);
-		float lengthSquared = (float)(x * x + y * y + z * z + w * w);
-		float factor;
-		if (lengthSquared > 0f)
+		double num = *(float*)((IntPtr)q1 + 4);
+		double num2 = *(float*)q1;
+		double num3 = *(float*)((IntPtr)q1 + 8);
+		double num4 = *(float*)((IntPtr)q1 + 12);
+		float num5 = (float)(num2 * num2 + num * num + num3 * num3 + num4 * num4);
+		float num6;
+		if (num5 > 0f)
 		{
-			factor = (float)(2.0 / lengthSquared);
+			num6 = (float)(2.0 / (double)num5);
 		}
 		else
 		{
 			// A zero quaternion gives factor 0, so the result is the identity. Example: q =
 			// (0,0,0,2) gives |q|^2 = 4 and factor 0.5, and every product that uses x, y or z is
 			// 0, which again gives the identity.
-			factor = 0f;
+			num6 = 0f;
 		}
-		float xs = *(float*)q1 * factor;
-		float ys = factor * *(float*)((IntPtr)q1 + 4);
-		float zs = factor * *(float*)((IntPtr)q1 + 8);
-		float wx = *(float*)((IntPtr)q1 + 12) * xs;
-		float wy = *(float*)((IntPtr)q1 + 12) * ys;
-		float wz = *(float*)((IntPtr)q1 + 12) * zs;
-		float xx = *(float*)q1 * xs;
-		float xy = *(float*)q1 * ys;
-		float xz = *(float*)q1 * zs;
-		float yy = ys * *(float*)((IntPtr)q1 + 4);
-		float yz = zs * *(float*)((IntPtr)q1 + 4);
-		float zz = zs * *(float*)((IntPtr)q1 + 8);
-		*(float*)NewObj = (float)(1.0 - ((double)zz + (double)yy));
-		*(float*)((IntPtr)NewObj + 12) = (float)((double)xy - (double)wz);
-		*(float*)((IntPtr)NewObj + 24) = (float)((double)xz + (double)wy);
-		*(float*)((IntPtr)NewObj + 4) = (float)((double)xy + (double)wz);
-		*(float*)((IntPtr)NewObj + 16) = (float)(1.0 - ((double)zz + (double)xx));
-		*(float*)((IntPtr)NewObj + 28) = (float)((double)yz - (double)wx);
-		*(float*)((IntPtr)NewObj + 8) = (float)((double)xz - (double)wy);
-		*(float*)((IntPtr)NewObj + 20) = (float)((double)yz + (double)wx);
-		*(float*)((IntPtr)NewObj + 32) = (float)(1.0 - ((double)yy + (double)xx));
+		float num7 = num6;
+		float num8 = *(float*)q1 * num7;
+		float num9 = num7 * *(float*)((IntPtr)q1 + 4);
+		float num10 = num7 * *(float*)((IntPtr)q1 + 8);
+		float num11 = *(float*)((IntPtr)q1 + 12) * num8;
+		float num12 = *(float*)((IntPtr)q1 + 12) * num9;
+		float num13 = *(float*)((IntPtr)q1 + 12) * num10;
+		float num14 = *(float*)q1 * num8;
+		float num15 = *(float*)q1 * num9;
+		float num16 = *(float*)q1 * num10;
+		float num17 = num9 * *(float*)((IntPtr)q1 + 4);
+		float num18 = num10 * *(float*)((IntPtr)q1 + 4);
+		float num19 = num10 * *(float*)((IntPtr)q1 + 8);
+		*(float*)NewObj = (float)(1.0 - ((double)num19 + (double)num17));
+		*(float*)((IntPtr)NewObj + 12) = (float)((double)num15 - (double)num13);
+		*(float*)((IntPtr)NewObj + 24) = (float)((double)num16 + (double)num12);
+		*(float*)((IntPtr)NewObj + 4) = (float)((double)num15 + (double)num13);
+		*(float*)((IntPtr)NewObj + 16) = (float)(1.0 - ((double)num19 + (double)num14));
+		*(float*)((IntPtr)NewObj + 28) = (float)((double)num18 - (double)num11);
+		*(float*)((IntPtr)NewObj + 8) = (float)((double)num16 - (double)num12);
+		*(float*)((IntPtr)NewObj + 20) = (float)((double)num18 + (double)num11);
+		*(float*)((IntPtr)NewObj + 32) = (float)(1.0 - ((double)num17 + (double)num14));
 	}
 
 	internal unsafe static void ReleaseMassBuffer(Mass* a)

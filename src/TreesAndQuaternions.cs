@@ -443,10 +443,10 @@ internal unsafe partial class Module1
 		double radians = degrees / 180.0 * Math.PI;
 		double halfAngle = radians * 0.5;
 		double sinHalf = Math.Sin(halfAngle);
-		*(double*)((byte*)quaternion + 8) = Math.Cos(halfAngle);
-		*(double*)((byte*)quaternion + 32) = sinHalf * x;
-		*(double*)((byte*)quaternion + 24) = sinHalf * y;
-		*(double*)((byte*)quaternion + 16) = sinHalf * z;
+		*(double*)((byte*)quaternion + 8L) = Math.Cos(halfAngle);
+		*(double*)((byte*)quaternion + 32L) = sinHalf * x;
+		*(double*)((byte*)quaternion + 24L) = sinHalf * y;
+		*(double*)((byte*)quaternion + 16L) = sinHalf * z;
 	}
 
 	/// <summary>
@@ -462,34 +462,34 @@ internal unsafe partial class Module1
 		if (trace > 0.0001)
 		{
 			double scale = 0.5 / (float)Math.Sqrt((float)trace);
-			*(double*)((byte*)quaternion + 8) = 0.25 / scale;
-			*(double*)((byte*)quaternion + 32) = (*(pMatrix + 6) - *(pMatrix + 9)) * scale;
-			*(double*)((byte*)quaternion + 24) = (*(pMatrix + 8) - *(pMatrix + 2)) * scale;
-			*(double*)((byte*)quaternion + 16) = (*(pMatrix + 1) - *(pMatrix + 4)) * scale;
+			*(double*)((byte*)quaternion + 8L) = 0.25 / scale;
+			*(double*)((byte*)quaternion + 32L) = (*(pMatrix + 6) - *(pMatrix + 9)) * scale;
+			*(double*)((byte*)quaternion + 24L) = (*(pMatrix + 8) - *(pMatrix + 2)) * scale;
+			*(double*)((byte*)quaternion + 16L) = (*(pMatrix + 1) - *(pMatrix + 4)) * scale;
 		}
 		else if (*pMatrix > *(pMatrix + 5) && *pMatrix > *(pMatrix + 10))
 		{
 			double scale = (float)Math.Sqrt((float)(*pMatrix + 1.0 - *(pMatrix + 5) - *(pMatrix + 10))) * 2.0;
-			*(double*)((byte*)quaternion + 8) = (*(pMatrix + 6) - *(pMatrix + 9)) / scale;
-			*(double*)((byte*)quaternion + 32) = scale * 0.25;
-			*(double*)((byte*)quaternion + 24) = (*(pMatrix + 4) + *(pMatrix + 1)) / scale;
-			*(double*)((byte*)quaternion + 16) = (*(pMatrix + 8) + *(pMatrix + 2)) / scale;
+			*(double*)((byte*)quaternion + 8L) = (*(pMatrix + 6) - *(pMatrix + 9)) / scale;
+			*(double*)((byte*)quaternion + 32L) = scale * 0.25;
+			*(double*)((byte*)quaternion + 24L) = (*(pMatrix + 4) + *(pMatrix + 1)) / scale;
+			*(double*)((byte*)quaternion + 16L) = (*(pMatrix + 8) + *(pMatrix + 2)) / scale;
 		}
 		else if (*(pMatrix + 5) > *(pMatrix + 10))
 		{
 			double scale = (float)Math.Sqrt((float)(*(pMatrix + 5) + 1.0 - *pMatrix - *(pMatrix + 10))) * 2.0;
-			*(double*)((byte*)quaternion + 8) = (*(pMatrix + 8) - *(pMatrix + 2)) / scale;
-			*(double*)((byte*)quaternion + 32) = (*(pMatrix + 4) + *(pMatrix + 1)) / scale;
-			*(double*)((byte*)quaternion + 24) = scale * 0.25;
-			*(double*)((byte*)quaternion + 16) = (*(pMatrix + 9) + *(pMatrix + 6)) / scale;
+			*(double*)((byte*)quaternion + 8L) = (*(pMatrix + 8) - *(pMatrix + 2)) / scale;
+			*(double*)((byte*)quaternion + 32L) = (*(pMatrix + 4) + *(pMatrix + 1)) / scale;
+			*(double*)((byte*)quaternion + 24L) = scale * 0.25;
+			*(double*)((byte*)quaternion + 16L) = (*(pMatrix + 9) + *(pMatrix + 6)) / scale;
 		}
 		else
 		{
 			double scale = (float)Math.Sqrt((float)(*(pMatrix + 10) + 1.0 - *pMatrix - *(pMatrix + 5))) * 2.0;
-			*(double*)((byte*)quaternion + 8) = (*(pMatrix + 1) - *(pMatrix + 4)) / scale;
-			*(double*)((byte*)quaternion + 32) = (*(pMatrix + 8) + *(pMatrix + 2)) / scale;
-			*(double*)((byte*)quaternion + 24) = (*(pMatrix + 9) + *(pMatrix + 6)) / scale;
-			*(double*)((byte*)quaternion + 16) = scale * 0.25;
+			*(double*)((byte*)quaternion + 8L) = (*(pMatrix + 1) - *(pMatrix + 4)) / scale;
+			*(double*)((byte*)quaternion + 32L) = (*(pMatrix + 8) + *(pMatrix + 2)) / scale;
+			*(double*)((byte*)quaternion + 24L) = (*(pMatrix + 9) + *(pMatrix + 6)) / scale;
+			*(double*)((byte*)quaternion + 16L) = scale * 0.25;
 		}
 	}
 
@@ -501,22 +501,22 @@ internal unsafe partial class Module1
 	{
 		if (pMatrix != null)
 		{
-			double first = *(double*)((byte*)q + 24);
-			double second = *(double*)((byte*)q + 16);
+			double first = *(double*)((byte*)q + 24L);
+			double second = *(double*)((byte*)q + 16L);
 			*pMatrix = 1.0 - (second * second + first * first) * 2.0;
-			*(pMatrix + 1) = (*(double*)((byte*)q + 8) * *(double*)((byte*)q + 16) + *(double*)((byte*)q + 32) * *(double*)((byte*)q + 24)) * 2.0;
-			*(pMatrix + 2) = (*(double*)((byte*)q + 32) * *(double*)((byte*)q + 16) - *(double*)((byte*)q + 8) * *(double*)((byte*)q + 24)) * 2.0;
+			*(pMatrix + 1) = (*(double*)((byte*)q + 8L) * *(double*)((byte*)q + 16L) + *(double*)((byte*)q + 32L) * *(double*)((byte*)q + 24L)) * 2.0;
+			*(pMatrix + 2) = (*(double*)((byte*)q + 32L) * *(double*)((byte*)q + 16L) - *(double*)((byte*)q + 8L) * *(double*)((byte*)q + 24L)) * 2.0;
 			*(pMatrix + 3) = 0.0;
-			*(pMatrix + 4) = (*(double*)((byte*)q + 32) * *(double*)((byte*)q + 24) - *(double*)((byte*)q + 8) * *(double*)((byte*)q + 16)) * 2.0;
-			first = *(double*)((byte*)q + 32);
-			second = *(double*)((byte*)q + 16);
+			*(pMatrix + 4) = (*(double*)((byte*)q + 32L) * *(double*)((byte*)q + 24L) - *(double*)((byte*)q + 8L) * *(double*)((byte*)q + 16L)) * 2.0;
+			first = *(double*)((byte*)q + 32L);
+			second = *(double*)((byte*)q + 16L);
 			*(pMatrix + 5) = 1.0 - (first * first + second * second) * 2.0;
-			*(pMatrix + 6) = (*(double*)((byte*)q + 24) * *(double*)((byte*)q + 16) + *(double*)((byte*)q + 32) * *(double*)((byte*)q + 8)) * 2.0;
+			*(pMatrix + 6) = (*(double*)((byte*)q + 24L) * *(double*)((byte*)q + 16L) + *(double*)((byte*)q + 32L) * *(double*)((byte*)q + 8L)) * 2.0;
 			*(pMatrix + 7) = 0.0;
-			*(pMatrix + 8) = (*(double*)((byte*)q + 8) * *(double*)((byte*)q + 24) + *(double*)((byte*)q + 32) * *(double*)((byte*)q + 16)) * 2.0;
-			*(pMatrix + 9) = (*(double*)((byte*)q + 24) * *(double*)((byte*)q + 16) - *(double*)((byte*)q + 32) * *(double*)((byte*)q + 8)) * 2.0;
-			first = *(double*)((byte*)q + 32);
-			second = *(double*)((byte*)q + 24);
+			*(pMatrix + 8) = (*(double*)((byte*)q + 8L) * *(double*)((byte*)q + 24L) + *(double*)((byte*)q + 32L) * *(double*)((byte*)q + 16L)) * 2.0;
+			*(pMatrix + 9) = (*(double*)((byte*)q + 24L) * *(double*)((byte*)q + 16L) - *(double*)((byte*)q + 32L) * *(double*)((byte*)q + 8L)) * 2.0;
+			first = *(double*)((byte*)q + 32L);
+			second = *(double*)((byte*)q + 24L);
 			*(pMatrix + 10) = 1.0 - (first * first + second * second) * 2.0;
 			*(pMatrix + 11) = 0.0;
 			*(pMatrix + 12) = 0.0;
@@ -532,39 +532,39 @@ internal unsafe partial class Module1
 	/// </summary>
 	internal static double* WriteMatrixInPlace(Quaternion* quaternion)
 	{
-		Quaternion* matrix = (Quaternion*)((byte*)quaternion + 40);
+		Quaternion* matrix = (Quaternion*)((byte*)quaternion + 40L);
 		if (matrix == null)
 		{
 			return null;
 		}
-		double y = *(double*)((byte*)quaternion + 24);
+		double y = *(double*)((byte*)quaternion + 24L);
 		double ySquared = y * y;
-		double z = *(double*)((byte*)quaternion + 16);
+		double z = *(double*)((byte*)quaternion + 16L);
 		double zSquared = z * z;
 		*(double*)matrix = 1.0 - (zSquared + ySquared) * 2.0;
-		double xy = *(double*)((byte*)quaternion + 32) * *(double*)((byte*)quaternion + 24);
-		double wz = *(double*)((byte*)quaternion + 8) * *(double*)((byte*)quaternion + 16);
-		*(double*)((byte*)quaternion + 48) = (wz + xy) * 2.0;
-		double xz = *(double*)((byte*)quaternion + 32) * *(double*)((byte*)quaternion + 16);
-		double wy = *(double*)((byte*)quaternion + 8) * *(double*)((byte*)quaternion + 24);
-		*(double*)((byte*)quaternion + 56) = (xz - wy) * 2.0;
-		*(double*)((byte*)quaternion + 64) = 0.0;
-		*(double*)((byte*)quaternion + 72) = (xy - wz) * 2.0;
-		double x = *(double*)((byte*)quaternion + 32);
+		double xy = *(double*)((byte*)quaternion + 32L) * *(double*)((byte*)quaternion + 24L);
+		double wz = *(double*)((byte*)quaternion + 8L) * *(double*)((byte*)quaternion + 16L);
+		*(double*)((byte*)quaternion + 48L) = (wz + xy) * 2.0;
+		double xz = *(double*)((byte*)quaternion + 32L) * *(double*)((byte*)quaternion + 16L);
+		double wy = *(double*)((byte*)quaternion + 8L) * *(double*)((byte*)quaternion + 24L);
+		*(double*)((byte*)quaternion + 56L) = (xz - wy) * 2.0;
+		*(double*)((byte*)quaternion + 64L) = 0.0;
+		*(double*)((byte*)quaternion + 72L) = (xy - wz) * 2.0;
+		double x = *(double*)((byte*)quaternion + 32L);
 		double xSquared = x * x;
-		*(double*)((byte*)quaternion + 80) = 1.0 - (xSquared + zSquared) * 2.0;
-		double yz = *(double*)((byte*)quaternion + 24) * *(double*)((byte*)quaternion + 16);
-		double xw = *(double*)((byte*)quaternion + 32) * *(double*)((byte*)quaternion + 8);
-		*(double*)((byte*)quaternion + 88) = (xw + yz) * 2.0;
-		*(double*)((byte*)quaternion + 96) = 0.0;
-		*(double*)((byte*)quaternion + 104) = (wy + xz) * 2.0;
-		*(double*)((byte*)quaternion + 112) = (yz - xw) * 2.0;
-		*(double*)((byte*)quaternion + 120) = 1.0 - (xSquared + ySquared) * 2.0;
-		*(double*)((byte*)quaternion + 128) = 0.0;
-		*(double*)((byte*)quaternion + 136) = 0.0;
-		*(double*)((byte*)quaternion + 144) = 0.0;
-		*(double*)((byte*)quaternion + 152) = 0.0;
-		*(double*)((byte*)quaternion + 160) = 1.0;
+		*(double*)((byte*)quaternion + 80L) = 1.0 - (xSquared + zSquared) * 2.0;
+		double yz = *(double*)((byte*)quaternion + 24L) * *(double*)((byte*)quaternion + 16L);
+		double xw = *(double*)((byte*)quaternion + 32L) * *(double*)((byte*)quaternion + 8L);
+		*(double*)((byte*)quaternion + 88L) = (xw + yz) * 2.0;
+		*(double*)((byte*)quaternion + 96L) = 0.0;
+		*(double*)((byte*)quaternion + 104L) = (wy + xz) * 2.0;
+		*(double*)((byte*)quaternion + 112L) = (yz - xw) * 2.0;
+		*(double*)((byte*)quaternion + 120L) = 1.0 - (xSquared + ySquared) * 2.0;
+		*(double*)((byte*)quaternion + 128L) = 0.0;
+		*(double*)((byte*)quaternion + 136L) = 0.0;
+		*(double*)((byte*)quaternion + 144L) = 0.0;
+		*(double*)((byte*)quaternion + 152L) = 0.0;
+		*(double*)((byte*)quaternion + 160L) = 1.0;
 		return (double*)matrix;
 	}
 

@@ -42,63 +42,63 @@ internal partial class Module1
 
 	/// <summary>
 	/// Selection sort into descending order. Each time a new maximum is moved into place, column
-	/// i of v is swapped with that maximum's column, so every eigenvector stays with its
+	/// num of v is swapped with that maximum's column, so every eigenvector stays with its
 	/// eigenvalue. An n of 0 or 1 leaves both arrays unchanged.
 	/// </summary>
 	internal static unsafe void SortEigenvalues(double* d, double* v, int n)
 	{
-		int i = 1;
+		int num = 1;
 		if (1 < n)
 		{
 			// Indexing is 1-based: d[1..n] holds the values and v is an (n+1)×(n+1) row-major
 			// block with stride n+1. So d needs n+1 entries and v needs (n+1)², and row 0 and
-			// column 0 are never touched. columnTop starts at v[1][1] and moves one column right
-			// per outer pass.
-			double* columnTop = v + n + 2;
+			// column 0 are never touched. ptr starts at v[1][1] and moves one column right per
+			// outer pass.
+			double* ptr = v + n + 2;
 			do
 			{
-				int maxIndex = i;
-				double maxValue = d[i];
-				int j = i + 1;
-				if (i + 1 <= n)
+				int num2 = num;
+				double num3 = d[num];
+				int num4 = num + 1;
+				if (num + 1 <= n)
 				{
 					do
 					{
 						// With >=, the last of several equal maxima wins, so a tie still causes a
 						// swap. For d = {_, 2, 5, 5} the first pass picks index 3.
-						if (d[j] >= maxValue)
+						if (d[num4] >= num3)
 						{
-							maxIndex = j;
-							maxValue = d[j];
+							num2 = num4;
+							num3 = d[num4];
 						}
-						j++;
+						num4++;
 					}
-					while (j <= n);
-					if (maxIndex != i)
+					while (num4 <= n);
+					if (num2 != num)
 					{
-						d[maxIndex] = d[i];
-						d[i] = maxValue;
-						// maxCell starts at v[1][maxIndex]. Both pointers step by n+1 to walk down
-						// their columns for n rows.
-						double* maxCell = v + maxIndex + n + 1;
-						double* cell = columnTop;
-						int rows = n;
+						d[num2] = d[num];
+						d[num] = num3;
+						// ptr2 starts at v[1][num2]. Both pointers step by n+1 to walk down their
+						// columns for n rows.
+						double* ptr2 = v + num2 + n + 1;
+						double* ptr3 = ptr;
+						int num5 = n;
 						do
 						{
-							maxValue = *cell;
-							*cell = *maxCell;
-							*maxCell = maxValue;
-							cell += n + 1;
-							maxCell += n + 1;
-							rows--;
+							num3 = *ptr3;
+							*ptr3 = *ptr2;
+							*ptr2 = num3;
+							ptr3 += n + 1;
+							ptr2 += n + 1;
+							num5--;
 						}
-						while (rows > 0);
+						while (num5 > 0);
 					}
 				}
-				i++;
-				columnTop++;
+				num++;
+				ptr++;
 			}
-			while (i < n);
+			while (num < n);
 		}
 	}
 
@@ -119,8 +119,8 @@ internal partial class Module1
 		end->z = 0f;
 		// A width or height of 1 divides by zero in double and stores infinity; no exception is
 		// raised.
-		a->AdjustWidth = (float)(1.0 / ((NewWidth - 1.0) * 0.5));
-		a->AdjustHeight = (float)(1.0 / ((NewHeight - 1.0) * 0.5));
+		a->AdjustWidth = (float)(1.0 / (((double)NewWidth - 1.0) * 0.5));
+		a->AdjustHeight = (float)(1.0 / (((double)NewHeight - 1.0) * 0.5));
 		return a;
 	}
 
@@ -133,7 +133,7 @@ internal partial class Module1
 
 	internal static unsafe float DotTuple3f(Tuple3f_t* NewObj, Tuple3f_t* v1)
 	{
-		return (float)((double)NewObj->y * v1->y + (double)NewObj->x * v1->x + (double)NewObj->z * v1->z);
+		return (float)((double)NewObj->y * (double)v1->y + (double)NewObj->x * (double)v1->x + (double)NewObj->z * (double)v1->z);
 	}
 
 	internal static unsafe float LengthSquaredTuple3f(Tuple3f_t *NewObj)
@@ -154,8 +154,8 @@ internal partial class Module1
 
 	internal static unsafe void SetArcBallBounds(ArcBall_t* a, float NewWidth, float NewHeight)
 	{
-		a->AdjustWidth = (float)(1.0 / ((NewWidth - 1.0) * 0.5));
-		a->AdjustHeight = (float)(1.0 / ((NewHeight - 1.0) * 0.5));
+		a->AdjustWidth = (float)(1.0 / (((double)NewWidth - 1.0) * 0.5));
+		a->AdjustHeight = (float)(1.0 / (((double)NewHeight - 1.0) * 0.5));
 	}
 
 	internal static unsafe Vector2d* InitVector2d(Vector2d* a)
@@ -181,22 +181,22 @@ internal partial class Module1
 
 	internal static unsafe Vector2d* ScaleVector2d(Vector2d* a, Vector2d* b, float scale)
 	{
-		b->x = (float)((double)a->x * scale);
-		b->y = (float)((double)a->y * scale);
+		b->x = (float)((double)a->x * (double)scale);
+		b->y = (float)((double)a->y * (double)scale);
 		return b;
 	}
 
 	internal static unsafe Vector2d* AddVector2d(Vector2d* a, Vector2d* b, Vector2d* c)
 	{
-		b->x = (float)((double)c->x + a->x);
-		b->y = (float)((double)c->y + a->y);
+		b->x = (float)((double)c->x + (double)a->x);
+		b->y = (float)((double)c->y + (double)a->y);
 		return b;
 	}
 
 	internal static unsafe Vector2d* SubtractVector2d(Vector2d* a, Vector2d* b, Vector2d* c)
 	{
-		b->x = (float)((double)a->x - c->x);
-		b->y = (float)((double)a->y - c->y);
+		b->x = (float)((double)a->x - (double)c->x);
+		b->y = (float)((double)a->y - (double)c->y);
 		return b;
 	}
 
@@ -234,7 +234,7 @@ internal partial class Module1
 
 	internal static unsafe float DotVector2d(Vector2d* first, Vector2d* second)
 	{
-		return (float)((double)first->y * second->y + (double)first->x * second->x);
+		return (float)((double)first->y * (double)second->y + (double)first->x * (double)second->x);
 	}
 
 	internal static unsafe float LengthVector2d(Vector2d* a)
@@ -299,17 +299,17 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe Vector3d *CrossVector3d(Vector3d *a, Vector3d *b, Vector3d *c)
 	{
-		b->x = (float)((double)c->z * a->y - (double)c->y * a->z);
-		b->y = (float)((double)a->z * c->x - (double)a->x * c->z);
-		b->z = (float)((double)c->y * a->x - (double)c->x * a->y);
+		b->x = (float)((double)c->z * (double)a->y - (double)c->y * (double)a->z);
+		b->y = (float)((double)a->z * (double)c->x - (double)a->x * (double)c->z);
+		b->z = (float)((double)c->y * (double)a->x - (double)c->x * (double)a->y);
 		return b;
 	}
 
 	internal static unsafe Vector3d *ScaleVector3d(Vector3d *a, Vector3d *b, float scale)
 	{
-		b->x = (float)((double)a->x * scale);
-		b->y = (float)((double)a->y * scale);
-		b->z = (float)((double)a->z * scale);
+		b->x = (float)((double)a->x * (double)scale);
+		b->y = (float)((double)a->y * (double)scale);
+		b->z = (float)((double)a->z * (double)scale);
 		return b;
 	}
 
@@ -318,25 +318,25 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe Vector3d *DivideVector3d(Vector3d *a, Vector3d *b, float scale)
 	{
-		b->x = (float)((double)a->x / scale);
-		b->y = (float)((double)a->y / scale);
-		b->z = (float)((double)a->z / scale);
+		b->x = (float)((double)a->x / (double)scale);
+		b->y = (float)((double)a->y / (double)scale);
+		b->z = (float)((double)a->z / (double)scale);
 		return b;
 	}
 
 	internal static unsafe Vector3d *SubtractVector3d(Vector3d *a, Vector3d *b, Vector3d *c)
 	{
-		b->x = (float)((double)a->x - c->x);
-		b->y = (float)((double)a->y - c->y);
-		b->z = (float)((double)a->z - c->z);
+		b->x = (float)((double)a->x - (double)c->x);
+		b->y = (float)((double)a->y - (double)c->y);
+		b->z = (float)((double)a->z - (double)c->z);
 		return b;
 	}
 
 	internal static unsafe Vector3d *AddVector3d(Vector3d *a, Vector3d *b, Vector3d *c)
 	{
-		b->x = (float)((double)c->x + a->x);
-		b->y = (float)((double)c->y + a->y);
-		b->z = (float)((double)c->z + a->z);
+		b->x = (float)((double)c->x + (double)a->x);
+		b->y = (float)((double)c->y + (double)a->y);
+		b->z = (float)((double)c->z + (double)a->z);
 		return b;
 	}
 
@@ -477,7 +477,7 @@ internal partial class Module1
 
 	internal static unsafe float DotVector3d(Vector3d *first, Vector3d *second)
 	{
-		return (float)((double)first->y * second->y + (double)first->x * second->x + (double)first->z * second->z);
+		return (float)((double)first->y * (double)second->y + (double)first->x * (double)second->x + (double)first->z * (double)second->z);
 	}
 
 	/// <summary>
@@ -486,9 +486,9 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe Vector3d *SetCrossVector3d(Vector3d *a, Vector3d *first, Vector3d *second)
 	{
-		a->x = (float)((double)first->y * second->z - (double)first->z * second->y);
-		a->y = (float)((double)first->z * second->x - (double)first->x * second->z);
-		a->z = (float)((double)second->y * first->x - (double)second->x * first->y);
+		a->x = (float)((double)first->y * (double)second->z - (double)first->z * (double)second->y);
+		a->y = (float)((double)first->z * (double)second->x - (double)first->x * (double)second->z);
+		a->z = (float)((double)second->y * (double)first->x - (double)second->x * (double)first->y);
 		return a;
 	}
 
@@ -527,9 +527,9 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe Vector3d *PackToUnitRange(Vector3d *a, Vector3d *b)
 	{
-		b->x = (float)((a->x + 1.0) * 0.5);
-		b->y = (float)((a->y + 1.0) * 0.5);
-		b->z = (float)((a->z + 1.0) * 0.5);
+		b->x = (float)(((double)a->x + 1.0) * 0.5);
+		b->y = (float)(((double)a->y + 1.0) * 0.5);
+		b->z = (float)(((double)a->z + 1.0) * 0.5);
 		return b;
 	}
 
@@ -580,28 +580,28 @@ internal partial class Module1
 
 	internal static unsafe Vector4d *ScaleVector4d(Vector4d *a, Vector4d *b, float scale)
 	{
-		b->x = (float)((double)a->x * scale);
-		b->y = (float)((double)a->y * scale);
-		b->z = (float)((double)a->z * scale);
-		b->w = (float)((double)a->w * scale);
+		b->x = (float)((double)a->x * (double)scale);
+		b->y = (float)((double)a->y * (double)scale);
+		b->z = (float)((double)a->z * (double)scale);
+		b->w = (float)((double)a->w * (double)scale);
 		return b;
 	}
 
 	internal static unsafe Vector4d *SubtractVector4d(Vector4d *a, Vector4d *b, Vector4d *c)
 	{
-		b->x = (float)((double)a->x - c->x);
-		b->y = (float)((double)a->y - c->y);
-		b->z = (float)((double)a->z - c->z);
-		b->w = (float)((double)a->w - c->w);
+		b->x = (float)((double)a->x - (double)c->x);
+		b->y = (float)((double)a->y - (double)c->y);
+		b->z = (float)((double)a->z - (double)c->z);
+		b->w = (float)((double)a->w - (double)c->w);
 		return b;
 	}
 
 	internal static unsafe Vector4d *AddVector4d(Vector4d *a, Vector4d *b, Vector4d *c)
 	{
-		b->x = (float)((double)c->x + a->x);
-		b->y = (float)((double)c->y + a->y);
-		b->z = (float)((double)c->z + a->z);
-		b->w = (float)((double)c->w + a->w);
+		b->x = (float)((double)c->x + (double)a->x);
+		b->y = (float)((double)c->y + (double)a->y);
+		b->z = (float)((double)c->z + (double)a->z);
+		b->w = (float)((double)c->w + (double)a->w);
 		return b;
 	}
 
@@ -675,7 +675,7 @@ internal partial class Module1
 
 	internal static unsafe float DotVector4d(Vector4d *first, Vector4d *second)
 	{
-		return (float)((double)first->y * second->y + (double)first->x * second->x + (double)first->z * second->z + (double)first->w * second->w);
+		return (float)((double)first->y * (double)second->y + (double)first->x * (double)second->x + (double)first->z * (double)second->z + (double)first->w * (double)second->w);
 	}
 
 	/// <summary>
@@ -684,10 +684,13 @@ internal partial class Module1
 	internal static unsafe Matrix2d *InitMatrix2d(Matrix2d *a)
 	{
 		float* values = (float*)a;
-		for (int i = 0; i < 16; i++)
+		int num = 0;
+		do
 		{
-			values[i] = 0f;
+			values[num] = 0f;
+			num++;
 		}
+		while (num < 16);
 		return a;
 	}
 
@@ -697,10 +700,13 @@ internal partial class Module1
 	internal static unsafe Matrix2d *InitMatrix2d(Matrix2d *a, double *newVals)
 	{
 		float* values = (float*)a;
-		for (int i = 0; i < 16; i++)
+		int num = 0;
+		do
 		{
-			values[i] = (float)newVals[i];
+			values[num] = (float)newVals[num];
+			num++;
 		}
+		while (num < 16);
 		return a;
 	}
 
@@ -715,19 +721,25 @@ internal partial class Module1
 	internal static unsafe void ZeroMatrix2d(Matrix2d *a)
 	{
 		float* values = (float*)a;
-		for (int i = 0; i < 16; i++)
+		int num = 0;
+		do
 		{
-			values[i] = 0f;
+			values[num] = 0f;
+			num++;
 		}
+		while (num < 16);
 	}
 
 	internal static unsafe void IdentityMatrix2d(Matrix2d *a)
 	{
 		float* values = (float*)a;
-		for (int i = 0; i < 16; i++)
+		int num = 0;
+		do
 		{
-			values[i] = 0f;
+			values[num] = 0f;
+			num++;
 		}
+		while (num < 16);
 		// The diagonal of the 16-float block sits at indices 0, 5, 10 and 15.
 		values[0] = 1f;
 		values[5] = 1f;
@@ -742,39 +754,39 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void SetRotationMatrix2d(Matrix2d *a, float x, float y, float z, float theta)
 	{
-		double axisX = x;
-		double axisY = y;
-		double axisZ = z;
-		float length = (float)Math.Sqrt((double)(float)(axisY * axisY + axisX * axisX + axisZ * axisZ));
+		double num = x;
+		double num2 = y;
+		double num3 = z;
+		float num4 = (float)Math.Sqrt((double)(float)(num2 * num2 + num * num + num3 * num3));
 		// An axis shorter than 1e-6 leaves the whole matrix untouched and reports nothing.
-		if (!(length < 1E-06))
+		if (!((double)num4 < 1E-06))
 		{
 			float* values = (float*)a;
-			x /= length;
-			y /= length;
-			z /= length;
-			float cos = (float)Math.Cos(theta);
-			float sin = (float)Math.Sin(theta);
-			float t = (float)(1.0 - cos);
-			double tx = (double)t * x;
-			values[0] = (float)(x * tx + cos);
-			double txy = y * tx;
-			double sinZ = (double)sin * z;
-			values[1] = (float)(txy - sinZ);
-			double txz = z * tx;
-			double sinY = (double)sin * y;
-			values[2] = (float)(sinY + txz);
+			x /= num4;
+			y /= num4;
+			z /= num4;
+			float num5 = (float)Math.Cos((double)theta);
+			float num6 = (float)Math.Sin((double)theta);
+			float num7 = (float)(1.0 - (double)num5);
+			double num8 = (double)num7 * (double)x;
+			values[0] = (float)((double)x * num8 + (double)num5);
+			double num9 = (double)y * num8;
+			double num10 = (double)num6 * (double)z;
+			values[1] = (float)(num9 - num10);
+			double num11 = (double)z * num8;
+			double num12 = (double)num6 * (double)y;
+			values[2] = (float)(num12 + num11);
 			values[3] = 0f;
-			values[4] = (float)(sinZ + txy);
-			double ty = (double)t * y;
-			values[5] = (float)(y * ty + cos);
-			double tyz = z * ty;
-			double sinX = (double)sin * x;
-			values[6] = (float)(tyz - sinX);
+			values[4] = (float)(num10 + num9);
+			double num13 = (double)num7 * (double)y;
+			values[5] = (float)((double)y * num13 + (double)num5);
+			double num14 = (double)z * num13;
+			double num15 = (double)num6 * (double)x;
+			values[6] = (float)(num14 - num15);
 			values[7] = 0f;
-			values[8] = (float)(txz - sinY);
-			values[9] = (float)(sinX + tyz);
-			values[10] = (float)((double)t * z * z + cos);
+			values[8] = (float)(num11 - num12);
+			values[9] = (float)(num15 + num14);
+			values[10] = (float)((double)num7 * (double)z * (double)z + (double)num5);
 			// Entries 12..15 are never written, so the caller has to set them first, for example
 			// with IdentityMatrix2d.
 			values[11] = 0f;
