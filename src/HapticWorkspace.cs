@@ -12,13 +12,12 @@ internal unsafe partial class Module1
             // The box bounds are doubles in slots 173 to 178. Slots 173, 174 and 175 hold the
             // lower corner and slots 176, 177 and 178 hold the upper corner, in the order the
             // glTranslatef calls use them.
-            float xExtent, yExtent;
             // Each size is a difference of two bound slots, cast to float. For example, slot 175 =
             // -2 and slot 178 = 3 give zExtent = 5. That value is later used as the z scale for the
             // edges drawn with no rotation.
-            float zExtent = (((float)(*((double*)a + 178))) - ((float)(*((double*)a + 175))));
-            yExtent = (((float)(*((double*)a + 177))) - ((float)(*((double*)a + 174))));
-            xExtent = (((float)(*((double*)a + 176))) - ((float)(*((double*)a + 173))));
+            float zExtent = (float)*((double*)a + 178) - (float)*((double*)a + 175);
+            float yExtent = (float)*((double*)a + 177) - (float)*((double*)a + 174);
+            float xExtent = (float)*((double*)a + 176) - (float)*((double*)a + 173);
             // This sets the base colour by whether byte 242 is set. Byte 242 is only ever set to 1
             // by HapticsUpdateToolPosition, when the tool was found inside the box. The base colour only holds while no
             // wall flag is set. After that, each block that finds no flag keeps whatever colour
@@ -29,7 +28,7 @@ internal unsafe partial class Module1
             }
             else
             {
-                glColor3f((float)0.5, (float)0.5, (float)0.5);
+                glColor3f(0.5f, 0.5f, 0.5f);
             }
             // Each corner is wrapped in its own push and pop, so the translate does not add up
             // across corners. Removing a pair would shift every later piece.
@@ -298,7 +297,7 @@ internal unsafe partial class Module1
             // The inner push keeps the scale and rotate apart from the outer translate, so the
             // outer pop undoes both.
             glPushMatrix();
-            glScalef((float)1, (float)1, zExtent);
+            glScalef(1, 1, zExtent);
             glCallList((uint)(*(int*)((byte*)a + 776)));
             glPopMatrix();
             glPopMatrix();
@@ -332,7 +331,7 @@ internal unsafe partial class Module1
             // A -90 degree turn about x lays the unit z edge along the y axis before it is
             // stretched by yExtent.
             glRotatef(-90, 1, 0, 0);
-            glScalef((float)(1), (float)1, yExtent);
+            glScalef(1, 1, yExtent);
             glCallList((uint)(*(int*)((byte*)a + 776)));
             glPopMatrix();
             glPopMatrix();
@@ -363,8 +362,8 @@ internal unsafe partial class Module1
             }
             glTranslatef((float)(*((double*)a + 173)), (float)(*((double*)a + 174)), (float)(*((double*)a + 178)));
             glPushMatrix();
-            glRotatef((float)(-90), 1, 0, 0);
-            glScalef(1, (float)1, yExtent);
+            glRotatef(-90, 1, 0, 0);
+            glScalef(1, 1, yExtent);
             glCallList((uint)(*(int*)((byte*)a + 776)));
             glPopMatrix();
             glPopMatrix();
@@ -428,7 +427,7 @@ internal unsafe partial class Module1
             glPushMatrix();
             // A 90 degree turn about y lays the unit z edge along the x axis before it is
             // stretched by xExtent.
-            glRotatef((float)(90), (float)0, (float)1, (float)0);
+            glRotatef(90, 0, 1, 0);
             glScalef(1, 1, xExtent);
             glCallList((uint)(*(int*)((byte*)a + 776)));
             glPopMatrix();
@@ -460,7 +459,7 @@ internal unsafe partial class Module1
             }
             glTranslatef((float)(*((double*)a + 173)), (float)(*((double*)a + 174)), (float)(*((double*)a + 178)));
             glPushMatrix();
-            glRotatef(90, (float)0, (float)1, (float)0);
+            glRotatef(90, 0, 1, 0);
             glScalef(1, 1, xExtent);
             glCallList((uint)(*(int*)((byte*)a + 776)));
             glPopMatrix();
@@ -492,8 +491,8 @@ internal unsafe partial class Module1
             }
             glTranslatef((float)(*((double*)a + 173)), (float)(*((double*)a + 177)), (float)(*((double*)a + 178)));
             glPushMatrix();
-            glRotatef(90, (float)0, (float)1, (float)0);
-            glScalef(1, (float)1, xExtent);
+            glRotatef(90, 0, 1, 0);
+            glScalef(1, 1, xExtent);
             glCallList((uint)(*(int*)((byte*)a + 776)));
             glPopMatrix();
             glPopMatrix();
@@ -524,8 +523,8 @@ internal unsafe partial class Module1
             }
             glTranslatef((float)(*((double*)a + 173)), (float)(*((double*)a + 177)), (float)(*((double*)a + 175)));
             glPushMatrix();
-            glRotatef(90, (float)0, (float)1, (float)0);
-            glScalef(1, (float)1, xExtent);
+            glRotatef(90, 0, 1, 0);
+            glScalef(1, 1, xExtent);
             glCallList((uint)(*(int*)((byte*)a + 776)));
             glPopMatrix();
             glPopMatrix();
@@ -558,8 +557,8 @@ internal unsafe partial class Module1
             }
             glTranslatef((float)(*((double*)a + 176)), (float)(*((double*)a + 174)), (float)(*((double*)a + 175)));
             glPushMatrix();
-            glRotatef(-90, (float)1, (float)0, (float)0);
-            glScalef(1, (float)1, yExtent);
+            glRotatef(-90, 1, 0, 0);
+            glScalef(1, 1, yExtent);
             glCallList((uint)(*(int*)((byte*)a + 776)));
             glPopMatrix();
             glPopMatrix();
@@ -652,8 +651,8 @@ internal unsafe partial class Module1
             }
             glTranslatef((float)(*((double*)a + 176)), (float)(*((double*)a + 174)), (float)(*((double*)a + 178)));
             glPushMatrix();
-            glRotatef(-90, (float)1, (float)0, (float)0);
-            glScalef(1, (float)1, yExtent);
+            glRotatef(-90, 1, 0, 0);
+            glScalef(1, 1, yExtent);
             glCallList((uint)(*(int*)((byte*)a + 776)));
             glPopMatrix();
             glPopMatrix();
@@ -665,11 +664,10 @@ internal unsafe partial class Module1
         }
 
     }
-    // 
     internal static unsafe void fnb(RaldedexHaptics* a, int newX, int newY)
     {
-        *((float*)a + 135) = (((float)newX) / 50f);
-        *((float*)a + 136) = (((float)newY) / 50f);
+        *((float*)a + 135) = newX / 50f;
+        *((float*)a + 136) = newY / 50f;
     }
 
     // This function moves the 3d view of scene via the mouse. Really nifty.
@@ -696,8 +694,8 @@ internal unsafe partial class Module1
     /// </summary>
     internal static unsafe void HapticsBeginViewDrag(RaldedexHaptics* a, int newX, int newY)
     {
-        *((float*)a + 135) = (((float)newX) / 50f);
-        *((float*)a + 136) = (((float)newY) / 50f);
+        *((float*)a + 135) = newX / 50f;
+        *((float*)a + 136) = newY / 50f;
     }
 
     // HapticsSetMousePosition stores the current mouse position
@@ -714,7 +712,7 @@ internal unsafe partial class Module1
         // the box, byte 242. Each bound moves by the fraction t in slot 196 of its remaining gap
         // to its target in slot 179 to 184. For example, a bound at 0 with a target of 10 and t =
         // 0.25 becomes 2.5.
-        if (((*((byte*)a + 28)) != 0) && ((*((byte*)a + 242)) != 0))
+        if (*((byte*)a + 28) != 0 && *((byte*)a + 242) != 0)
         {
             // t grows by updateVal each call. Once it reaches 1 the animation flag is cleared, so
             // that last call moves no bounds. A zero or negative updateVal never ends the easing.
@@ -726,11 +724,11 @@ internal unsafe partial class Module1
                 *((double*)a + 176) = (((*((double*)a + 182)) - *((double*)a + 176)) * *((float*)a + 196)) + *((double*)a + 176);
                 *((double*)a + 177) = (((*((double*)a + 183)) - *((double*)a + 177)) * *((float*)a + 196)) + *((double*)a + 177);
                 *((double*)a + 178) = (((*((double*)a + 184)) - *((double*)a + 178)) * *((float*)a + 196)) + *((double*)a + 178);
-                *((float*)a + 196) = ((float)updateVal) + *((float*)a + 196);
+                *((float*)a + 196) = updateVal + *((float*)a + 196);
             }
             else
             {
-                *((byte*)a + 28) = (byte)0;
+                *((byte*)a + 28) = 0;
             }
         }
 
@@ -741,7 +739,7 @@ internal unsafe partial class Module1
     {
         // The pointer points into the struct itself, so it is only valid while that RaldedexHaptics
         // object lives.
-        return ((float*)a + 147);
+        return (float*)a + 147;
     }
 
     /// <summary>
@@ -778,22 +776,22 @@ internal unsafe partial class Module1
             if (*((float*)a + 77) < Xminus)
             {
                 *((float*)a + 144) = (float)((((double)Xminus - *((float*)a + 77)) * *((float*)a + 66)) + *((float*)a + 144));
-                *((byte*)a + 714) = (byte)1;
+                *((byte*)a + 714) = 1;
             }
             else if (*((float*)a + 77) > *((double*)a + 173))
             {
-                *((byte*)a + 714) = (byte)0;
+                *((byte*)a + 714) = 0;
             }
             // The reset to slot 141 and the flag in slot 164 are only reached when x equals the
             // upper bound exactly, because the two cases before it cover every other x.
             if (*((float*)a + 77) > *((double*)a + 176))
             {
                 *((float*)a + 144) = (float)(*((float*)a + 144) - (((double)*((float*)a + 77) - ((float)(*((double*)a + 176)))) * *((float*)a + 66)));
-                *((byte*)a + 715) = (byte)1;
+                *((byte*)a + 715) = 1;
             }
             else if (*((float*)a + 77) < ((float)(*((double*)a + 176))))
             {
-                *((byte*)a + 715) = (byte)0;
+                *((byte*)a + 715) = 0;
             }
             else if (*((float*)a + 77) >= Xminus)
             {
@@ -806,22 +804,22 @@ internal unsafe partial class Module1
             if (*((float*)a + 78) < Yminus)
             {
                 *((float*)a + 145) = (float)((((double)Yminus - *((float*)a + 78)) * *((float*)a + 66)) + *((float*)a + 145));
-                *((byte*)a + 717) = (byte)1;
+                *((byte*)a + 717) = 1;
             }
             if (*((float*)a + 78) > Yminus)
             {
-                *((byte*)a + 717) = (byte)0;
+                *((byte*)a + 717) = 0;
             }
             Yplus = (float)(*((double*)a + 177));
             // As with x, the reset from slot 142 only happens when y equals Yplus exactly.
             if (*((float*)a + 78) > Yplus)
             {
                 *((float*)a + 145) = (float)(*((float*)a + 145) - (((double)*((float*)a + 78) - Yplus) * *((float*)a + 66)));
-                *((byte*)a + 716) = (byte)1;
+                *((byte*)a + 716) = 1;
             }
             else if (*((float*)a + 78) < Yplus)
             {
-                *((byte*)a + 716) = (byte)0;
+                *((byte*)a + 716) = 0;
             }
             else if (*((float*)a + 78) >= Yminus)
             {
@@ -832,11 +830,11 @@ internal unsafe partial class Module1
             if (*((float*)a + 79) < Zminus)
             {
                 *((float*)a + 146) = (float)((((double)Zminus - *((float*)a + 79)) * *((float*)a + 66)) + *((float*)a + 146));
-                *((byte*)a + 712) = (byte)1;
+                *((byte*)a + 712) = 1;
             }
             else if (*((float*)a + 79) > Zminus)
             {
-                *((byte*)a + 712) = (byte)0;
+                *((byte*)a + 712) = 0;
             }
             Zplus = (float)(*((double*)a + 178));
             // The reset from slot 143, which sets slot 163, only happens when z equals Zplus
@@ -844,11 +842,11 @@ internal unsafe partial class Module1
             if (*((float*)a + 79) > Zplus)
             {
                 *((float*)a + 146) = (float)(*((float*)a + 146) - (((double)*((float*)a + 79) - Zplus) * *((float*)a + 66)));
-                *((byte*)a + 713) = (byte)1;
+                *((byte*)a + 713) = 1;
             }
             else if (*((float*)a + 79) < Zplus)
             {
-                *((byte*)a + 713) = (byte)0;
+                *((byte*)a + 713) = 0;
             }
             else if (*((float*)a + 79) >= Zminus)
             {
@@ -896,7 +894,7 @@ internal unsafe partial class Module1
             hdlUninitDevice(*((int*)a + 344));
             *((int*)a + 344) = -1;
         }
-        *((byte*)a + 1152) = (byte)0;
+        *((byte*)a + 1152) = 0;
     }
 
     // HapticsStartServo starts the haptics servo loop
@@ -961,7 +959,7 @@ internal unsafe partial class Module1
         // only set here, never cleared, so once the tool has been inside it stays set.
         if ((xValue > *((double*)a + 173)) && (xValue < *((double*)a + 176)) && (yValue > *((double*)a + 174)) && (yValue < *((double*)a + 177)) && (zValue > *((double*)a + 175)) && (zValue < *((double*)a + 178)))
         {
-            *((byte*)a + 242) = (byte)1;
+            *((byte*)a + 242) = 1;
             return true;
         }
         // This path does not touch byte 242 and does not undo the position copies made above.

@@ -15,13 +15,13 @@ using std;
             int _Count;
             _Count = unchecked((int)(_Last - _First));
             _Count *= 8;
-            double* _Ptr2 = unchecked((double*)(_Count + ((int)_Ptr)));
+            double* destEnd = unchecked((double*)(_Count + ((int)_Ptr)));
             // An empty range skips memmove_s. memmove_s itself copes with overlapping ranges.
             if (0U < (uint)_Count)
             {
                 memmove_s(_Ptr, (uint)_Count, _First, (uint)_Count);
             }
-            return _Ptr2;
+            return destEnd;
         }
         internal static unsafe void SwapIteratorLinks(DoubleVector* _Left, DoubleVector* _Right)
         {
@@ -32,12 +32,12 @@ using std;
             int _Size;
             _Size = unchecked((int)(_Last - _First));
             _Size *= 8;
-            double* _Dest2 = unchecked((double*)(_Size + ((int)_Dest)));
+            double* destEnd = unchecked((double*)(_Size + ((int)_Dest)));
             if (0 < _Size)
             {
                 memmove_s(_Dest, (uint)_Size, _First, (uint)_Size);
             }
-            return _Dest2;
+            return destEnd;
         }
         [return: MarshalAs(UnmanagedType.U1)]
         internal static unsafe bool AlwaysEqual(ComparableHandle* _Left, ComparableHandle* _Right)
@@ -204,7 +204,7 @@ using std;
         internal static unsafe uint GetListSize(ListContainer* _List)
         {
             // The element count is the word at offset 28.
-            return (((uint)(*(int*)(((int)_List) + 28))));
+            return (uint)*(int*)(((int)_List) + 28);
         }
         internal static unsafe ListNodeStorage._Node** GetListHead(ListContainer* _List)
         {
@@ -256,7 +256,7 @@ using std;
         }
         internal static unsafe uint GetMapSize(MapContainer* _List)
         {
-            return (unchecked((uint)(*(int*)(((int)_List) + 28))));
+            return (uint)*(int*)(((int)_List) + 28);
         }
         internal static unsafe MapNodeStorage._Node** GetMapHead(MapContainer* _List)
         {
@@ -298,7 +298,7 @@ using std;
             ListNodeStorage._Node* _Pnode = _Rootnode;
             // A node whose byte at offset 65 is nonzero ends the walk. Nothing is freed for it, so
             // a call on such a node does nothing.
-            if ((int)(*(sbyte*)(unchecked(((int)_Rootnode) + 65))) == 0)
+            if (*(sbyte*)(((int)_Rootnode) + 65) == 0)
             {
                 do
                 {
@@ -311,7 +311,7 @@ using std;
                     DestroyListValue(unchecked((ListValueStorage*)(((int)_Rootnode) + 12)));
                     delete(_Rootnode);
                     _Rootnode = _Pnode;
-                } while ((int)(*(sbyte*)(((int)_Pnode) + 65)) == 0);
+                } while (*(sbyte*)(((int)_Pnode) + 65) == 0);
             }
         }
         internal static unsafe ListNodeStorage* ConstructListHead(ListNodeStorage* __result, KeyComparer* _Parg, ListAllocator* _Al)
@@ -367,7 +367,7 @@ using std;
         internal static unsafe void DestroyMapTree(MapContainer* _This, MapNodeStorage._Node* _Rootnode)
         {
             MapNodeStorage._Node* _Pnode = _Rootnode;
-            if ((int)(*(sbyte*)(unchecked(((int)_Rootnode) + 45))) == 0)
+            if (*(sbyte*)(((int)_Rootnode) + 45) == 0)
             {
                 do
                 {
@@ -375,11 +375,10 @@ using std;
                     // are released through DestroyString.
                     DestroyMapTree(_This, *(MapNodeStorage._Node**)(unchecked(((int)_Rootnode) + 8)));
                     _Pnode = *(MapNodeStorage._Node**)_Rootnode;
-                    MapValueStorage* _Right = unchecked((MapValueStorage*)(((int)_Rootnode) + 12));
-                    DestroyString((ScratchBuffer*)_Right);
+                    DestroyString((ScratchBuffer*)(((int)_Rootnode) + 12));
                     delete(_Rootnode);
                     _Rootnode = _Pnode;
-                } while ((int)(*(sbyte*)(((int)_Pnode) + 45)) == 0);
+                } while (*(sbyte*)(((int)_Pnode) + 45) == 0);
             }
         }
         internal static unsafe MapNodeStorage* ConstructMapHead(MapNodeStorage* __result, KeyComparer* _Parg, MapAllocator* _Al)
@@ -549,8 +548,7 @@ using std;
         }
         internal static unsafe void DestroyMapNodeStorage(MapNodeAllocator* _Alloc, MapNodeStorage._Node* _Ptr)
         {
-            MapValueStorage* _Right = unchecked((MapValueStorage*)(((int)_Ptr) + 12));
-            DestroyString((ScratchBuffer*)_Right);
+            DestroyString((ScratchBuffer*)(((int)_Ptr) + 12));
         }
 
         internal static unsafe ListContainer.const_iterator* InitConstListIterator(ListContainer.const_iterator* __result, ListNodeStorage._Node* _Pnode, ListContainer* _Plist)
@@ -605,7 +603,7 @@ using std;
         }
         internal static unsafe ZeroedRi* ZeroInitRi(ZeroedRi* __result)
         {
-            *(int*)((int)(__result)) = 0;
+            *(int*)__result = 0;
             return __result;
         }
 
@@ -686,7 +684,7 @@ using std;
             *(int*)__result = 0;
             // The begin pointer must not lie past the end pointer; the unsigned comparison is
             // reported through _invalid_parameter_noinfo.
-            if (!((uint)_First <= (uint)(*(int*)(((int)_Vec) + 16))))
+            if ((uint)_First > (uint)*(int*)(((int)_Vec) + 16))
             {
                 _invalid_parameter_noinfo();
             }
@@ -698,7 +696,7 @@ using std;
         {
             float* _Last = (float*)(*(int*)(unchecked(((int)_Vec) + 16)));
             *(int*)__result = 0;
-            if (!((uint)(*(int*)(unchecked(((int)_Vec) + 12))) <= (uint)_Last))
+            if ((uint)*(int*)(((int)_Vec) + 12) > (uint)_Last)
             {
                 _invalid_parameter_noinfo();
             }
@@ -712,7 +710,7 @@ using std;
         /// </summary>
         internal static unsafe uint GetVectorSize(FloatVector* _This)
         {
-            return ((uint)(unchecked(((int)(((*(int*)(unchecked(((int)_This) + 16)))) - (*(int*)(unchecked(((int)_This) + 12))))) >> 2)));
+            return (uint)((*(int*)(((int)_This) + 16) - *(int*)(((int)_This) + 12)) >> 2);
         }
 
         internal static unsafe ListLinkAllocator* ListLinkAllocatorFrom(ListLinkAllocator* _This, ListAllocator* __unnamed000)
@@ -766,8 +764,7 @@ using std;
 
         internal static unsafe void DestroyMapNodeValue(MapNodeStorage._Node* _Ptr)
         {
-            MapValueStorage* _Right = unchecked((MapValueStorage*)(((int)_Ptr) + 12));
-            DestroyString((ScratchBuffer*)_Right);
+            DestroyString((ScratchBuffer*)(((int)_Ptr) + 12));
         }
 
         internal static unsafe AllocatorAdapter* AdapterFromListAllocator(AllocatorAdapter* _this, ListAllocator* __unnamed000)
@@ -796,8 +793,7 @@ using std;
 
         internal static unsafe void* FreeMapNodeValue(MapNodeStorage._Node* _This, uint _Flags)
         {
-            MapValueStorage* _Right = unchecked((MapValueStorage*)(((int)_This) + 12));
-            DestroyString((ScratchBuffer*)_Right);
+            DestroyString((ScratchBuffer*)(((int)_This) + 12));
             if (0U < (_Flags & 1))
             {
                 delete(_This);
@@ -812,8 +808,7 @@ using std;
 
         internal static unsafe void DestroyMapNodeValueB(MapNodeStorage._Node* _This)
         {
-            MapValueStorage* _Right = unchecked((MapValueStorage*)(((int)_This) + 12));
-            DestroyString((ScratchBuffer*)_Right);
+            DestroyString((ScratchBuffer*)(((int)_This) + 12));
         }
 
         internal static unsafe float* GetVectorIterPointer(VectorIterator* _It)
@@ -826,8 +821,7 @@ using std;
         /// </summary>
         internal static unsafe std._Scalar_ptr_iterator_tag GetScalarIteratorTag(VectorIterator* _First, float** __unnamed001)
         {
-            std._Scalar_ptr_iterator_tag __result = default(std._Scalar_ptr_iterator_tag);
-            return (__result);
+            return default(std._Scalar_ptr_iterator_tag);
         }
 
         /// <summary>
@@ -838,13 +832,13 @@ using std;
             int _Size;
             _Size = unchecked((int)(_Last - _First));
             _Size *= 4;
-            float* _Dest2 = unchecked((float*)(_Size + ((int)_Dest)));
+            float* destEnd = unchecked((float*)(_Size + ((int)_Dest)));
 
             if (0U < (uint)_Size)
             {
                 memmove_s(_Dest, (uint)_Size, _First, (uint)_Size);
             }
-            return _Dest2;
+            return destEnd;
         }
 
         internal static unsafe float* GetVectorIterPointerB(VectorIterator* _It, std._Different_checked_iterator_base_type_tag __unnamed001)
@@ -864,7 +858,7 @@ using std;
         /// </summary>
         internal static unsafe int CountTokens(StringTokenizer* tokenizer)
         {
-            if (GetStringLength((ScratchBuffer*)tokenizer) > (uint)(0))
+            if (GetStringLength((ScratchBuffer*)tokenizer) > 0u)
             {
                 int howtoken = 0;
                 // The delimiter string lives at offset 28 inside the tokenizer, and the text being
@@ -876,10 +870,9 @@ using std;
                     do
                     {
                         howtoken++;
-                        uint widthofdelim = GetStringLength((ScratchBuffer*)(unchecked(((int)tokenizer) + 28)));
                         // The search resumes just past the delimiter, so a match is never counted
                         // twice.
-                        start = unchecked(widthofdelim + start);
+                        start += GetStringLength((ScratchBuffer*)(((int)tokenizer) + 28));
                         start = FindInString((ScratchBuffer*)tokenizer, (ScratchBuffer*)(unchecked(((int)tokenizer) + 28)), start);
                     } while (unchecked((int)start) != *(int*)NposPointer);
                 }
@@ -887,14 +880,14 @@ using std;
             }
             else
             {
-                return (0);
+                return 0;
             }
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         internal static unsafe bool HasTokens(StringTokenizer* tokenizer)
         {
-            return (GetStringLength((ScratchBuffer*)tokenizer) != (uint)(0));
+            return GetStringLength((ScratchBuffer*)tokenizer) != 0u;
         }
 
         /// <summary>
@@ -948,7 +941,7 @@ using std;
             // the pixels. biSize is the header's first field and biClrUsed sits at offset 32.
             // Example: a 40-byte header with 256 entries puts the pixels 40 + 1024 = 1064 bytes
             // in; with 0 entries they start 40 bytes in.
-            tagBITMAPINFOHEADER* dataptr = (tagBITMAPINFOHEADER*)(((int)bminfoptr) + (*(int*)(((int)bminfoptr) + 32) * 4 + *(int*)bminfoptr));
+            tagBITMAPINFOHEADER* dataptr = (tagBITMAPINFOHEADER*)((int)bminfoptr + (*(int*)(((int)bminfoptr) + 32) * 4 + *(int*)bminfoptr));
             *(int*)(((int)_this) + 288) = (int)dataptr;
 
             // The source rectangle is the full frame, with width from offset 280 and height from
@@ -1066,18 +1059,18 @@ using std;
                 double local_m_z = m_z;
 
                 // calculate coefficients
-                xx = (double)m_x * local_m_x;
-                xy = (double)m_x * local_m_y;
-                xz = (double)m_x * local_m_z;
+                xx = m_x * local_m_x;
+                xy = m_x * local_m_y;
+                xz = m_x * local_m_z;
 
-                yy = (double)m_y * local_m_y;
-                yz = (double)m_y * local_m_z;
+                yy = m_y * local_m_y;
+                yz = m_y * local_m_z;
 
-                zz = (double)m_z * local_m_z;
+                zz = m_z * local_m_z;
 
-                wx = (double)m_w * local_m_x;
-                wy = (double)m_w * local_m_y;
-                wz = (double)m_w * local_m_z;
+                wx = m_w * local_m_x;
+                wy = m_w * local_m_y;
+                wz = m_w * local_m_z;
 
                 // Example: x = y = 0, z = w = 0.7071 (90 degrees about z) gives [0] = 0, [1] = 1,
                 // [4] = -1, [5] = 0, [10] = 1, which turns the x axis into the y axis. The
@@ -1112,7 +1105,7 @@ using std;
         /// </summary>
         internal static unsafe float Atan2Degrees(float* z, float* x)
         {
-            return (float)((float)Math.Atan2((double)(*z), (double)(*x)) * 57.295780181884766);
+            return (float)((float)Math.Atan2(*z, *x) * 57.295780181884766);
         }
 
         /// <summary>
@@ -1120,7 +1113,7 @@ using std;
         /// </summary>
         internal static unsafe float AcosDegrees(float* a)
         {
-            return (float)(((float)Math.Acos(*a)) * 57.295780181884766);
+            return (float)((float)Math.Acos(*a) * 57.295780181884766);
         }
 
         /// <summary>
@@ -1133,7 +1126,7 @@ using std;
 
         internal static unsafe float AsinDegrees(float* a)
         {
-            return (float)(((float)Math.Asin(*a)) * 57.295780181884766);
+            return (float)((float)Math.Asin(*a) * 57.295780181884766);
         }
 
         internal static unsafe float SinDegrees(float* a)
@@ -1143,7 +1136,7 @@ using std;
 
         internal static unsafe float AtanDegrees(float* a)
         {
-            return (float)(((float)Math.Atan((double)(*a))) * 57.295780181884766);
+            return (float)((float)Math.Atan(*a) * 57.295780181884766);
         }
 
         internal static unsafe float TanDegrees(float* a)
@@ -1173,22 +1166,22 @@ using std;
             {
                 // Negative input rounds its magnitude half up: -2.5 gives -3, -2.4 gives -2.
                 int x = unchecked((int)(-*v));
-                if (-*v - ((float)(x)) >= 0.500f)
+                if (-*v - x >= 0.500f)
                 {
-                    return (unchecked(-1 - x));
+                    return -1 - x;
                 }
-                return (unchecked(-x));
+                return -x;
             }
             else
             {
                 // Positive input rounds half up. Example: 2.5 truncates to 2 with a remainder of
                 // 0.5, giving 3; 2.4 gives 2.
                 int x = unchecked((int)(*v));
-                if (*v - ((float)(x)) >= 0.500f)
+                if (*v - x >= 0.500f)
                 {
-                    return (unchecked(x + 1));
+                    return x + 1;
                 }
-                return (unchecked(x));
+                return x;
             }
         }
 
@@ -1197,22 +1190,22 @@ using std;
         /// </summary>
         internal static float powf(float _X, float _Y)
         {
-            return ((float)(Math.Pow(_X, _Y)));
+            return (float)Math.Pow(_X, _Y);
         }
         internal static float pow(float _X, float _Y)
         {
-            return ((float)(Math.Pow(_X, _Y)));
+            return (float)Math.Pow(_X, _Y);
         }
         internal static float tanf(float _X)
         {
-            return ((float)(Math.Tan(_X)));
+            return (float)Math.Tan(_X);
         }
         internal static float tan(float _X)
         {
-            return ((float)(Math.Tan(_X)));
+            return (float)Math.Tan(_X);
         }
         internal static float atanf(float _X)
         {
-            return ((float)(Math.Atan(_X)));
+            return (float)Math.Atan(_X);
         }
     }

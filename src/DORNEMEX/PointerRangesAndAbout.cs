@@ -9,17 +9,17 @@ using std;
 
 internal partial class Module1 {
     internal static unsafe RecordVector* MoveConstructRange(RecordVector* _First, RecordVector* _Last, RecordVector* _Dest) {
-        RecordVector* ptr = _First;
+        RecordVector* source = _First;
         // The end of the destination is computed before the loop, so the result is one past the
         // last constructed slot. For example, 3 records give _Dest + 3.
-        RecordVector* ptr2 = _Dest + (_Last - _First);
-        while (ptr != _Last) {
+        RecordVector* destEnd = _Dest + (_Last - _First);
+        while (source != _Last) {
             // Each destination slot sits at the same offset as its source. AssignRecordVector builds the record
-            // there from *ptr.
-            AssignRecordVector(_Dest + (ptr - _First), ptr);
-            ptr++;
+            // there from *source.
+            AssignRecordVector(_Dest + (source - _First), source);
+            source++;
         }
-        return ptr2;
+        return destEnd;
     }
 
     /// <summary>
@@ -30,7 +30,7 @@ internal partial class Module1 {
         while (_Count > 0) {
             _Count--;
             *((ELNBackboneRenderingModel***)_First) = *((ELNBackboneRenderingModel***)_Val);
-            _First = (ELNBackboneRenderingModel**)&(_First[1]);
+            _First++;
         }
     }
 
@@ -38,7 +38,7 @@ internal partial class Module1 {
         while (_Count > 0) {
             _Count--;
             *((Vector3d***)_First) = *((Vector3d***)_Val);
-            _First = (Vector3d**)&(_First[1]);
+            _First++;
         }
     }
 
@@ -52,15 +52,15 @@ internal partial class Module1 {
     internal static unsafe ELNBackboneRenderingModel** MoveModelPointers(std.ModelPointerVector* vector, ELNBackboneRenderingModel** _First, ELNBackboneRenderingModel** _Last, ELNBackboneRenderingModel** _Ptr) {
         // The byte count is the element count times 4, the pointer size in a 32-bit process. For
         // example, 5 pointers move 20 bytes.
-        uint num = (uint)((int)(_Last - _First));
-        uint num2 = num * 4;
+        uint count = (uint)(_Last - _First);
+        uint byteCount = count * 4;
         // An empty range skips the call. memmove_s copies correctly even when the source and
         // destination overlap.
-        if (num > 0) {
-            memmove_s((void*)_Ptr, num2, (void*)_First, num2);
+        if (count > 0) {
+            memmove_s((void*)_Ptr, byteCount, (void*)_First, byteCount);
         }
         // Returns one past the last written slot, so callers can keep appending.
-        return _Ptr + num;
+        return _Ptr + count;
     }
 
     /// <summary>
@@ -70,7 +70,7 @@ internal partial class Module1 {
         ELNBackboneRenderingModel** modelPtr = _First;
         while (modelPtr != _Last) {
             *((ELNBackboneRenderingModel***)modelPtr) = *((ELNBackboneRenderingModel***)_Val);
-            modelPtr = (ELNBackboneRenderingModel**)&(modelPtr[1]);
+            modelPtr++;
         }
     }
 
@@ -79,11 +79,11 @@ internal partial class Module1 {
     /// with _Dest at slot 10 land in slots 7 to 9.
     /// </summary>
     internal static unsafe ELNBackboneRenderingModel** MoveModelPointersBackward(ELNBackboneRenderingModel** _First, ELNBackboneRenderingModel** _Last, ELNBackboneRenderingModel** _Dest) {
-        int num = (int)(_Last - _First);
-        uint num2 = (uint)(num * 4);
-        ELNBackboneRenderingModel** dest = _Dest - num;
-        if (num > 0) {
-            memmove_s((void*)dest, num2, (void*)_First, num2);
+        int count = (int)(_Last - _First);
+        uint byteCount = (uint)(count * 4);
+        ELNBackboneRenderingModel** dest = _Dest - count;
+        if (count > 0) {
+            memmove_s((void*)dest, byteCount, (void*)_First, byteCount);
         }
         // Returns the start of the moved block, which is the new first element.
         return dest;
@@ -107,19 +107,19 @@ internal partial class Module1 {
     /// past the copy.
     /// </summary>
     internal static unsafe Vector3d** MoveVectorPointers(std.Vector3dPointerVector* vector, Vector3d** _First, Vector3d** _Last, Vector3d** _Ptr) {
-        uint num = (uint)((int)(_Last - _First));
-        uint num2 = num * 4;
-        if (num > 0) {
-            memmove_s((void*)_Ptr, num2, (void*)_First, num2);
+        uint count = (uint)(_Last - _First);
+        uint byteCount = count * 4;
+        if (count > 0) {
+            memmove_s((void*)_Ptr, byteCount, (void*)_First, byteCount);
         }
-        return _Ptr + num;
+        return _Ptr + count;
     }
 
     internal static unsafe void FillVectorRange(Vector3d** _First, Vector3d** _Last, Vector3d** _Val) {
         Vector3d** vectorPtr = _First;
         while (vectorPtr != _Last) {
             *((Vector3d***)vectorPtr) = *((Vector3d***)_Val);
-            vectorPtr = (Vector3d**)&(vectorPtr[1]);
+            vectorPtr++;
         }
     }
 
@@ -128,11 +128,11 @@ internal partial class Module1 {
     /// start.
     /// </summary>
     internal static unsafe Vector3d** MoveVectorPointersBackward(Vector3d** _First, Vector3d** _Last, Vector3d** _Dest) {
-        int num = (int)(_Last - _First);
-        uint num2 = (uint)(num * 4);
-        Vector3d** dest = _Dest - num;
-        if (num > 0) {
-            memmove_s((void*)dest, num2, (void*)_First, num2);
+        int count = (int)(_Last - _First);
+        uint byteCount = (uint)(count * 4);
+        Vector3d** dest = _Dest - count;
+        if (count > 0) {
+            memmove_s((void*)dest, byteCount, (void*)_First, byteCount);
         }
         return dest;
     }
@@ -184,13 +184,13 @@ internal partial class Module1 {
     /// otherwise unused.
     /// </summary>
     internal static unsafe RecordVector* MoveConstructRangeChecked(RecordVector* _First, RecordVector* _Last, RecordVector* _Dest, std.random_access_iterator_tag iteratorCategory, std._Nonscalar_ptr_iterator_tag pointerTag, std._Range_checked_iterator_tag checkedTag) {
-        RecordVector* ptr = _First;
-        RecordVector* ptr2 = _Dest + (_Last - _First);
-        while (ptr != _Last) {
-            AssignRecordVector(_Dest + (ptr - _First), ptr);
-            ptr++;
+        RecordVector* source = _First;
+        RecordVector* destEnd = _Dest + (_Last - _First);
+        while (source != _Last) {
+            AssignRecordVector(_Dest + (source - _First), source);
+            source++;
         }
-        return ptr2;
+        return destEnd;
     }
 
     /// <summary>
@@ -204,7 +204,7 @@ internal partial class Module1 {
         while (_Count > 0) {
             _Count--;
             *((ELNBackboneRenderingModel***)_First) = *((ELNBackboneRenderingModel***)_Val);
-            _First = (ELNBackboneRenderingModel**)&(_First[1]);
+            _First++;
         }
     }
 
@@ -216,7 +216,7 @@ internal partial class Module1 {
         while (_Count > 0) {
             _Count--;
             *((Vector3d***)_First) = *((Vector3d***)_Val);
-            _First = (Vector3d**)&(_First[1]);
+            _First++;
         }
     }
 
@@ -231,12 +231,12 @@ internal partial class Module1 {
     /// count.
     /// </summary>
     internal static unsafe ELNBackboneRenderingModel** MoveModelPointersCopy(ELNBackboneRenderingModel** _First, ELNBackboneRenderingModel** _Last, ELNBackboneRenderingModel** _Dest, std.ModelPointerAllocator* _Al) {
-        uint num = (uint)((int)(_Last - _First));
-        uint num2 = num * 4;
-        if (num > 0) {
-            memmove_s((void*)_Dest, num2, (void*)_First, num2);
+        uint count = (uint)(_Last - _First);
+        uint byteCount = count * 4;
+        if (count > 0) {
+            memmove_s((void*)_Dest, byteCount, (void*)_First, byteCount);
         }
-        return _Dest + num;
+        return _Dest + count;
     }
 
     /// <summary>
@@ -249,7 +249,7 @@ internal partial class Module1 {
     internal static unsafe void FillModelRangeIter(ELNBackboneRenderingModel** _First, ELNBackboneRenderingModel** _Last, ELNBackboneRenderingModel** _Val) {
         while (_First != _Last) {
             *((ELNBackboneRenderingModel***)_First) = *((ELNBackboneRenderingModel***)_Val);
-            _First = (ELNBackboneRenderingModel**)&(_First[1]);
+            _First++;
         }
     }
 
@@ -268,11 +268,11 @@ internal partial class Module1 {
     /// Backward block move ending at _Dest. The tag parameters only drive overload selection.
     /// </summary>
     internal static unsafe ELNBackboneRenderingModel** MoveModelPointersBackwardChecked(ELNBackboneRenderingModel** _First, ELNBackboneRenderingModel** _Last, ELNBackboneRenderingModel** _Dest, std.random_access_iterator_tag _First_dest_cat, std._Undefined_move_tag moveTag, std._Range_checked_iterator_tag checkedTag) {
-        int num = (int)(_Last - _First);
-        uint num2 = (uint)(num * 4);
-        ELNBackboneRenderingModel** dest = _Dest - num;
-        if (num > 0) {
-            memmove_s((void*)dest, num2, (void*)_First, num2);
+        int count = (int)(_Last - _First);
+        uint byteCount = (uint)(count * 4);
+        ELNBackboneRenderingModel** dest = _Dest - count;
+        if (count > 0) {
+            memmove_s((void*)dest, byteCount, (void*)_First, byteCount);
         }
         return dest;
     }
@@ -284,12 +284,12 @@ internal partial class Module1 {
     /// Forward copy of vector pointers. The result is one past the last written slot.
     /// </summary>
     internal static unsafe Vector3d** MoveVectorPointersCopy(Vector3d** _First, Vector3d** _Last, Vector3d** _Dest, std.Vector3dPointerAllocator* _Al) {
-        uint num = (uint)((int)(_Last - _First));
-        uint num2 = num * 4;
-        if (num > 0) {
-            memmove_s((void*)_Dest, num2, (void*)_First, num2);
+        uint count = (uint)(_Last - _First);
+        uint byteCount = count * 4;
+        if (count > 0) {
+            memmove_s((void*)_Dest, byteCount, (void*)_First, byteCount);
         }
-        return _Dest + num;
+        return _Dest + count;
     }
 
     internal static unsafe Vector3d** UnwrapVectorIterator(Vector3d*** _It) {
@@ -299,7 +299,7 @@ internal partial class Module1 {
     internal static unsafe void FillVectorRangeIter(Vector3d** _First, Vector3d** _Last, Vector3d** _Val) {
         while (_First != _Last) {
             *((Vector3d***)_First) = *((Vector3d***)_Val);
-            _First = (Vector3d**)&(_First[1]);
+            _First++;
         }
     }
 
@@ -315,11 +315,11 @@ internal partial class Module1 {
     /// Backward move for vector pointers, with the tag parameters ignored.
     /// </summary>
     internal static unsafe Vector3d** MoveVectorPointersBackwardChecked(Vector3d** _First, Vector3d** _Last, Vector3d** _Dest, std.random_access_iterator_tag _First_dest_cat, std._Undefined_move_tag moveTag, std._Range_checked_iterator_tag checkedTag) {
-        int num = (int)(_Last - _First);
-        uint num2 = (uint)(num * 4);
-        Vector3d** dest = _Dest - num;
-        if (num > 0) {
-            memmove_s((void*)dest, num2, (void*)_First, num2);
+        int count = (int)(_Last - _First);
+        uint byteCount = (uint)(count * 4);
+        Vector3d** dest = _Dest - count;
+        if (count > 0) {
+            memmove_s((void*)dest, byteCount, (void*)_First, byteCount);
         }
         return dest;
     }
@@ -364,7 +364,7 @@ internal partial class Module1 {
         while (_Count > 0) {
             _Count--;
             *((ELNBackboneRenderingModel***)_First) = *((ELNBackboneRenderingModel***)_Val);
-            _First = (ELNBackboneRenderingModel**)&(_First[1]);
+            _First++;
         }
     }
 
@@ -372,7 +372,7 @@ internal partial class Module1 {
         while (_Count > 0) {
             _Count--;
             *((Vector3d***)_First) = *((Vector3d***)_Val);
-            _First = (Vector3d**)&(_First[1]);
+            _First++;
         }
     }
 
@@ -380,12 +380,12 @@ internal partial class Module1 {
     /// Forward memmove_s copy. An empty range skips the call and returns _Dest.
     /// </summary>
     internal static unsafe ELNBackboneRenderingModel** MoveModelPointersUndefinedChecked(ELNBackboneRenderingModel** _First, ELNBackboneRenderingModel** _Last, ELNBackboneRenderingModel** _Dest, std.ModelPointerAllocator* _Al, std._Undefined_move_tag moveTag, std._Range_checked_iterator_tag checkedTag) {
-        uint num = (uint)((int)(_Last - _First));
-        uint num2 = num * 4;
-        if (num > 0) {
-            memmove_s((void*)_Dest, num2, (void*)_First, num2);
+        uint count = (uint)(_Last - _First);
+        uint byteCount = count * 4;
+        if (count > 0) {
+            memmove_s((void*)_Dest, byteCount, (void*)_First, byteCount);
         }
-        return _Dest + num;
+        return _Dest + count;
     }
 
     /// <summary>
@@ -399,22 +399,22 @@ internal partial class Module1 {
     /// Same backward move. The result is the block start, _Dest minus the count.
     /// </summary>
     internal static unsafe ELNBackboneRenderingModel** MoveModelPointersBackwardScalar(ELNBackboneRenderingModel** _First, ELNBackboneRenderingModel** _Last, ELNBackboneRenderingModel** _Dest, std.random_access_iterator_tag iteratorCategory, std._Scalar_ptr_iterator_tag pointerTag, std._Range_checked_iterator_tag checkedTag) {
-        int num = (int)(_Last - _First);
-        uint num2 = (uint)(num * 4);
-        ELNBackboneRenderingModel** dest = _Dest - num;
-        if (num > 0) {
-            memmove_s((void*)dest, num2, (void*)_First, num2);
+        int count = (int)(_Last - _First);
+        uint byteCount = (uint)(count * 4);
+        ELNBackboneRenderingModel** dest = _Dest - count;
+        if (count > 0) {
+            memmove_s((void*)dest, byteCount, (void*)_First, byteCount);
         }
         return dest;
     }
 
     internal static unsafe Vector3d** MoveVectorPointersUndefinedChecked(Vector3d** _First, Vector3d** _Last, Vector3d** _Dest, std.Vector3dPointerAllocator* _Al, std._Undefined_move_tag moveTag, std._Range_checked_iterator_tag checkedTag) {
-        uint num = (uint)((int)(_Last - _First));
-        uint num2 = num * 4;
-        if (num > 0) {
-            memmove_s((void*)_Dest, num2, (void*)_First, num2);
+        uint count = (uint)(_Last - _First);
+        uint byteCount = count * 4;
+        if (count > 0) {
+            memmove_s((void*)_Dest, byteCount, (void*)_First, byteCount);
         }
-        return _Dest + num;
+        return _Dest + count;
     }
 
     internal static unsafe Vector3d** UnwrapVectorIteratorChecked(Vector3d*** _It, std._Unchanged_checked_iterator_base_type_tag baseTag) {
@@ -422,11 +422,11 @@ internal partial class Module1 {
     }
 
     internal static unsafe Vector3d** MoveVectorPointersBackwardScalar(Vector3d** _First, Vector3d** _Last, Vector3d** _Dest, std.random_access_iterator_tag iteratorCategory, std._Scalar_ptr_iterator_tag pointerTag, std._Range_checked_iterator_tag checkedTag) {
-        int num = (int)(_Last - _First);
-        uint num2 = (uint)(num * 4);
-        Vector3d** dest = _Dest - num;
-        if (num > 0) {
-            memmove_s((void*)dest, num2, (void*)_First, num2);
+        int count = (int)(_Last - _First);
+        uint byteCount = (uint)(count * 4);
+        Vector3d** dest = _Dest - count;
+        if (count > 0) {
+            memmove_s((void*)dest, byteCount, (void*)_First, byteCount);
         }
         return dest;
     }
@@ -461,7 +461,7 @@ internal partial class Module1 {
         while (_Count > 0) {
             _Count--;
             *((ELNBackboneRenderingModel***)_First) = *((ELNBackboneRenderingModel***)_Val);
-            _First = (ELNBackboneRenderingModel**)&(_First[1]);
+            _First++;
         }
     }
 
@@ -473,26 +473,26 @@ internal partial class Module1 {
         while (_Count > 0) {
             _Count--;
             *((Vector3d***)_First) = *((Vector3d***)_Val);
-            _First = (Vector3d**)&(_First[1]);
+            _First++;
         }
     }
 
     internal static unsafe ELNBackboneRenderingModel** MoveModelPointersCopyUnchecked(ELNBackboneRenderingModel** _First, ELNBackboneRenderingModel** _Last, ELNBackboneRenderingModel** _Dest, std.ModelPointerAllocator* _Al) {
-        uint num = (uint)((int)(_Last - _First));
-        uint num2 = num * 4;
-        if (num > 0) {
-            memmove_s((void*)_Dest, num2, (void*)_First, num2);
+        uint count = (uint)(_Last - _First);
+        uint byteCount = count * 4;
+        if (count > 0) {
+            memmove_s((void*)_Dest, byteCount, (void*)_First, byteCount);
         }
-        return _Dest + num;
+        return _Dest + count;
     }
 
     internal static unsafe Vector3d** MoveVectorPointersCopyUnchecked(Vector3d** _First, Vector3d** _Last, Vector3d** _Dest, std.Vector3dPointerAllocator* _Al) {
-        uint num = (uint)((int)(_Last - _First));
-        uint num2 = num * 4;
-        if (num > 0) {
-            memmove_s((void*)_Dest, num2, (void*)_First, num2);
+        uint count = (uint)(_Last - _First);
+        uint byteCount = count * 4;
+        if (count > 0) {
+            memmove_s((void*)_Dest, byteCount, (void*)_First, byteCount);
         }
-        return _Dest + num;
+        return _Dest + count;
     }
 
     /// <summary>
@@ -502,7 +502,7 @@ internal partial class Module1 {
         while (0 < _Count) {
             *((ELNBackboneRenderingModel***)_First) = *((ELNBackboneRenderingModel***)_Val);
             _Count--;
-            _First = (ELNBackboneRenderingModel**)&(_First[1]);
+            _First++;
         }
     }
 
@@ -510,7 +510,7 @@ internal partial class Module1 {
         while (0 < _Count) {
             *((Vector3d***)_First) = *((Vector3d***)_Val);
             _Count--;
-            _First = (Vector3d**)&(_First[1]);
+            _First++;
         }
     }
 
@@ -518,21 +518,21 @@ internal partial class Module1 {
     /// The scalar-tagged variant does the same 4-byte-per-pointer forward move.
     /// </summary>
     internal static unsafe ELNBackboneRenderingModel** MoveModelPointersScalarChecked(ELNBackboneRenderingModel** _First, ELNBackboneRenderingModel** _Last, ELNBackboneRenderingModel** _Dest, std.ModelPointerAllocator* allocator, std._Scalar_ptr_iterator_tag pointerTag, std._Range_checked_iterator_tag checkedTag) {
-        uint num = (uint)((int)(_Last - _First));
-        uint num2 = num * 4;
-        if (num > 0) {
-            memmove_s((void*)_Dest, num2, (void*)_First, num2);
+        uint count = (uint)(_Last - _First);
+        uint byteCount = count * 4;
+        if (count > 0) {
+            memmove_s((void*)_Dest, byteCount, (void*)_First, byteCount);
         }
-        return _Dest + num;
+        return _Dest + count;
     }
 
     internal static unsafe Vector3d** MoveVectorPointersScalarChecked(Vector3d** _First, Vector3d** _Last, Vector3d** _Dest, std.Vector3dPointerAllocator* allocator, std._Scalar_ptr_iterator_tag pointerTag, std._Range_checked_iterator_tag checkedTag) {
-        uint num = (uint)((int)(_Last - _First));
-        uint num2 = num * 4;
-        if (num > 0) {
-            memmove_s((void*)_Dest, num2, (void*)_First, num2);
+        uint count = (uint)(_Last - _First);
+        uint byteCount = count * 4;
+        if (count > 0) {
+            memmove_s((void*)_Dest, byteCount, (void*)_First, byteCount);
         }
-        return _Dest + num;
+        return _Dest + count;
     }
 }
 
@@ -635,12 +635,12 @@ namespace DORNEMEX {
         /// propagates.
         /// </summary>
         public About() {
-            bool flag = false;
+            bool initialized = false;
             try {
                 this.InitializeComponent();
-                flag = true;
+                initialized = true;
             } finally {
-                if (!flag) {
+                if (!initialized) {
                     base.Dispose(true);
                 }
             }
