@@ -27,7 +27,7 @@ internal partial class Module1
 				// 12.
 				if ((uint)rightCount <= (uint)size)
 				{
-					Module1.CopyPoints((Vector3d*)rightFirst, (Vector3d*)rightLast, (Vector3d*)first);
+					CopyPoints((Vector3d*)rightFirst, (Vector3d*)rightLast, (Vector3d*)first);
 					*(int*)((byte*)vector + 16) = (*(int*)((byte*)_Right + 16) - *(int*)((byte*)_Right + 12)) / 12 * 12 + *(int*)((byte*)vector + 12);
 				}
 				else
@@ -52,8 +52,8 @@ internal partial class Module1
 						// This points at the first source element that has no existing element to
 						// overwrite.
 						Vector3d* sourceMiddle = (Vector3d*)(size * 12 + sourceFirst);
-						Module1.CopyPoints((Vector3d*)sourceFirst, sourceMiddle, (Vector3d*)first);
-						*(int*)((byte*)vector + 16) = (int)Module1.UninitializedCopyPoints(vector, sourceMiddle, (Vector3d*)(*(int*)((byte*)_Right + 16)), (Vector3d*)(*(int*)((byte*)vector + 16)));
+						CopyPoints((Vector3d*)sourceFirst, sourceMiddle, (Vector3d*)first);
+						*(int*)((byte*)vector + 16) = (int)UninitializedCopyPoints(vector, sourceMiddle, (Vector3d*)(*(int*)((byte*)_Right + 16)), (Vector3d*)(*(int*)((byte*)vector + 16)));
 					}
 					else
 					{
@@ -62,21 +62,21 @@ internal partial class Module1
 						// ReserveCapacity runs.
 						if (first != 0)
 						{
-							Module1.delete((void*)first);
+							delete((void*)first);
 						}
 						// The count is read again from _Right, because the old storage is already
 						// gone.
 						uint newCount = (uint)((*(int*)((byte*)_Right + 16) - *(int*)((byte*)_Right + 12)) / 12);
-						if (Module1.ReserveCapacity(vector, newCount))
+						if (ReserveCapacity(vector, newCount))
 						{
-							*(int*)((byte*)vector + 16) = (int)Module1.UninitializedCopyPoints(vector, (Vector3d*)(*(int*)((byte*)_Right + 12)), (Vector3d*)(*(int*)((byte*)_Right + 16)), (Vector3d*)(*(int*)((byte*)vector + 12)));
+							*(int*)((byte*)vector + 16) = (int)UninitializedCopyPoints(vector, (Vector3d*)(*(int*)((byte*)_Right + 12)), (Vector3d*)(*(int*)((byte*)_Right + 16)), (Vector3d*)(*(int*)((byte*)vector + 12)));
 						}
 					}
 				}
 			}
 			else
 			{
-				Module1.TidyPoints(vector);
+				TidyPoints(vector);
 			}
 		}
 		return vector;
@@ -94,7 +94,7 @@ internal partial class Module1
 		// iterator is filled in.
 		if ((uint)(*(int*)((byte*)lines + 12)) > (uint)last)
 		{
-			Module1._invalid_parameter_noinfo();
+			_invalid_parameter_noinfo();
 		}
 		*(int*)result = *(int*)lines;
 		*(int*)((byte*)result + 4) = (int)last;
@@ -114,7 +114,7 @@ internal partial class Module1
 		// _Pos must be below the element count. The end position is rejected here.
 		if (_Pos >= (uint)((*(int*)((byte*)coords + 16) - *(int*)((byte*)coords + 12)) / 48))
 		{
-			Module1._invalid_parameter_noinfo();
+			_invalid_parameter_noinfo();
 		}
 		// For example, _Pos 2 gives first plus 96 bytes.
 		return (FileHandle.CoordData*)((int)(_Pos * 48U) + *(int*)((byte*)coords + 12));
@@ -130,7 +130,7 @@ internal partial class Module1
 		uint container = (uint)(*(int*)left);
 		if (container == 0U || container != (uint)(*(int*)_Right))
 		{
-			Module1._invalid_parameter_noinfo();
+			_invalid_parameter_noinfo();
 		}
 		// Once the container check passes, equality depends only on the element pointer at offset
 		// 4.
@@ -143,7 +143,7 @@ internal partial class Module1
 		uint container = (uint)(*(int*)left);
 		if (container == 0U || container != (uint)(*(int*)_Right))
 		{
-			Module1._invalid_parameter_noinfo();
+			_invalid_parameter_noinfo();
 		}
 		return *(int*)((byte*)left + 4) != *(int*)((byte*)_Right + 4);
 	}
@@ -181,7 +181,7 @@ internal partial class Module1
 		uint container = (uint)(*(int*)left);
 		if (container == 0U || container != (uint)(*(int*)_Right))
 		{
-			Module1._invalid_parameter_noinfo();
+			_invalid_parameter_noinfo();
 		}
 		return *(int*)((byte*)left + 4) != *(int*)((byte*)_Right + 4);
 	}
@@ -200,7 +200,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static boost.tv* RefreshCacheState(boost.TokenIterator* cache)
 	{
-		*(bool*)((byte*)cache + 84) = Module1.FindNextToken((boost.CharSeparator*)cache, (std.StringIterator*)((byte*)cache + 68), *(std.StringIterator*)((byte*)cache + 76), (std.ScratchBuffer*)((byte*)cache + 88));
+		*(bool*)((byte*)cache + 84) = FindNextToken((boost.CharSeparator*)cache, (std.StringIterator*)((byte*)cache + 68), *(std.StringIterator*)((byte*)cache + 76), (std.ScratchBuffer*)((byte*)cache + 88));
 		return (boost.tv*)cache;
 	}
 
@@ -209,27 +209,27 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void FreeStorageA(std.uf* storage)
 	{
-		Module1.delete(*(void**)storage);
+		delete(*(void**)storage);
 	}
 
 	internal unsafe static void FreeTiContainer(std.TiContainer* storage)
 	{
-		Module1.delete(*(void**)storage);
+		delete(*(void**)storage);
 	}
 
 	internal unsafe static void FreeStorageC(std.uk* storage)
 	{
-		Module1.delete(*(void**)storage);
+		delete(*(void**)storage);
 	}
 
 	internal unsafe static void FreeStorageD(std.ul* storage)
 	{
-		Module1.delete(*(void**)storage);
+		delete(*(void**)storage);
 	}
 
 	internal unsafe static void FreeStorageE(std.um* storage)
 	{
-		Module1.delete(*(void**)storage);
+		delete(*(void**)storage);
 	}
 
 	/// <summary>
@@ -246,12 +246,12 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static std.ListContainer.iterator* FindMapIterator(std.ListContainer* list, std.ListContainer.iterator* result, std.ScratchBuffer* _Keyval)
 	{
-		std.ListNodeStorage._Node* node = Module1.LowerBoundListNode(list, _Keyval);
+		std.ListNodeStorage._Node* node = LowerBoundListNode(list, _Keyval);
 		*(int*)result = 0;
 		*(int*)((byte*)result + 4) = (int)node;
 		if (list == null)
 		{
-			Module1._invalid_parameter_noinfo();
+			_invalid_parameter_noinfo();
 		}
 		*(int*)result = *(int*)list;
 		return result;
@@ -274,12 +274,12 @@ internal partial class Module1
 
 	internal unsafe static std.MapContainer.iterator* FindSetIterator(std.MapContainer* map, std.MapContainer.iterator* result, std.ScratchBuffer* _Keyval)
 	{
-		std.MapNodeStorage._Node* node = Module1.LowerBoundMapNode(map, _Keyval);
+		std.MapNodeStorage._Node* node = LowerBoundMapNode(map, _Keyval);
 		*(int*)result = 0;
 		*(int*)((byte*)result + 4) = (int)node;
 		if (map == null)
 		{
-			Module1._invalid_parameter_noinfo();
+			_invalid_parameter_noinfo();
 		}
 		*(int*)result = *(int*)map;
 		return result;
@@ -361,7 +361,7 @@ internal partial class Module1
 		*(int*)result = 0;
 		if ((uint)(*(int*)((byte*)records + 12)) > (uint)last)
 		{
-			Module1._invalid_parameter_noinfo();
+			_invalid_parameter_noinfo();
 		}
 		*(int*)result = *(int*)records;
 		*(int*)((byte*)result + 4) = (int)last;
@@ -395,9 +395,9 @@ internal partial class Module1
 		// 4294967280, and one more record would wrap around.
 		if (35791394U < _Capacity)
 		{
-			Module1.ThrowRecordLengthError();
+			ThrowRecordLengthError();
 		}
-		ELNBackboneData* storage = Module1.AllocateRecordArray((std.RecordAllocator*)((byte*)records + 8), _Capacity);
+		ELNBackboneData* storage = AllocateRecordArray((std.RecordAllocator*)((byte*)records + 8), _Capacity);
 		*(int*)((byte*)records + 12) = (int)storage;
 		*(int*)((byte*)records + 16) = (int)storage;
 		*(int*)((byte*)records + 20) = (int)_Capacity * 120 + (int)storage;
@@ -410,9 +410,8 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static std.ln* AllocateAuxCont(std.ln* owner, std.RecordAllocator* _Al)
 	{
-		void* memory = Module1.@new(4U);
+		void* memory = @new(4U);
 		std._Aux_cont* auxCont;
-		std._Aux_cont* pending = (std._Aux_cont*)memory;
 		// Set only after construction completes. If construction throws, the finally block frees
 		// memory instead of leaking it.
 		bool constructed = false;
@@ -433,7 +432,7 @@ internal partial class Module1
 		{
 			if (!constructed)
 			{
-				Module1.delete((void*)pending, memory);
+				delete(memory, memory);
 			}
 		}
 		*(int*)owner = (int)auxCont;
@@ -474,7 +473,7 @@ internal partial class Module1
 		*(int*)result = 0;
 		if ((uint)first > (uint)(*(int*)((byte*)entries + 16)))
 		{
-			Module1._invalid_parameter_noinfo();
+			_invalid_parameter_noinfo();
 		}
 		*(int*)result = *(int*)entries;
 		*(int*)((byte*)result + 4) = (int)first;
@@ -490,7 +489,7 @@ internal partial class Module1
 		*(int*)result = 0;
 		if ((uint)(*(int*)((byte*)entries + 12)) > (uint)last)
 		{
-			Module1._invalid_parameter_noinfo();
+			_invalid_parameter_noinfo();
 		}
 		*(int*)result = *(int*)entries;
 		*(int*)((byte*)result + 4) = (int)last;
@@ -503,7 +502,7 @@ internal partial class Module1
 		*(int*)result = 0;
 		if ((uint)(*(int*)((byte*)entries + 12)) > (uint)last)
 		{
-			Module1._invalid_parameter_noinfo();
+			_invalid_parameter_noinfo();
 		}
 		*(int*)result = *(int*)entries;
 		*(int*)((byte*)result + 4) = (int)last;
@@ -532,9 +531,9 @@ internal partial class Module1
 		// returns the same value.
 		if (178956970U < _Capacity)
 		{
-			Module1.ThrowEntryLengthError();
+			ThrowEntryLengthError();
 		}
-		std.RecordVector* storage = Module1.AllocateEntryArray((std.EntryAllocator*)((byte*)entries + 8), _Capacity);
+		std.RecordVector* storage = AllocateEntryArray((std.EntryAllocator*)((byte*)entries + 8), _Capacity);
 		*(int*)((byte*)entries + 12) = (int)storage;
 		*(int*)((byte*)entries + 16) = (int)storage;
 		*(int*)((byte*)entries + 20) = (int)_Capacity * 24 + (int)storage;
@@ -543,9 +542,8 @@ internal partial class Module1
 
 	internal unsafe static std.js* AllocateEntryCont(std.js* owner, std.EntryAllocator* _Al)
 	{
-		void* memory = Module1.@new(4U);
+		void* memory = @new(4U);
 		std._Aux_cont* auxCont;
-		std._Aux_cont* pending = (std._Aux_cont*)memory;
 		bool constructed = false;
 		try
 		{
@@ -564,7 +562,7 @@ internal partial class Module1
 		{
 			if (!constructed)
 			{
-				Module1.delete((void*)pending, memory);
+				delete(memory, memory);
 			}
 		}
 		*(int*)owner = (int)auxCont;
@@ -602,7 +600,7 @@ internal partial class Module1
 		*(int*)result = 0;
 		if ((uint)first > (uint)(*(int*)((byte*)triples + 16)))
 		{
-			Module1._invalid_parameter_noinfo();
+			_invalid_parameter_noinfo();
 		}
 		*(int*)result = *(int*)triples;
 		*(int*)((byte*)result + 4) = (int)first;
@@ -615,7 +613,7 @@ internal partial class Module1
 		*(int*)result = 0;
 		if ((uint)(*(int*)((byte*)triples + 12)) > (uint)last)
 		{
-			Module1._invalid_parameter_noinfo();
+			_invalid_parameter_noinfo();
 		}
 		*(int*)result = *(int*)triples;
 		*(int*)((byte*)result + 4) = (int)last;
@@ -635,9 +633,9 @@ internal partial class Module1
 		// 153391689 times 28 stays below 2^32. This matches TripleMaxSize.
 		if (153391689U < _Capacity)
 		{
-			Module1.ThrowTripleLengthError();
+			ThrowTripleLengthError();
 		}
-		std.ScratchBuffer* storage = Module1.AllocateTripleArray((std.SetAllocator*)((byte*)triples + 8), _Capacity);
+		std.ScratchBuffer* storage = AllocateTripleArray((std.SetAllocator*)((byte*)triples + 8), _Capacity);
 		*(int*)((byte*)triples + 12) = (int)storage;
 		*(int*)((byte*)triples + 16) = (int)storage;
 		*(int*)((byte*)triples + 20) = (int)_Capacity * 28 + (int)storage;
@@ -646,9 +644,8 @@ internal partial class Module1
 
 	internal unsafe static std.jt* AllocateTripleCont(std.jt* owner, std.SetAllocator* _Al)
 	{
-		void* memory = Module1.@new(4U);
+		void* memory = @new(4U);
 		std._Aux_cont* auxCont;
-		std._Aux_cont* pending = (std._Aux_cont*)memory;
 		bool constructed = false;
 		try
 		{
@@ -667,7 +664,7 @@ internal partial class Module1
 		{
 			if (!constructed)
 			{
-				Module1.delete((void*)pending, memory);
+				delete(memory, memory);
 			}
 		}
 		*(int*)owner = (int)auxCont;
@@ -698,7 +695,7 @@ internal partial class Module1
 		*(int*)result = 0;
 		if ((uint)first > (uint)(*(int*)((byte*)points + 16)))
 		{
-			Module1._invalid_parameter_noinfo();
+			_invalid_parameter_noinfo();
 		}
 		*(int*)result = *(int*)points;
 		*(int*)((byte*)result + 4) = (int)first;
@@ -711,7 +708,7 @@ internal partial class Module1
 		*(int*)result = 0;
 		if ((uint)(*(int*)((byte*)points + 12)) > (uint)last)
 		{
-			Module1._invalid_parameter_noinfo();
+			_invalid_parameter_noinfo();
 		}
 		*(int*)result = *(int*)points;
 		*(int*)((byte*)result + 4) = (int)last;
@@ -724,7 +721,7 @@ internal partial class Module1
 		*(int*)result = 0;
 		if ((uint)(*(int*)((byte*)points + 12)) > (uint)last)
 		{
-			Module1._invalid_parameter_noinfo();
+			_invalid_parameter_noinfo();
 		}
 		*(int*)result = *(int*)points;
 		*(int*)((byte*)result + 4) = (int)last;
@@ -757,9 +754,9 @@ internal partial class Module1
 		// 51130563 times 84 is 4294967292, just under 2^32. This matches LineMaxSize.
 		if (51130563U < _Capacity)
 		{
-			Module1.ThrowLineLengthError();
+			ThrowLineLengthError();
 		}
-		boost.kw* storage = Module1.AllocateLineArray((std.LineAllocator*)((byte*)lines + 8), _Capacity);
+		boost.kw* storage = AllocateLineArray((std.LineAllocator*)((byte*)lines + 8), _Capacity);
 		*(int*)((byte*)lines + 12) = (int)storage;
 		*(int*)((byte*)lines + 16) = (int)storage;
 		*(int*)((byte*)lines + 20) = (int)_Capacity * 84 + (int)storage;
@@ -768,9 +765,8 @@ internal partial class Module1
 
 	internal unsafe static std.LineContainer* AllocateLineCont(std.LineContainer* owner, std.LineAllocator* _Al)
 	{
-		void* memory = Module1.@new(4U);
+		void* memory = @new(4U);
 		std._Aux_cont* auxCont;
-		std._Aux_cont* pending = (std._Aux_cont*)memory;
 		bool constructed = false;
 		try
 		{
@@ -789,7 +785,7 @@ internal partial class Module1
 		{
 			if (!constructed)
 			{
-				Module1.delete((void*)pending, memory);
+				delete(memory, memory);
 			}
 		}
 		*(int*)owner = (int)auxCont;
@@ -827,7 +823,7 @@ internal partial class Module1
 		*(int*)result = 0;
 		if ((uint)(*(int*)((byte*)coords + 12)) > (uint)last)
 		{
-			Module1._invalid_parameter_noinfo();
+			_invalid_parameter_noinfo();
 		}
 		*(int*)result = *(int*)coords;
 		*(int*)((byte*)result + 4) = (int)last;
@@ -847,9 +843,9 @@ internal partial class Module1
 		// 89478485 times 48 is 4294967280, which still fits in 32 bits.
 		if (89478485U < _Capacity)
 		{
-			Module1.ThrowCoordLengthError();
+			ThrowCoordLengthError();
 		}
-		FileHandle.CoordData* storage = Module1.AllocateCoordArray((std.CoordAllocator*)((byte*)coords + 8), _Capacity);
+		FileHandle.CoordData* storage = AllocateCoordArray((std.CoordAllocator*)((byte*)coords + 8), _Capacity);
 		*(int*)((byte*)coords + 12) = (int)storage;
 		*(int*)((byte*)coords + 16) = (int)storage;
 		*(int*)((byte*)coords + 20) = (int)_Capacity * 48 + (int)storage;
@@ -858,9 +854,8 @@ internal partial class Module1
 
 	internal unsafe static std.CoordContainer* AllocateCoordCont(std.CoordContainer* owner, std.CoordAllocator* _Al)
 	{
-		void* memory = Module1.@new(4U);
+		void* memory = @new(4U);
 		std._Aux_cont* auxCont;
-		std._Aux_cont* pending = (std._Aux_cont*)memory;
 		bool constructed = false;
 		try
 		{
@@ -879,7 +874,7 @@ internal partial class Module1
 		{
 			if (!constructed)
 			{
-				Module1.delete((void*)pending, memory);
+				delete(memory, memory);
 			}
 		}
 		*(int*)owner = (int)auxCont;
@@ -906,7 +901,7 @@ internal partial class Module1
 		{
 			return true;
 		}
-		return Module1.IsEqual((std.CheckedIterator*)item, (std.CheckedIterator*)((byte*)item + 8));
+		return IsEqual((std.CheckedIterator*)item, (std.CheckedIterator*)((byte*)item + 8));
 	}
 
 	/// <summary>
@@ -914,7 +909,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static std.SwapHelper* CopyBasicStringAt(std.tj* source, std.SwapHelper* result)
 	{
-		Module1.AssignSwapHelper(result, (std.SwapHelper*)((byte*)source + 20));
+		AssignSwapHelper(result, (std.SwapHelper*)((byte*)source + 20));
 		return result;
 	}
 
@@ -925,7 +920,7 @@ internal partial class Module1
 
 	internal unsafe static void FreeStorageF(std.ut* storage)
 	{
-		Module1.delete(*(void**)storage);
+		delete(*(void**)storage);
 	}
 
 	/// <summary>
@@ -937,7 +932,7 @@ internal partial class Module1
 		*(int*)iterator = 0;
 		if (_Pvector == null || (uint)(*(int*)((byte*)_Pvector + 12)) > (uint)_Ptr || (uint)_Ptr > (uint)(*(int*)((byte*)_Pvector + 16)))
 		{
-			Module1._invalid_parameter_noinfo();
+			_invalid_parameter_noinfo();
 		}
 		*(int*)iterator = *(int*)_Pvector;
 		*(int*)((byte*)iterator + 4) = (int)_Ptr;
@@ -949,7 +944,7 @@ internal partial class Module1
 		*(int*)iterator = 0;
 		if (_Pvector == null || (uint)(*(int*)((byte*)_Pvector + 12)) > (uint)_Ptr || (uint)_Ptr > (uint)(*(int*)((byte*)_Pvector + 16)))
 		{
-			Module1._invalid_parameter_noinfo();
+			_invalid_parameter_noinfo();
 		}
 		*(int*)iterator = *(int*)_Pvector;
 		*(int*)((byte*)iterator + 4) = (int)_Ptr;
@@ -969,7 +964,7 @@ internal partial class Module1
 		uint container = (uint)(*(int*)left);
 		if (container == 0U || container != (uint)(*(int*)_Right))
 		{
-			Module1._invalid_parameter_noinfo();
+			_invalid_parameter_noinfo();
 		}
 		return *(int*)((byte*)left + 4) == *(int*)((byte*)_Right + 4);
 	}
@@ -980,7 +975,7 @@ internal partial class Module1
 		*(int*)result = 0;
 		if ((uint)first > (uint)(*(int*)((byte*)items + 16)))
 		{
-			Module1._invalid_parameter_noinfo();
+			_invalid_parameter_noinfo();
 		}
 		*(int*)result = *(int*)items;
 		*(int*)((byte*)result + 4) = (int)first;
@@ -993,7 +988,7 @@ internal partial class Module1
 		*(int*)result = 0;
 		if ((uint)(*(int*)((byte*)items + 12)) > (uint)last)
 		{
-			Module1._invalid_parameter_noinfo();
+			_invalid_parameter_noinfo();
 		}
 		*(int*)result = *(int*)items;
 		*(int*)((byte*)result + 4) = (int)last;
@@ -1018,9 +1013,9 @@ internal partial class Module1
 		// 214748364 times 20 is 4294967280, which still fits in 32 bits.
 		if (214748364U < _Capacity)
 		{
-			Module1.ThrowTiLengthError();
+			ThrowTiLengthError();
 		}
-		boost.ub* storage = Module1.AllocateTiArray((std.TiAllocator*)((byte*)items + 8), _Capacity);
+		boost.ub* storage = AllocateTiArray((std.TiAllocator*)((byte*)items + 8), _Capacity);
 		*(int*)((byte*)items + 12) = (int)storage;
 		*(int*)((byte*)items + 16) = (int)storage;
 		*(int*)((byte*)items + 20) = (int)_Capacity * 20 + (int)storage;
@@ -1036,7 +1031,7 @@ internal partial class Module1
 		int first = *(int*)((byte*)items + 12);
 		if (first != 0)
 		{
-			Module1.delete((void*)first);
+			delete((void*)first);
 		}
 		*(int*)((byte*)items + 12) = 0;
 		*(int*)((byte*)items + 16) = 0;
@@ -1045,9 +1040,8 @@ internal partial class Module1
 
 	internal unsafe static std.TiContainer* AllocateTiCont(std.TiContainer* owner, std.TiAllocator* _Al)
 	{
-		void* memory = Module1.@new(4U);
+		void* memory = @new(4U);
 		std._Aux_cont* auxCont;
-		std._Aux_cont* pending = (std._Aux_cont*)memory;
 		bool constructed = false;
 		try
 		{
@@ -1066,7 +1060,7 @@ internal partial class Module1
 		{
 			if (!constructed)
 			{
-				Module1.delete((void*)pending, memory);
+				delete(memory, memory);
 			}
 		}
 		*(int*)owner = (int)auxCont;
@@ -1075,7 +1069,7 @@ internal partial class Module1
 
 	internal unsafe static void FreeStorageG(std.uu* storage)
 	{
-		Module1.delete(*(void**)storage);
+		delete(*(void**)storage);
 	}
 
 	internal unsafe static std.TiAllocator* ReturnTiAllocator(std.TiAllocator* allocator)
@@ -1129,7 +1123,7 @@ internal partial class Module1
 		uint container = (uint)(*(int*)left);
 		if (container == 0U || container != (uint)(*(int*)_Right))
 		{
-			Module1._invalid_parameter_noinfo();
+			_invalid_parameter_noinfo();
 		}
 		// The byte difference between two positions in one container is a multiple of 4, so the
 		// shift divides exactly. For example, 12 bytes gives 3.
@@ -1142,7 +1136,7 @@ internal partial class Module1
 		*(int*)result = 0;
 		if ((uint)first > (uint)(*(int*)((byte*)records + 16)))
 		{
-			Module1._invalid_parameter_noinfo();
+			_invalid_parameter_noinfo();
 		}
 		*(int*)result = *(int*)records;
 		*(int*)((byte*)result + 4) = (int)first;
@@ -1159,9 +1153,8 @@ internal partial class Module1
 
 	internal unsafe static std.lo* AllocateLoCont(std.lo* owner, std.RecordAllocator* _Al)
 	{
-		void* memory = Module1.@new(4U);
+		void* memory = @new(4U);
 		std._Aux_cont* auxCont;
-		std._Aux_cont* pending = (std._Aux_cont*)memory;
 		bool constructed = false;
 		try
 		{
@@ -1180,7 +1173,7 @@ internal partial class Module1
 		{
 			if (!constructed)
 			{
-				Module1.delete((void*)pending, memory);
+				delete(memory, memory);
 			}
 		}
 		*(int*)owner = (int)auxCont;
@@ -1193,7 +1186,7 @@ internal partial class Module1
 		*(int*)result = 0;
 		if ((uint)first > (uint)(*(int*)((byte*)entries + 16)))
 		{
-			Module1._invalid_parameter_noinfo();
+			_invalid_parameter_noinfo();
 		}
 		*(int*)result = *(int*)entries;
 		*(int*)((byte*)result + 4) = (int)first;
@@ -1210,9 +1203,8 @@ internal partial class Module1
 
 	internal unsafe static std.kg* AllocateKgCont(std.kg* owner, std.EntryAllocator* _Al)
 	{
-		void* memory = Module1.@new(4U);
+		void* memory = @new(4U);
 		std._Aux_cont* auxCont;
-		std._Aux_cont* pending = (std._Aux_cont*)memory;
 		bool constructed = false;
 		try
 		{
@@ -1231,7 +1223,7 @@ internal partial class Module1
 		{
 			if (!constructed)
 			{
-				Module1.delete((void*)pending, memory);
+				delete(memory, memory);
 			}
 		}
 		*(int*)owner = (int)auxCont;
@@ -1248,9 +1240,8 @@ internal partial class Module1
 
 	internal unsafe static std.ki* AllocateKiCont(std.ki* owner, std.SetAllocator* _Al)
 	{
-		void* memory = Module1.@new(4U);
+		void* memory = @new(4U);
 		std._Aux_cont* auxCont;
-		std._Aux_cont* pending = (std._Aux_cont*)memory;
 		bool constructed = false;
 		try
 		{
@@ -1269,7 +1260,7 @@ internal partial class Module1
 		{
 			if (!constructed)
 			{
-				Module1.delete((void*)pending, memory);
+				delete(memory, memory);
 			}
 		}
 		*(int*)owner = (int)auxCont;
@@ -1282,7 +1273,7 @@ internal partial class Module1
 		*(int*)result = 0;
 		if ((uint)first > (uint)(*(int*)((byte*)points + 16)))
 		{
-			Module1._invalid_parameter_noinfo();
+			_invalid_parameter_noinfo();
 		}
 		*(int*)result = *(int*)points;
 		*(int*)((byte*)result + 4) = (int)first;

@@ -44,36 +44,24 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool ConstIteratorEquals(std.ListContainer2.const_iterator* it, std.ListContainer2.const_iterator* _Right)
     {
-        uint _Left;
-        byte hasOwner;
-        _Left = (uint)*(int*)it;
-        if (_Left == 0)
-            hasOwner = 0;
-        else
-            hasOwner = 1;
+        uint _Left = (uint)*(int*)it;
         // Both iterators must have the same nonzero owner word before their node pointers at byte
         // 4 are compared. Iterators from different lists, or with no owner, are reported through
         // _invalid_parameter_noinfo.
-        if (hasOwner == 0 || (byte)(_Left == (uint)*(int*)_Right ? 1 : 0) == 0)
+        if (_Left == 0 || _Left != (uint)*(int*)_Right)
             _invalid_parameter_noinfo();
-        return (byte)(*(int*)((nint)it + 4) == *(int*)((nint)_Right + 4) ? 1 : 0) != 0;
+        return *(int*)((nint)it + 4) == *(int*)((nint)_Right + 4);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool ConstIteratorNotEquals(std.ListContainer2.const_iterator* it, std.ListContainer2.const_iterator* _Right)
     {
-        uint _Left;
-        byte hasOwner;
-        _Left = (uint)*(int*)it;
-        if (_Left == 0)
-            hasOwner = 0;
-        else
-            hasOwner = 1;
+        uint _Left = (uint)*(int*)it;
         // This uses the same owner rule as ConstIteratorEquals, so equality and inequality accept
         // and reject the same inputs.
-        if (hasOwner == 0 || (byte)(_Left == (uint)*(int*)_Right ? 1 : 0) == 0)
+        if (_Left == 0 || _Left != (uint)*(int*)_Right)
             _invalid_parameter_noinfo();
-        return (byte)((byte)(*(int*)((nint)it + 4) != *(int*)((nint)_Right + 4) ? 1 : 0) != 0 ? 1 : 0) != 0;
+        return *(int*)((nint)it + 4) != *(int*)((nint)_Right + 4);
     }
 
     internal static unsafe std.ListStateA* ResetStateA(std.ListStateA* state) { *(int*)state = 0; return state; }
@@ -85,9 +73,7 @@ internal partial class Module1
 
     internal static unsafe void DestroyNodeSubtree(std.ListContainer2* list, std.Tree._Node* _Rootnode)
     {
-        std.Tree._Node* next;
-        std.NodeValue* value;
-        next = _Rootnode;
+        std.Tree._Node* next = _Rootnode;
         // Byte 53 of a node is the marker that GetNodeIsHeadPtr exposes, and the walk stops when
         // it reaches a node where that byte is nonzero. The subtree behind the link at byte 8 is
         // freed by recursion, and the link at byte 0 is followed by the loop, so recursion depth
@@ -102,8 +88,7 @@ internal partial class Module1
                 next = *(std.Tree._Node**)next;
                 // Each node holds its value at byte 12. That value's buffer is released before the
                 // node memory itself is deleted.
-                value = (std.NodeValue*)((nint)_Rootnode + 12);
-                DestroyString((std.ScratchBuffer*)value);
+                DestroyString((std.ScratchBuffer*)((nint)_Rootnode + 12));
                 delete((void*)_Rootnode);
                 _Rootnode = next;
             } while (*((sbyte*)next + 53) == 0);
@@ -119,9 +104,7 @@ internal partial class Module1
 
     internal static unsafe void DestroyNodeValue(std.HeadPointer* head, std.Tree._Node* _Ptr)
     {
-        std.NodeValue* value;
-        value = (std.NodeValue*)((nint)_Ptr + 12);
-        DestroyString((std.ScratchBuffer*)value);
+        DestroyString((std.ScratchBuffer*)((nint)_Ptr + 12));
     }
 
     internal static unsafe std.ListContainer2.const_iterator* MakeConstIterator(std.ListContainer2.const_iterator* it, std.Tree._Node* _Pnode, std.ListContainer2* _Plist)
@@ -148,8 +131,7 @@ internal partial class Module1
 
     internal static unsafe void DestroySegmentRange(BackboneData* _First, BackboneData* _Last, std.NodeAllocator* _Al)
     {
-        BackboneData* current;
-        current = _First;
+        BackboneData* current = _First;
         // An empty range, where _First equals _Last, destroys nothing.
         if (_First != _Last)
         {
@@ -175,16 +157,12 @@ internal partial class Module1
 
     internal static unsafe void DestroyNodeStorage(std.Tree._Node* _Ptr)
     {
-        std.NodeValue* value;
-        value = (std.NodeValue*)((nint)_Ptr + 12);
-        DestroyString((std.ScratchBuffer*)value);
+        DestroyString((std.ScratchBuffer*)((nint)_Ptr + 12));
     }
 
     internal static unsafe void* DeallocateNode(std.Tree._Node* node, uint flags)
     {
-        std.NodeValue* value;
-        value = (std.NodeValue*)((nint)node + 12);
-        DestroyString((std.ScratchBuffer*)value);
+        DestroyString((std.ScratchBuffer*)((nint)node + 12));
         // Bit 0 of flags decides whether the node memory is also freed. Without it, only the value
         // is destroyed and the memory stays with the caller. The pointer is returned either way.
         if ((flags & 1) != 0)
@@ -194,9 +172,7 @@ internal partial class Module1
 
     internal static unsafe void DestroyNodeValueStorage(std.Tree._Node* node)
     {
-        std.NodeValue* value;
-        value = (std.NodeValue*)((nint)node + 12);
-        DestroyString((std.ScratchBuffer*)value);
+        DestroyString((std.ScratchBuffer*)((nint)node + 12));
     }
 
     internal static unsafe void DestroyValueHolder(std.NodeValue* value) => DestroyString((std.ScratchBuffer*)value);
@@ -210,8 +186,7 @@ internal partial class Module1
 
     internal static unsafe void DestroySegmentRangeTagged(BackboneData* _First, BackboneData* _Last, std.NodeAllocator* _Al, std._Nonscalar_ptr_iterator_tag pointerTag)
     {
-        BackboneData* current;
-        current = _First;
+        BackboneData* current = _First;
         if (_First != _Last)
         {
             do
@@ -293,8 +268,7 @@ internal partial class Module1
 
     internal static unsafe uint GetDoubleCapacity(std.DoubleVector* vector)
     {
-        uint first;
-        first = (uint)*(int*)((nint)vector + 12);
+        uint first = (uint)*(int*)((nint)vector + 12);
         // A vector that never allocated has a null first pointer, which is reported as capacity 0
         // instead of computing from null.
         if (first == 0)
@@ -305,8 +279,7 @@ internal partial class Module1
 
     internal static unsafe std.DoubleIterator* MakeDoubleEndIterator(std.DoubleVector* vector, std.DoubleIterator* result)
     {
-        double* last;
-        last = (double*)*(int*)((nint)vector + 16);
+        double* last = (double*)*(int*)((nint)vector + 16);
         *(int*)result = 0;
         if ((uint)*(int*)((nint)vector + 12) > (uint)last)
             _invalid_parameter_noinfo();
@@ -339,8 +312,7 @@ internal partial class Module1
 
     internal static unsafe void FreeDoubleStorage(std.DoubleVector* vector)
     {
-        uint first;
-        first = (uint)*(int*)((nint)vector + 12);
+        uint first = (uint)*(int*)((nint)vector + 12);
         // Deleting is skipped for a null block. All three pointers are then cleared, so a second
         // call does nothing further.
         if (first != 0)
@@ -376,7 +348,6 @@ internal partial class Module1
         // A 4-byte block is allocated to hold a pointer back to the holder. The holder's first
         // word then points to that block, which links them both ways.
         void* block = @new(4);
-        std._Aux_cont* blockAsCont = (std._Aux_cont*)block;
         bool constructed = false;
         try
         {
@@ -394,7 +365,7 @@ internal partial class Module1
             // The finally block frees the block only if the try body did not finish. A completed
             // run keeps the block, which now belongs to the holder.
             if (!constructed)
-                delete((void*)blockAsCont, block);
+                delete(block, block);
         }
         *(std._Aux_cont**)holder = result;
         return holder;
@@ -409,8 +380,7 @@ internal partial class Module1
 
     internal static unsafe std.DoubleIterator* MakeDoubleBeginIterator(std.DoubleVector* vector, std.DoubleIterator* result)
     {
-        double* first;
-        first = (double*)*(int*)((nint)vector + 12);
+        double* first = (double*)*(int*)((nint)vector + 12);
         *(int*)result = 0;
         if ((uint)first > (uint)*(int*)((nint)vector + 16))
             _invalid_parameter_noinfo();
@@ -432,7 +402,6 @@ internal partial class Module1
     {
         std._Aux_cont* result;
         void* block = @new(4);
-        std._Aux_cont* blockAsCont = (std._Aux_cont*)block;
         bool constructed = false;
         try
         {
@@ -448,7 +417,7 @@ internal partial class Module1
         finally
         {
             if (!constructed)
-                delete((void*)blockAsCont, block);
+                delete(block, block);
         }
         *(std._Aux_cont**)holder = result;
         return holder;
@@ -468,16 +437,10 @@ internal partial class Module1
 
     internal static unsafe int DoubleIteratorDifference(std.DoubleConstIterator* it, std.DoubleConstIterator* _Right)
     {
-        uint _Left;
-        byte hasOwner;
-        _Left = (uint)*(int*)it;
-        if (_Left == 0)
-            hasOwner = 0;
-        else
-            hasOwner = 1;
+        uint _Left = (uint)*(int*)it;
         // The difference is only defined for iterators over the same vector, so the owner words
         // must match and be nonzero.
-        if (hasOwner == 0 || (byte)(_Left == (uint)*(int*)_Right ? 1 : 0) == 0)
+        if (_Left == 0 || _Left != (uint)*(int*)_Right)
             _invalid_parameter_noinfo();
         // The byte distance is divided by 8 and is signed, so an earlier left iterator gives a
         // negative count. For example, 0x1010 minus 0x1028 gives -24 bytes, which is -3.
@@ -531,7 +494,7 @@ internal partial class Module1
         nint end;
         // The element count comes from the byte span divided by 8. The returned pointer is one
         // past the last double written, even when the range is empty.
-        count = (uint)(int)((nint)_Last - (nint)_First >> 3);
+        count = (uint)((nint)_Last - (nint)_First >> 3);
         byteCount = (int)count * 8;
         end = byteCount + (nint)_Ptr;
         // An empty range skips memmove_s entirely, so _Ptr is never touched.
@@ -602,7 +565,7 @@ internal partial class Module1
     {
         uint count;
         nint end;
-        count = (uint)(int)((nint)_Last - (nint)_First >> 3);
+        count = (uint)((nint)_Last - (nint)_First >> 3);
         end = (int)count * 8 + (nint)_Dest;
         if (count > 0)
             memmove_s((void*)_Dest, (uint)((int)count * 8), (void*)_First, (uint)((int)count * 8));
@@ -668,7 +631,7 @@ internal partial class Module1
     {
         uint count;
         nint end;
-        count = (uint)(int)((nint)_Last - (nint)_First >> 3);
+        count = (uint)((nint)_Last - (nint)_First >> 3);
         end = (int)count * 8 + (nint)_Dest;
         if (count > 0)
             memmove_s((void*)_Dest, (uint)((int)count * 8), (void*)_First, (uint)((int)count * 8));
@@ -715,7 +678,7 @@ internal partial class Module1
     {
         uint count;
         nint end;
-        count = (uint)(int)((nint)_Last - (nint)_First >> 3);
+        count = (uint)((nint)_Last - (nint)_First >> 3);
         end = (int)count * 8 + (nint)_Dest;
         if (count > 0)
             memmove_s((void*)_Dest, (uint)((int)count * 8), (void*)_First, (uint)((int)count * 8));
@@ -741,7 +704,7 @@ internal partial class Module1
     {
         uint count;
         nint end;
-        count = (uint)(int)((nint)_Last - (nint)_First >> 3);
+        count = (uint)((nint)_Last - (nint)_First >> 3);
         end = (int)count * 8 + (nint)_Dest;
         if (count > 0)
             memmove_s((void*)_Dest, (uint)((int)count * 8), (void*)_First, (uint)((int)count * 8));
@@ -766,9 +729,8 @@ internal partial class Module1
     {
         // Byte 8 holds the integer value of a GCHandle that already exists. Only its target is
         // replaced, so no handle is allocated or freed here.
-        nint ptr = new IntPtr(*(int*)((nint)haptics + 8));
-        GCHandle gch = (GCHandle)ptr;
-        gch.Target = statusBarProgressBar;
+        GCHandle handle = (GCHandle)new IntPtr(*(int*)((nint)haptics + 8));
+        handle.Target = statusBarProgressBar;
     }
 
     internal static unsafe void SetRenderInterval(Haptics* haptics, int r)
@@ -980,9 +942,8 @@ internal partial class Module1
     {
         // Byte 20 holds a second GCHandle, which is retargeted to the tab page the same way as the
         // progress bar handle.
-        nint ptr = new IntPtr(*(int*)((nint)haptics + 20));
-        GCHandle gch = (GCHandle)ptr;
-        gch.Target = newT;
+        GCHandle handle = (GCHandle)new IntPtr(*(int*)((nint)haptics + 20));
+        handle.Target = newT;
     }
 
     internal static unsafe int GetTabCount(Haptics* haptics) { return 0; }

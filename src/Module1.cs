@@ -46,7 +46,7 @@ internal partial class Module1
 
     internal static unsafe int NoOpExitCallback(void* cookie)
     {
-        GC.KeepAlive((object)int.MaxValue);
+        GC.KeepAlive(int.MaxValue);
         return 0;
     }
 
@@ -219,7 +219,7 @@ internal partial class Module1
             {
                 HandleUnloadFailure(support, null);
             }
-            LogErrorWithException(GetHandleMessage((NativeHandle*)support), (Exception)null);
+            LogErrorWithException(GetHandleMessage((NativeHandle*)support), null);
         }
     }
 
@@ -239,7 +239,7 @@ internal partial class Module1
     {
         // The handle starts with a null target. SetHandleMessage later sets the target, and
         // FreeGCHandleSlot must release it.
-        IntPtr handle = (IntPtr)GCHandle.Alloc((object)null);
+        IntPtr handle = (IntPtr)GCHandle.Alloc(null);
         *(void**)slot = handle.ToPointer();
         return slot;
     }
@@ -258,7 +258,7 @@ internal partial class Module1
     internal static unsafe NativeHandle* SetHandleMessage(NativeHandle* slot, string message)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(int*)slot);
-        handle.Target = (object)message;
+        handle.Target = message;
         return slot;
     }
 
@@ -430,14 +430,14 @@ internal partial class Module1
             StoreLockObject(lockObject);
             _stateFlags = 0;
         }
-        _stateFlags = _stateFlags + 1;
+        _stateFlags++;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static void EndLockScope()
     {
         // Scopes are counted. The lock object is released when the last scope ends.
-        _stateFlags = _stateFlags - 1;
+        _stateFlags--;
         if (_stateFlags == 0)
         {
             ReleaseLockObject();
@@ -494,7 +494,7 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static void EndLockScopeFast()
     {
-        _stateFlags = _stateFlags - 1;
+        _stateFlags--;
         if (_stateFlags == 0)
         {
             ReleaseLockObject();
@@ -617,7 +617,7 @@ internal partial class Module1
         int* first = *(int**)((byte*)vector + 12);
         *(int*)iterator = 0;
         // A vector whose first lies past its last is reported as an invalid parameter.
-        if (!(first <= *(int**)((byte*)vector + 16)))
+        if (first > *(int**)((byte*)vector + 16))
         {
             _invalid_parameter_noinfo();
         }
@@ -630,7 +630,7 @@ internal partial class Module1
     {
         int* last = *(int**)((byte*)vector + 16);
         *(int*)iterator = 0;
-        if (!(*(int**)((byte*)vector + 12) <= last))
+        if (*(int**)((byte*)vector + 12) > last)
         {
             _invalid_parameter_noinfo();
         }
@@ -648,7 +648,7 @@ internal partial class Module1
     {
         SpringDirect** first = *(SpringDirect***)((byte*)vector + 12);
         *(int*)iterator = 0;
-        if (!(first <= *(SpringDirect***)((byte*)vector + 16)))
+        if (first > *(SpringDirect***)((byte*)vector + 16))
         {
             _invalid_parameter_noinfo();
         }
@@ -661,7 +661,7 @@ internal partial class Module1
     {
         SpringDirect** last = *(SpringDirect***)((byte*)vector + 16);
         *(int*)iterator = 0;
-        if (!(*(SpringDirect***)((byte*)vector + 12) <= last))
+        if (*(SpringDirect***)((byte*)vector + 12) > last)
         {
             _invalid_parameter_noinfo();
         }
@@ -801,7 +801,7 @@ internal partial class Module1
         *(int*)iterator = 0;
         // _Ptr must lie between first and last inclusive, and last is allowed as the end position.
         // A null container is rejected.
-        if (_Pvector == null || *(int**)((byte*)_Pvector + 12) > _Ptr || !(_Ptr <= *(int**)((byte*)_Pvector + 16)))
+        if (_Pvector == null || *(int**)((byte*)_Pvector + 12) > _Ptr || _Ptr > *(int**)((byte*)_Pvector + 16))
         {
             _invalid_parameter_noinfo();
         }
@@ -813,7 +813,7 @@ internal partial class Module1
     internal static unsafe std.SpringDirectIterator* MakeSpringDirectIteratorAt(std.SpringDirectIterator* iterator, SpringDirect** _Ptr, std._Container_base_aux* _Pvector)
     {
         *(int*)iterator = 0;
-        if (_Pvector == null || *(SpringDirect***)((byte*)_Pvector + 12) > _Ptr || !(_Ptr <= *(SpringDirect***)((byte*)_Pvector + 16)))
+        if (_Pvector == null || *(SpringDirect***)((byte*)_Pvector + 12) > _Ptr || _Ptr > *(SpringDirect***)((byte*)_Pvector + 16))
         {
             _invalid_parameter_noinfo();
         }
@@ -1259,7 +1259,7 @@ internal partial class Module1
                 source++;
                 target++;
                 remaining--;
-            } while ((uint)remaining > 0u);
+            } while (remaining != 0);
         }
     }
 

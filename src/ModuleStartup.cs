@@ -298,7 +298,7 @@ internal unsafe partial class Module1
 		{
 			if (0u < *references && *references != uint.MaxValue)
 			{
-				*references = *references - 1u;
+				(*references)--;
 			}
 			unreferenced = *references == 0u;
 		}
